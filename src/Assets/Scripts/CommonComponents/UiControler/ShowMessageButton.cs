@@ -1,0 +1,23 @@
+using GameEvent.Events.Popup;
+using GameEvent.Events;
+using SoundEngine;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+namespace Assets.Scripts.CommonComponents.UiControler
+{
+    public class ShowMessageButton : MonoBehaviour
+    {
+        [SerializeField]
+        private string messageKey;
+
+        public void ShowMessage()
+        {
+
+            MessageBroker.Default.Publish(new GameEvent.Events.Popup.OpenMessagePopupEvent(GameSettingManager.GetString(this.messageKey)));
+
+        }
+    }
+}

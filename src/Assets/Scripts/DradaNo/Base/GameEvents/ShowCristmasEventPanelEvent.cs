@@ -1,0 +1,6 @@
+namespace Assets.Scripts.DradaNo.Base.GameEvents
+{
+    public class ShowCristmasEventPanelEvent
+    {
+    }
+}

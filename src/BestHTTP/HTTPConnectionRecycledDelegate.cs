@@ -1,0 +1,7 @@
+/*
+ * Assembly-internal callback type that takes the recycled ConnectionBase.
+ */
+namespace BestHTTP
+{
+    internal delegate void HTTPConnectionRecycledDelegate(ConnectionBase conn);
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BestHTTP.ServerSentEvents
+{
+    /// <summary>
+    /// Delegate for the OnError event.
+    /// </summary>
+    public delegate void OnErrorDelegate(EventSource eventSource, string error);
+}

@@ -1,0 +1,13 @@
+/*
+ * Converts between JSON text and object lists for the Socket.IO client.
+ */
+using System.Collections.Generic;
+
+namespace BestHTTP.SocketIO.JsonEncoders
+{
+    public interface IJsonEncoder
+    {
+        List<object> Decode(string json);
+        string Encode(List<object> obj);
+    }
+}

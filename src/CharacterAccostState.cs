@@ -1,0 +1,17 @@
+/*
+ * Accost state component whose Start and Update hooks are empty, adding no behavior.
+ */
+using UnityEngine;
+
+public class CharacterAccostState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

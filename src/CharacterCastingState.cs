@@ -1,0 +1,17 @@
+/*
+ * Casting state component whose Start and Update hooks are empty, adding no behavior.
+ */
+using UnityEngine;
+
+public class CharacterCastingState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

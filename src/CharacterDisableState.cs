@@ -1,0 +1,18 @@
+/*
+ * Disable state component whose Start and Update hooks are empty, adding no behavior.
+ */
+using UnityEngine;
+
+public class CharacterDisableState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    
+    void Update()
+    {
+        
+    }
+}

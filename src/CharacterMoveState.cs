@@ -1,0 +1,18 @@
+/*
+ * Move state component whose Start and Update hooks are empty, adding no behavior.
+ */
+using UnityEngine;
+
+public class CharacterMoveState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    
+    void Update()
+    {
+        
+    }
+}

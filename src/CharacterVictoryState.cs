@@ -1,0 +1,18 @@
+/*
+ * Victory state component whose Start and Update hooks are empty, adding no behavior.
+ */
+using UnityEngine;
+
+public class CharacterVictoryState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+/*
+ * Event with no data, dispatched after a chest reward is claimed.
+ */
+using GameEvent.Contracts;
+
+public class ChestRewardClaimedEvent : IGameEvent
+{
+}

@@ -1,0 +1,11 @@
+namespace CreepSystem.Models
+{
+    [System.Serializable]
+    public class SaveableClass
+    {
+        public SaveableClass()
+        {
+            
+        }
+    }					
+}

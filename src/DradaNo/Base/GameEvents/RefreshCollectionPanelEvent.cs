@@ -1,0 +1,6 @@
+namespace DradaNo.Base.GameEvents
+{
+    public class RefreshCollectionPanelEvent
+    {
+    }
+}

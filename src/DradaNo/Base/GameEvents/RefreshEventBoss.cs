@@ -1,0 +1,5 @@
+namespace DradaNo.Base.GameEvents
+{
+    public class RefreshEventBoss 
+    { }
+}

@@ -1,0 +1,7 @@
+namespace DradaNo.Base.GameEvents
+{
+    public class RefreshIAPPanelEvent
+    {
+    }
+
+}

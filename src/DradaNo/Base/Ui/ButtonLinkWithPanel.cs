@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DradaNo.Base.Ui
+{
+    public class ButtonLinkWithPanel : MonoBehaviour
+    {
+        [SerializeField] public GameObject panelObject;
+    }
+}

@@ -1,0 +1,8 @@
+using CreepSystem.Models;
+
+namespace DradaNo.Cristmas.Models
+{
+    public class UserBRITERENData : SaveableClass
+    {
+    }
+}

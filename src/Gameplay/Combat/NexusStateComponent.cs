@@ -1,0 +1,10 @@
+namespace Gameplay.Combat
+{
+    using UnityEngine;
+
+    public class NexusStateComponent : StateComponent
+    {
+        public NexusStateComponent() { }
+
+    }
+}

@@ -1,0 +1,179 @@
+namespace Gameplay.Combat
+{
+    using System.Collections;
+    using Common.Pooling;
+    using UnityEngine;
+
+    public class Turret1Skill1 : TurretSkill
+    {
+        [SerializeField]
+        private SingleValueConfig damageData;
+        [SerializeField]
+        private SkillAffectSender affecter;
+        [SerializeField]
+        private int lighningCount = 7;
+        [SerializeField]
+        private float delayLightning = 0.3f;
+        [SerializeField]
+        private ObjectPoolItem thunderItem;
+        [SerializeField]
+        private float radius = 3f;
+
+        [SerializeField]
+        private Transform warning;
+
+        [SerializeField]
+        private bool isDrag = false;
+
+        [SerializeField]
+        private Vector3 dragOffset;
+
+        private int currentFingerId;
+
+        [SerializeField]
+        private SSkillDamages damage = new SSkillDamages();
+
+        public override void GetSkillLevel(int skillLevel)
+        {
+            base.GetSkillLevel(skillLevel);
+
+            damage.value = damageData.GetIndexValue(skillLevel);
+        }
+
+        public override void OnStartSkill()
+        {
+            base.OnStartSkill();
+            affecter.SetLayerOnParty(character.IsAlly);
+            affecter.Init(this, null);
+            damage = character.StatComponent.GetSkillDamageStruct(damage);
+
+            warning.SetParent(null);
+        }
+
+        public override void OnTriggerSkill()
+        {
+            if (isDrag)
+            {
+                return;
+            }
+
+            if (character.IsAuto)
+            {
+                var targer = character.IsAlly ? enemyManager.GetTheNearstTargetableHero(character.Transform.position.x) : allyManager.GetTheNearstTargetableHero(character.Transform.position.x);
+
+                StartCoroutine(DoLighining(targer.position));
+                StartCooldown();
+
+                return;
+            }
+
+            if (Input.touchCount == 1)
+            {
+                isDrag = true;
+                enabled = true;
+                warning.gameObject.SetActive(true);
+                currentFingerId = Input.GetTouch(0).fingerId;
+                return;
+            }
+        }
+
+        private IEnumerator DoLighining(Vector3 position)
+        {
+            for (int i = 0; i < lighningCount; i++)
+            {
+                Vector3 lightnignPos = position + Vector3.right * CommonStaticFields.GetRandomInRange(radius)
+                    + Vector3.up * CommonStaticFields.GetRandomInRange(1);
+                affecter.transform.position = lightnignPos;
+                affecter.SetActive(true);
+
+                var fxLighining = ObjectPooler.Instance.GetPooledObject(thunderItem);
+
+                fxLighining.transform.position = lightnignPos;
+                fxLighining.SetActive(true);
+                yield return CommonStaticFields.WaitForSeconds(delayLightning);
+            }
+
+        }
+
+        public override void AffectOnTarget(ISkillAffectReceiver affectReceiver)
+        {
+            affectReceiver.GetDamaged(damage);
+        }
+
+        public override void OnFinishCausingDamage()
+        {
+            affecter.SetActive(false);
+        }
+
+
+        #region InputController
+        private void Update()
+        {
+            if (IsDragEnd())
+            {
+                OnDragEnd();
+                return;
+            }
+
+            if (isDrag)
+            {
+                Drag();
+                return;
+            }
+        }
+
+        public override void OnCharacterDead()
+        {
+            base.OnCharacterDead();
+            isDrag = false;
+            enabled = false;
+            warning.gameObject.SetActive(false);
+        }
+
+        private Vector3 GetScreenInputPosition()
+        {
+
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.touches[i].fingerId == currentFingerId)
+                {
+                    return Camera.main.ScreenToWorldPoint(Input.touches[i].position);
+                }
+
+            }
+
+            return character.Transform.position;
+        }
+
+        private void Drag()
+        {
+            //set postion mouse
+            warning.position = new Vector3(GetScreenInputPosition().x + dragOffset.x, character.Transform.position.y + dragOffset.y, 0);
+        }
+
+        private bool IsDragEnd()
+        {
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.touches[i].fingerId == currentFingerId)
+                {
+                    return Input.touches[i].phase == TouchPhase.Ended;
+                }
+            }
+
+            return false;
+        }
+
+        public void OnDragEnd()
+        {
+            StartCoroutine(DoLighining(warning.position));
+            StartCooldown();
+
+            isDrag = false;
+            warning.gameObject.SetActive(false);
+            enabled = false;
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,6 @@
+namespace Gameplay.Combat
+{
+    public class TurretSkillManager : SkillComponent
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Gameplay.Combat
+{
+    using UnityEngine;
+
+    public class TurretStateComponent : StateComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+    public class DailyBossComponent : HeroComponents
+    {
+        public override void GetHealthBar(bool isAlly) { }
+    }
+}

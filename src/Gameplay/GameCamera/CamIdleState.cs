@@ -1,0 +1,31 @@
+using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
+
+namespace Gameplay.GameCamera
+{
+    public class CamIdleState : ICameraState
+    {
+        private ProCamera2D proCam;
+
+        public CamIdleState(ProCamera2D proCam)
+        {
+            this.proCam = proCam;
+        }
+        
+        public void UpdateState(float deltaTime)
+        {
+        }
+
+        public void ToIdleState()
+        {
+        }
+
+        public void ToFollowState()
+        {
+        }
+
+        public void ToDragState()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Spine;
+
+namespace Gameplay
+{
+    public class GolemFireBurn : CreepSkill
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+    public class ValentineBossSexy : HeroSkill
+    {
+        [SerializeField]
+        private ValentineBossStatManager valentineStatManager;
+        [SerializeField]
+        private SingleValueConfig takenDamageResistData;
+
+        private float takenDamageResistValue;
+
+        protected override void Start()
+        {
+            base.Start();
+            valentineStatManager.SetDamageTakenResist(takenDamageResistValue);
+
+        }
+
+        public override void GetSkillStatsOnLevel(int level)
+        {
+            base.GetSkillStatsOnLevel(level);
+            takenDamageResistValue = takenDamageResistData.GetIndexValue(level);
+        }
+    }
+}

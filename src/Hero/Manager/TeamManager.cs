@@ -1,0 +1,10 @@
+namespace Hero.Manager
+{
+    public class TeamManager
+    {
+        public TeamManager()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ICamIdleState : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

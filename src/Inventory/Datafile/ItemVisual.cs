@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Inventory.Datafile
+{
+    [System.Serializable]
+    public class ItemVisual
+    {
+        [SerializeField] public int ItemId;
+        [SerializeField] public Sprite Icon;
+    }
+}

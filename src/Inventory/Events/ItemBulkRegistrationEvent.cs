@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Inventory.Events
+{
+    public class ItemBulkRegistrationEvent    
+    {
+        public int ItemStar;
+
+        public ItemBulkRegistrationEvent(int itemStar)
+        {
+            ItemStar = itemStar;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace LuckySummon.Data
+{
+    [CreateAssetMenu (fileName = "SumonBoxData" ,menuName = "Lucky Box DataBase")]
+    public class BoxDataBase : ScriptableObject
+    {
+        [SerializeField] public LuckySummonBoxData boxFree;
+        [SerializeField] public LuckySummonBoxData box20Gem;
+        [SerializeField] public LuckySummonBoxData box200Gem;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LuckySummon
+{
+    public class LuckyBox : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Common.Utilities;
+using LuckySummon;
+using UnityEngine;
+using LuckySummon.Data;
+
+public class LuckySummonManager : MonoBehaviour
+{
+    private void Init()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Empty marker type that implements IGameEvent and carries no data.
+ */
+using GameEvent.Contracts;
+
+namespace MainMenu
+{
+    public class BackToLastMenuScreenEvent : IGameEvent
+    {
+    }
+}

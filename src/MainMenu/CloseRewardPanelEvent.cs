@@ -1,0 +1,9 @@
+using GameEvent.Contracts;
+
+namespace MainMenu
+{
+    public class CloseRewardPanelEvent : IGameEvent
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Events;
+
+[System.Serializable]
+public class PlayerResourceWithValue
+{
+    public PlayerResourceType ResourceType;
+    public int Value;
+}

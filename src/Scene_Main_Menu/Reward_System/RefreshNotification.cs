@@ -1,0 +1,7 @@
+namespace Scene_Main_Menu.Reward_System
+{
+    public class RefreshNotification
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace Scene_Main_Menu.Special_Shop.Combo
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    class ComboItemUiHandler
+    {
+
+    }
+}

@@ -1,0 +1,28 @@
+namespace ShopHero2
+{
+    using Common.Utilities;
+    using CustomData.Json.GameData;
+    using Data;
+    using GameEvent.Events.Popup;
+    using GameUIPackage;
+    using Managers;
+    using Scene_Main_Menu.HeroShop;
+    using UniRx;
+    using UnityEngine;
+
+    public class HeroShop2Events
+    {
+    }
+
+    public struct HS2EventOnHeroCardSelected
+    {
+        public bool IsSelected;
+        public MinimalHeroData HeroData;
+
+        public HS2EventOnHeroCardSelected(bool isSelected, MinimalHeroData heroData)
+        {
+            IsSelected = isSelected;
+            HeroData = heroData;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Event AdmobManager listens for, carrying the delay given at construction in delayToShowAds.
+ */
+using GameEvent.Contracts;
+
+public class ShowInterAdsEvent : IGameEvent
+{
+    public float delayToShowAds;
+
+    public ShowInterAdsEvent(float delayShow)
+    {
+        this.delayToShowAds = delayShow;
+    }
+
+}

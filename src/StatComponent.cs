@@ -1,0 +1,16 @@
+using Fabric;
+using Sound;
+using UnityEngine;
+
+public class StatComponent : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+
+    void Update()
+    {
+    
+    }
+}
