@@ -1,6 +1,5 @@
 using Assets.Scripts.Inventory.UIControler;
 using Common.Utilities;
-using Extensions;
 using GDradaNo.ColleciIteamEvent.Models;
 using Hero.Models;
 using System.Collections.Generic;
@@ -85,11 +84,12 @@ public class CollectItemReceiptUi : MonoBehaviour
 
         var currentUiCounter = rewardUiList.Count;
         var currentItemCounter = itemCrafteds.Count;
+        var neededUiCounter = currentItemCounter + (heroCrafted != null && heroCrafted.id != Hero.Data.HeroId.None ? 1 : 0);
 
-        if (currentUiCounter < currentItemCounter)
+        if (currentUiCounter < neededUiCounter)
         {
             var newUiList = new List<IconClickable>();
-            TrashMan.AddMissingItemToList(currentUiCounter, currentItemCounter, itemPrefab, rewardContainer, out newUiList);
+            TrashMan.AddMissingItemToList(currentUiCounter, neededUiCounter, itemPrefab, rewardContainer, out newUiList);
             rewardUiList.AddRange(newUiList);
         }
 

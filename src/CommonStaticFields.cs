@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using DataModel.Quest;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Firebase.Auth;
 using GameEvent;
 using GameEvent.Events.Popup;
@@ -15,8 +12,6 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using Spine;
 using System;
-using ExplorerEvent;
-using ExplorerMessages;
 using Debug = UnityEngine.Debug;
 using Popup;
 
@@ -69,6 +64,11 @@ public class CommonStaticFields : MonoBehaviour
 	public const string move = "Move";
 
 	public const string die = "Die";
+
+	public const string ANIMATION_IDLE = idle;
+	public const string ANIMATION_MOVE = move;
+	public const string ANIMATION_DIE = die;
+	public const string ANIMATION_BORN = "Born";
 
 	public const string stun = "Stun";
 

@@ -6,7 +6,6 @@
  * through the event listeners registered in OnEnable. Gold changes published on the UniRx message
  * broker refresh only the blinking level-up highlight.
  */
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Utilities;
@@ -441,7 +440,7 @@ public class CreepDetailPanelUi : MonoBehaviour
             _textAttributeList[i].RefreshUi(keys[i], values[i].value + values[i].unit);
         }
 
-        _attrTextContainer.GetComponent<UpdateScrollSize>().UpdateSizeVerticalLayout(vertical: true, horizontal: false);
+        _attrTextContainer.GetComponent<UpdateScrollSize>().UpdateSizeVerticalLayout();
     }
 
     private void ClearAttributeText()

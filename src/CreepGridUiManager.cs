@@ -11,13 +11,10 @@ using CreepSystem.Manager;
 using CreepSystem.Models;
 using CreepSystem.UI_Manager;
 using Database;
-using Extensions;
 using GameEvent;
 using GameEvent.Events.Creep;
-using Hero.UI_Controler;
 using UIControlder;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class CreepGridUiManager : MonoBehaviour
 {

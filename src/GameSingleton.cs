@@ -5,13 +5,11 @@ using GameEvent.Events;
 using MainMenu;
 using PlayerData;
 using Platforms.Publish.Notification;
-using Platforms.Publish.In_app_Purchase;
 using QuestSystem;
 using Services;
 using Tutorial;
 using Common.Utilities;
 using Gameplay;
-using MainMenu.SpecialShop;
 
 public class GameSingleton : MonoBehaviour
 {

@@ -2,13 +2,9 @@ using Firebase.Database;
 using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events;
-using InGameLog;
 using UnityEngine;
-using TMPro;
 using Firebase;
-using Com.Js.LeaderBoard;
 using UnityEngine.UI;
-using Com.Js.LeaderBoard.Ui;
 using UniRx;
 using UnityEngine.SocialPlatforms;
 

@@ -1,7 +1,4 @@
-using Common.Utilities;
-using LuckySummon;
 using UnityEngine;
-using LuckySummon.Data;
 
 public class LuckySummonManager : MonoBehaviour
 {

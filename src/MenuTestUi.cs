@@ -2,19 +2,10 @@ using Common.Utilities;
 using Database;
 using GameEvent.Events;
 using Hero.Manager;
-using Hero.Models;
-using InGame.Battle.Logic.Entities;
 using PlayerData;
-using System;
-using GameEvent.Events.Popup;
 using Inventory.LogicManger;
-using Inventory.Models;
 using Managers.Inventory;
-using Models.Inventory;
-using PreparingScene.Filters;
-using RandomNameSpace;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class MenuTestUi : MonoBehaviour

@@ -7,7 +7,7 @@ public class ShowInterAdsEvent : IGameEvent
 {
     public float delayToShowAds;
 
-    public ShowInterAdsEvent(float delayShow)
+    public ShowInterAdsEvent(float delayShow = 0f)
     {
         this.delayToShowAds = delayShow;
     }

@@ -1,5 +1,3 @@
-using Fabric;
-using Sound;
 using UnityEngine;
 
 public class StatComponent : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Hero.Models;
-using InGame.Battle.Logic.Entities;
 using Inventory.Models;
 using Models.Inventory;
 using UnityEngine;

@@ -3,7 +3,6 @@
  * FloorClickEvent, turns the floor's hero list into BaseHero objects through the hero database,
  * and hands them to the enemy panel.
  */
-using BossSystem.Models;
 using BossSystem.UiControler;
 using Common.Utilities;
 using Database;

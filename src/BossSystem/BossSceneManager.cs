@@ -23,7 +23,6 @@ using PlayerData;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 namespace BossSystem
 {
@@ -192,7 +191,7 @@ namespace BossSystem
             var bossVisual = BossDatabaseManager.BossVisuals[_bossModel.BossId];
 
             TrashMan.DespawnAllChild(_bossVisualSlot);
-            GameObject hero = TrashMan.spawn(BossDatabaseManager.GetBossPrefabPath(_bossModel.BossId));
+            GameObject hero = TrashMan.spawn(BossDatabaseManager.GetBossPrefabPath(_bossModel.BossId, true));
             hero.transform.SetParent(_bossVisualSlot,false);
             hero.transform.localPosition = new Vector3(0,0,0);
             hero.transform.localScale = bossVisual.Scale;
@@ -212,7 +211,7 @@ namespace BossSystem
             _allyParty.listHeroes = new List<HeroUnitData>();
 
             foreach (var id in team) {
-                if(id==Hero.Data.HeroId.none) continue;
+                if(id==Hero.Data.HeroId.None) continue;
                 var hero =_heroManager.GetHero(id);
                 hero.HeroItems = Singleton<Managers.Inventory.InventoryManager>.Instance.GetHeroItems(id).Values.ToList();
                 var heroVisual = _heroDatabaseManager.HeroVisualsDataBase[id];

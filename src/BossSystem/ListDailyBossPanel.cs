@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using CommonComponents.Managers;
 using Database;
-using DailyRewards;
 using BossSystem.Data;
 using Common.Utilities;
 using GameEvent;
@@ -19,7 +18,6 @@ using DradaNo.Base.GameEvents;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 
 namespace BossSystem
 {

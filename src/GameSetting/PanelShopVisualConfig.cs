@@ -3,6 +3,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Common.Utilities;
 using Gameplay;
+using Services;
 namespace GameSetting
 {
     public class PanelShopVisualConfig : MonoBehaviour

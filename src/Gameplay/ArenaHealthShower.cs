@@ -1,7 +1,6 @@
 namespace Gameplay
 {
     using System.Collections;
-    using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
 

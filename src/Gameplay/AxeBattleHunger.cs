@@ -109,7 +109,7 @@ namespace Gameplay
         #region SPINE ANIMATION
         protected virtual void SetAnimation()
         {
-            var trackEntry = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.Attack, loop: false);
+            var trackEntry = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.Attack, isLoop: false);
             trackEntry.Event += EntryAtk_Event;
         }
 

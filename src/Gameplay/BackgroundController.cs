@@ -1,4 +1,3 @@
-using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 
 namespace Gameplay

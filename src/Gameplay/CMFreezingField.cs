@@ -11,7 +11,6 @@ namespace Gameplay {
     using UnityEngine;
     using Common.Utilities;
     using GameConfigs;
-    using Weltalio.Core.Service;
     using DG.Tweening;
     using GameEvent;
     using Common;
@@ -114,7 +113,7 @@ namespace Gameplay {
             switch (statType)
             {
                 case ECharacterStat.PhysicDamages:
-                    if (skillDamages.type == DamagesType.Physical)
+                    if (skillDamages.type == DamagesType.Physic)
                     {
                         // Rebuilds from the raw config value before applying stats, so modifiers
                         // act on the base value and do not stack on the previous result.

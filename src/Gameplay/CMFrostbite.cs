@@ -8,7 +8,6 @@ namespace Gameplay {
     using UnityEngine;
     using Common.Utilities;
     using GameConfigs;
-    using Weltalio.Core.Service;
     using DG.Tweening;
 
     public class CMFrostbite : HeroSkillDamage{

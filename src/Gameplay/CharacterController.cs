@@ -15,7 +15,7 @@ using Spine.Unity;
 
 namespace Gameplay
 {
-    public class CharacterController : MonoBehaviour, IController
+    public class CharacterController : MonoBehaviour, IController, ICharacterObject
     {
         [SerializeField] protected CharacterComponents components;
 
@@ -112,6 +112,24 @@ namespace Gameplay
                 if (isAlly) allyManager.BroastCastChangeEvent();
                 else enemyManager.BroastCastChangeEvent();
             }
+        }
+
+        public Action OnDieAction
+        {
+            get => actionOnDead;
+            set => actionOnDead = value;
+        }
+
+        public virtual void GetSilent(bool effectActivation)
+        {
+        }
+
+        public virtual void GetHardCC(EffectType effectType = EffectType.Stun)
+        {
+        }
+
+        public virtual void UnGetHardCC(EffectType effectType = EffectType.Stun)
+        {
         }
 
         public virtual void OnPointerDownSkill(int skillID)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Spine.Unity;
-using Stats.Managers;
-
 namespace Gameplay
 {
 	public class CreepComponents : CharacterComponents 

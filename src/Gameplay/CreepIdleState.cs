@@ -7,7 +7,7 @@ namespace Gameplay
     {
         private CreepController controller;
         private CreepSkillManager skillManager;
-        private Stats.Managers.CreepStatsManager statsManager;
+        private CreepStatsManager statsManager;
 
         private CreepAccostState accostState;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using CreepSystem.Models;
-using Gameplay.Managers;
-
 namespace Gameplay
 {
     public class CreepRedKnightCreateShield : CreepSkill

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Stats;
-using Stats.Models;
-
 namespace Gameplay
 {
     /// <summary>

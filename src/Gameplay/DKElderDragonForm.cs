@@ -172,7 +172,7 @@ namespace Gameplay
         #region SPINE ANIMATION
         protected virtual void SetAnimation()
         {
-            var trackEntry = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.None, loop: false);
+            var trackEntry = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.None, isLoop: false);
             trackEntry.Event += EntryAtk_Event;
             fxTransform.SetAnimation(true, "animation", false);
         }

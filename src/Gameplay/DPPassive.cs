@@ -10,7 +10,6 @@ namespace Gameplay {
     using UnityEngine;
     using Common.Utilities;
     using GameConfigs;
-    using Weltalio.Core.Service;
     using DG.Tweening;
     using GameEvent;
     using Common;

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using Common.Utilities;
 using Database;
-using Datatype;
 using GameEvent;
-using Inventory.Data;
 using Inventory.LogicManger;
 using Inventory.UIControler;
-using MapSystem.Data;
 using MapSystem.LogicManager;
-using MapSystem.UIController;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;

@@ -8,8 +8,6 @@ using Database;
 using GameEvent;
 using GameEvent.Contracts;
 using Managers.Inventory;
-using MapSystem.DataStructures;
-using MapSystem.Enums;
 using MapSystem.LogicManager;
 using QuestSystem;
 using Services;
@@ -67,6 +65,7 @@ namespace Gameplay
         public static GameplayManager Instance { get; private set; }
 
         public static bool isGameOver = false;
+        private bool isGameOverSent;
 
         public event HandleOnSomethingHappen tickTock = () => { };
         public event GameEvents gameEvent;
@@ -245,8 +244,9 @@ namespace Gameplay
 
                     case EGameplayEvents.AllyWin:
                     case EGameplayEvents.AllyLose:
-                        if (!isGameOver)
+                        if (!isGameOver && !isGameOverSent)
                         {
+                            isGameOverSent = true;
                             gameEvent(someEvent);
                             isGameOver = true;
                         }

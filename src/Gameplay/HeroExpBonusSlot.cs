@@ -5,7 +5,6 @@ using Database;
 using DG.Tweening;
 using GameConfigs;
 using GameSetting;
-using GameVisualConfigs;
 using Hero.Config;
 using Hero.Data;
 using Hero.Manager;

@@ -1,16 +1,9 @@
 using Common.Utilities;
 using Database;
-using DatabaseID;
-using Assets.Scripts.Common.Songs_System;
-using Assets.Scripts.ConfigsAndTables.Miscs;
-using Assets.Scripts.Data;
-using Assets.Scripts.Gameplay.Utilities;
-using Environment;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
 using PlayerData;
-using PlayerData.Modules;
 using Services;
 using GameConfigs;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using Framework;
 using UnityEngine;
 
 namespace Gameplay

@@ -41,7 +41,7 @@ namespace Gameplay
 			switch (statType)
 			{
 				case ECharacterStat.PhysicDamages:
-					if (skillDamages.type == DamagesType.Physical)
+					if (skillDamages.type == DamagesType.Physic)
 					{
 						skillDamages.value = damageData.GetIndexValue(skillLevel);
 						skillDamages = statManager.GetSkillDamageStruct(skillDamages);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Stats;
-
 namespace Gameplay
 {
     public class RedKnightShield : CreepSkill

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Gameplay.Managers;
-
 namespace Gameplay
 {
     public class RedKnightShieldController : IdleObjectController

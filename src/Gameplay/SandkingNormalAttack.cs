@@ -1,6 +1,4 @@
 namespace Gameplay {
-  using SavedData;
-  using Stores;
   using System.Collections;
   using System.Collections.Generic;
   using UnityEngine;
@@ -65,7 +63,7 @@ namespace Gameplay {
 
     IEnumerator DoBleedReceivers() {
       yield return CommonStaticFields.WaitForSeconds(.5f);
-      int receiverCount = bleedReceiver.Count;
+      int receiverCount = this.bleedReceiver.Count;
       SBleedReceiver bleedReceiver = new SBleedReceiver();
       while (receiverCount > 0) {
         for (int i = 0; i < receiverCount; i++) {

@@ -63,7 +63,7 @@ namespace Gameplay
             gameObject.SetActive(active);
         }
 
-        public void Init(Transform parent, bool active)
+        public void Init(Transform parent, bool active = false)
         {
             transform.SetParent(parent);
             animState = skeletonAnimation.AnimationState;

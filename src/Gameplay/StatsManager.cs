@@ -10,7 +10,6 @@
 #region Using
 using UnityEngine;
 using GameConfigs;
-using ValueType = GameConfigs.ValueType;
 using Common.Utilities;
 #endregion
 
@@ -223,6 +222,12 @@ namespace Gameplay
 			get {
 				textHealthHeightIndex = ++textHealthHeightIndex % 5;
 				return textHealthHeight + textHealthHeightIndex * 0.3f;
+			}
+		}
+
+		public virtual bool IsAlly {
+			get {
+				return false;
 			}
 		}
 

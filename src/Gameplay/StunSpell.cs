@@ -25,7 +25,7 @@ namespace Gameplay
 
         public override void OnTriggerSkill()
         {
-            targetTransform = EnemyManager.Instance.GetTheNearstTargetableHero();
+            targetTransform = EnemyManager.Instance.GetTheNearstTargetableHero(AllyManager.Instance.CurrentSelectedHero.GetXPosition());
             fxStun.transform.position = targetTransform.position;
             fxStun.Play();
             affecter.transform.position = targetTransform.position;

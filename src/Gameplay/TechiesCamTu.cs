@@ -1,6 +1,5 @@
 using Spine;
 using UnityEngine;
-using UnityEngine.Playables;
 using Event = Spine.Event;
 
 namespace Gameplay

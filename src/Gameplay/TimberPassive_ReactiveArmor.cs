@@ -1,4 +1,3 @@
-using Gameplay.Database;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,10 +1,6 @@
-using FiniteStateMachine;
-using Gameplay.Database;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Gameplay.SkillView; 
-
 namespace Gameplay
 {
     public class TimberSkill2_TheEqualizer : HeroSkillDamage

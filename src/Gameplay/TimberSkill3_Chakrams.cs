@@ -1,4 +1,3 @@
-using Gameplay.Database;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using FiniteStateMachine;
-using Gameplay.Database;
 using UnityEngine;
 using Gameplay.Valentine;
 
@@ -42,7 +40,7 @@ namespace Gameplay
             switch (statType)
             {
                 case ECharacterStat.PhysicDamages:
-                    if (skillDamages.type == DamagesType.Physical)
+                    if (skillDamages.type == DamagesType.Physic)
                     {
                         skillDamages.value = damageData.GetIndexValue(skillLevel);
                         skillDamages = statManager.GetSkillDamageStruct(skillDamages);

@@ -1,5 +1,3 @@
-using FiniteStateMachine;
-using Gameplay.Database;
 using UnityEngine; 
 
 namespace Gameplay

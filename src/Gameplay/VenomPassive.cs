@@ -1,4 +1,3 @@
-using Gameplay.Skill;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,4 +1,3 @@
-using Gameplay.Skill;
 using Spine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Gameplay.CreepSystem;
-using Gameplay.Skill;
 using Spine;
 using UnityEngine;
 using Event = Spine.Event;

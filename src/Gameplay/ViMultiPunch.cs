@@ -79,7 +79,7 @@ namespace Gameplay
 
         protected override void SetAnimation()
         {
-            Spine.TrackEntry entryAtk = controller.SetAnimation(skillNumber.GetSkillAnim(), AnimationType.None);
+            Spine.TrackEntry entryAtk = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.None);
             entryAtk.Event += EntryAtk_Event;
         }
 

@@ -39,7 +39,7 @@ namespace Gameplay
             if (!isReady)
             {
                 skillManager.TheNextCastingSkill = null;
-                controller.OnDoneCastSomeSkill();
+                controller.OnDoneCastSomeSkill(0);
                 return;
             }
             if (controller.isAutoMode)

@@ -115,7 +115,7 @@ namespace Gameplay
         {
             skillPharse = 0;
             currentSurfingTime = 0;
-            entryAtk = controller.SetAnimation(skillNumber.GetSkillAnim(), AnimationType.None);
+            entryAtk = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.None);
             entryAtk.MixDuration = 0;
             entryAtk.MixTime = 0;
             entryAtk.Event += EntryAtk_Event;

@@ -62,7 +62,7 @@ namespace Gameplay
 
         protected virtual void SetAnimation()
         {
-            Spine.TrackEntry entryAtk = controller.SetAnimation(skillNumber.GetSkillAnim(), AnimationType.Attack);
+            Spine.TrackEntry entryAtk = controller.SetAnimation(CommonStaticFields.GetSkillAnim(skillNumber), AnimationType.Attack);
             entryAtk.Event += EntryAtk_Event;
         }
 

@@ -1,6 +1,5 @@
 using Common.Utilities;
 using Database;
-using Inventory.Logic;
 using Managers.Inventory;
 using UnityEngine;
 using UnityEngine.UI;

@@ -32,7 +32,6 @@ using CongSyvazaChien.TowerSystem;
 using GameConfigs;
 using DradaNo.Base;
 using StarterPackSystem;
-using Stores;
 
 using Assets.Scripts.Platforms.Publish.Notification.LocalNotification;
 using Subscription.Logic;

@@ -1,16 +1,13 @@
-using System;
 using System.IO;
 using Common.Utilities;
 using GameConfigs;
 using GameEvent;
-using GameEvent.Events.Modal;
 using GameEvent.Events.Notification;
 using GameEvent.LuckySummonBox;
 using LuckySummon.Data;
 using Newtonsoft.Json;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 namespace LuckySummon
 {

@@ -1,4 +1,3 @@
-using System;
 using Hero.Data;
 using UnityEngine;
 

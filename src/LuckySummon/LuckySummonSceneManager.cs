@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameEvent;
 using LuckySummon.Data;
 using UnityEngine;
 

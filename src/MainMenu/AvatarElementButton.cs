@@ -1,6 +1,5 @@
 using System;
 using GameEvent;
-using Security;
 using UnityEngine;
 using UnityEngine.UI;
 

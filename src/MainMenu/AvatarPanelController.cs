@@ -1,5 +1,4 @@
 using Hero.Models;
-using InitScene.GameData;
 using MainMenu;
 using System.Collections.Generic;
 using UnityEngine;

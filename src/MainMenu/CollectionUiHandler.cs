@@ -1,8 +1,5 @@
 namespace MainMenu
 {
-    using CommonComponents;
-    using Database;
-    using GameEvent;
     using GameEvent.Events.Hero;
     using UnityEngine;
 

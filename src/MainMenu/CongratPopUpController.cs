@@ -3,7 +3,6 @@ using Common.Utilities;
 using GameEvent;
 using Inventory.Models;
 using MainMenu;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

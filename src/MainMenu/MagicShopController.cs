@@ -1,7 +1,6 @@
 using Database;
 using Inventory.LogicManger;
 using Inventory.Models;
-using Inventory.UI.SlotMenu;
 using Managers.Inventory;
 using MainMenu.MagicShop;
 using Services;
@@ -13,7 +12,6 @@ using Scene_Main_Menu.Special_Shop.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -128,20 +126,20 @@ namespace MainMenu
         public void BuySelectedItem()
         {
             CloseConfirmPanel();
-            if (playerManager.IsValueVaild(selectedItemData.priceID, selectedItemData.priceValue))
+            if (playerManager.IsValueVaild(itemDatabaseManager.GetResourceType(selectedItemData.priceID), selectedItemData.priceValue))
             {
                 if (inventoryManager.IsInventoryFull(selectedItemData.itemID, selectedItemData.itemCount))
                 {
                     return;
                 }
-                playerManager.ConsumeResourceValue(selectedItemData.priceID, -selectedItemData.priceValue);
+                playerManager.ConsumeResourceValue(itemDatabaseManager.GetResourceType(selectedItemData.priceID), -selectedItemData.priceValue);
                 inventoryManager.AddItem(selectedItemData.itemID, selectedItemData.itemCount);
 
                 listSlotItemUI[selectedSlotIndex].MarkThisSlotAsSold();
                 selectedItemState.isSold = true;
                 magicShopManager.MarkAItemAsSold(selectedSlotIndex);
                 
-                eventDispatcher.Dispatch(new ReportQuestDataEvent(QuestSystem.EQuestType.BuyMagicShop));
+                eventDispatcher.Dispatch(new ReportQuestDataEvent(QuestSystem.EQuestType.BuyMagicShop, 1));
                 var item = itemDatabaseManager.GetItemById(selectedItemData.itemID);
                 var itemDatas = new List<ItemIdWithvalue>();
                 itemDatas.Add(new ItemIdWithvalue{ ItemId = selectedItemData.itemID, ItemValue = selectedItemData.itemCount });
@@ -200,10 +198,10 @@ namespace MainMenu
                 eventDispatcher.Dispatch(new ShowToastEvent("Cannot refresh more today :)"));
                 return;
             }
-            if (playerManager.IsValueVaild(magicShopDatabase.RefreshPriceID, magicShopDatabase.RefreshPrice))
+            if (playerManager.IsValueVaild(itemDatabaseManager.GetResourceType(magicShopDatabase.RefreshPriceID), magicShopDatabase.RefreshPrice))
             {
                 magicShopManager.RefreshShopItemByGem();
-                playerManager.ConsumeResourceValue(magicShopDatabase.RefreshPriceID, -magicShopDatabase.RefreshPrice);
+                playerManager.ConsumeResourceValue(itemDatabaseManager.GetResourceType(magicShopDatabase.RefreshPriceID), -magicShopDatabase.RefreshPrice);
                 PresentShopUI();
                 PresentRefreshComponents();
             }

@@ -11,7 +11,7 @@ namespace MainMenu
         [SerializeField] private DateTime lastRefreshMoment = new DateTime();
 
         #region Getter and Setters
-        public MagicShopItemState[] ListSelectedItemIndex { get { return listSelectedItemIndex; } }
+        public MagicShopItemState[] ListSelectedItemIndex { get { return listSelectedItemIndex; } set { listSelectedItemIndex = value; } }
         public DateTime LastRefresh { get { return lastRefreshMoment; } set { lastRefreshMoment = value; } }
         public int RefreshedCount { get { return refreshedCount; } set { refreshedCount = value; } }
         #endregion

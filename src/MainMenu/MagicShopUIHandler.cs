@@ -1,21 +1,14 @@
-using FancyScrollView;
 using GameEvent;
 using GameEvent.Events.Common;
-using GameEvent.Events.SkillSelection;
-using Inventory.Creator;
 using Inventory.LogicManger;
 using Inventory.Models;
-using Inventory.UI.SlotMenu;
 using Managers.Inventory;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using GameEvent.Events.SkillSelection.SkillListUI;
 using Scene_Main_Menu.Special_Shop.Data;
 using UnityEngine.UI;
 
-using ScriptableObjects;
-using UI_Alerts;
 
 namespace MainMenu
 {

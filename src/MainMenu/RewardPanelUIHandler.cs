@@ -2,10 +2,8 @@ using System.Security;
 using Common.Utilities;
 using DG.Tweening;
 using GameEvent;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using UniRx;
 using DatabaseManager = Database.DatabaseManager;
 

@@ -5,7 +5,6 @@ using GameEvent;
 using PlayerData;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using DatabaseManager = Database.DatabaseManager;
 
 namespace MainMenu

@@ -3,22 +3,13 @@
  * per-slot state tying an offer to its database index.
  */
 using System;
-using AudioController;
-using Data.PlayerData;
 using GameEvent.Events;
 using Inventory.Models;
-using MainMenu.Controler;
-using SharedPool;
-using Sherbert.Framework.Binding;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using Sherbert.Framework.Generic;
-using InGame.SaveData;
 using Firebase.Analytics;
-using Datas;
 
 namespace MainMenu
 {

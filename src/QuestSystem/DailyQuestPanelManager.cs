@@ -1,7 +1,3 @@
-using Common.Utilities;
-using GameEvent.Contracts;
-using GameEvent.Events.Common;
-using QuestSystem;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -44,7 +40,7 @@ namespace QuestSystem
             base.OnEnable();
             StartCoroutine(DoCountDown());
 
-            Scene_Main_Menu.Other.ApplicationHandler.AddBackPressListenner(ClosePanel, gameObject);
+            ApplicationHandler.AddBackPressListenner(ClosePanel, gameObject);
         }
 
         private IEnumerator DoCountDown()

@@ -1,7 +1,4 @@
-using GameEvent;
-using GameEvent.Contracts;
 using GameEvent.Events.Common;
-using Scene_Main_Menu.Daily_Quest;
 using System.IO;
 using UnityEngine;
 
@@ -28,9 +25,9 @@ namespace QuestSystem
         }
         protected override void HandleOnReported(ReportQuestDataEvent @event)
         {
-            if (@event.QuestType >= EQuestType.ReachBlockLevel && @event.QuestType <= EQuestType.ReachBlockLevel + 9)
+            if (@event.QuestType >= EQuestType.StarChap1 && @event.QuestType <= EQuestType.StarChap10)
             {
-                int totalStar = Common.Utilities.Singleton<Database.DatabaseManager>.Instance.MapDatabaseManager.GetTotalStar((int)(@event.QuestType - EQuestType.ReachBlockLevel));
+                int totalStar = Common.Utilities.Singleton<Database.DatabaseManager>.Instance.MapDatabaseManager.GetTotalStar((int)(@event.QuestType - EQuestType.StarChap1));
                 playerMainQuestData.SetProgressForSpecificQuest(@event.QuestType, totalStar);
             }
             else

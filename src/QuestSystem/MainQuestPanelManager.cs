@@ -1,10 +1,4 @@
-using Common.Utilities;
-using GameEvent.Contracts;
-using GameEvent.Events.Common;
-using QuestSystem;
-using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace QuestSystem
 {
@@ -21,7 +15,7 @@ namespace QuestSystem
         protected override void OnEnable()
         {
             base.OnEnable();
-            Scene_Main_Menu.Other.ApplicationHandler.AddBackPressListenner(ClosePanel, gameObject);
+            ApplicationHandler.AddBackPressListenner(ClosePanel, gameObject);
         }
         protected virtual void OnDestroy()
         {

@@ -1,6 +1,4 @@
 using Common.Utilities;
-using GameEvent.Contracts;
-using GameEvent.Events.Common;
 using UnityEngine;
 
 namespace QuestSystem

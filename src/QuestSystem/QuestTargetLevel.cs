@@ -1,7 +1,6 @@
 /*
  * Pairs one quest target count with the reward for reaching it.
  */
-using UnityEngine;
 namespace QuestSystem
 {
    [System.Serializable]

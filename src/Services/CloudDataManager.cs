@@ -3,10 +3,8 @@ using Newtonsoft.Json;
 using System;
 using Common.Utilities;
 using GameEvent;
-using Stores;
 using System.Collections;
 using GameEvent.Events.Popup;
-using GameEvent.Events.Scene;
 using BestHTTP.Extensions;
 
 namespace Services
@@ -51,7 +49,7 @@ namespace Services
             }
             set
             {
-                if (string.IsNullOrEmpty(value.name) || string.Equals(userProfile.name, "Guest"))
+                if (string.IsNullOrEmpty(value.name) || string.Equals(value.name, "Guest"))
                 {
                     if (authenticationManager.IsAuthenticated)
                     {

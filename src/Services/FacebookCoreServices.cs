@@ -132,8 +132,12 @@ namespace Services
 
             MessageBroker.Default.Receive<FbInviteCallBack> ().Subscribe (HandleInviteCallback).AddTo (disposable);
             MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
-            MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
             MessageBroker.Default.Receive<FbShareResult> ().Subscribe (HandleSharePost).AddTo (disposable);
+        }
+
+        void OnDisable ()
+        {
+            disposable.Clear ();
         }
 
         private void HandleSharePost (FbShareResult fbShareResult)

@@ -359,7 +359,7 @@ namespace Services
         {
             TeamPvP pushingTeam = Singleton<DatabaseManager>.Instance.HeroDatabaseManager.GetPvpMinimalData();
             MatchResult match = new MatchResult(gameSingleton.AuthenticationManager.FirebaseUserID, pvpManager.PlayerSeasonInfo.name,
-                pvpManager.myTeam.team, pvpManager.OpponentUID, pvpManager.OpponentSeasonInfo.name, pvpManager.OpponentSeasonInfo.team, win1lose0);
+                pushingTeam.team, pvpManager.OpponentUID, pvpManager.OpponentSeasonInfo.name, pvpManager.OpponentSeasonInfo.team, win1lose0);
             string json = JsonUtility.ToJson(match);
 
             FirebaseDatabase.DefaultInstance
@@ -501,7 +501,7 @@ namespace Services
                if (task.Exception != null)
                {
                    Debug.LogErrorFormat("PushTeam Exception {0}", task.Exception);
-                   pvpManager.DispatchUpdateTeamResult(false);
+                   pvpManager.DispatchArenaBuffUpdated(false);
                }
                else
                {

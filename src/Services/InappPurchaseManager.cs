@@ -11,7 +11,6 @@ using Scene_Main_Menu.Special_Shop;
 using Scene_Main_Menu.Special_Shop.Data;
 using ShopHero2.Data;
 using Subscription.Logic;
-using UnityEngine.Purchasing.Extension;
 
 namespace Services
 {
@@ -404,6 +403,7 @@ namespace Services
                 }
                 else
                 {
+                    EventDispatcherPortal.Dispatch(new ShowProcessCoverEvent(false));
                 }
             }
             else
@@ -467,10 +467,7 @@ namespace Services
 
             if (!validPurchase)
             {
-				if (currentItem != null) {
-					currentItem.OnPurchaseCompleted ();
-					currentItem = null;
-				}
+				currentItem = null;
 
 				if (lastOrder != null) {	
 					lastOrder.ReceiveResult (1);

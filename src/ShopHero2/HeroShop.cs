@@ -1,12 +1,10 @@
 namespace ShopHero2
 {
     using Common.Utilities;
-    using CustomData.Json.GameData;
+    using Hero.Models;
     using Data;
     using GameEvent.Events.Popup;
-    using GameUIPackage;
     using Managers;
-    using Scene_Main_Menu.HeroShop;
     using UniRx;
     using UnityEngine;
 

@@ -8,7 +8,6 @@
  */
 using Common.Utilities;
 using Database;
-using Events;
 using Gameplay;
 using Hero.Manager;
 using Hero.UI_Controler;
@@ -23,7 +22,6 @@ using Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Extensions;
 using GameEvent;
 using Hero.Models;
 using Inventory.Models;
@@ -31,7 +29,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using Utilities;
 
 namespace StarterPackSystem
 {
@@ -215,13 +212,13 @@ namespace StarterPackSystem
         public void OnPackDisplayed()
         {
             long countDisplay =
-                PlayerManager.Instance.GetDatabase().PlayerResources.starterPackDisplayTime; //get old record
+                PlayerManager.Instance.GetDatabase().PlayerResources.starterPackDisplayCount; //get old record
 
             // Once the stored value reaches 3, further calls change nothing and skip the save.
             if (countDisplay < 3) //limit to 3 times
             {
                 countDisplay++; //update count time
-                PlayerManager.Instance.GetDatabase().PlayerResources.starterPackDisplayTime = countDisplay; //save
+                PlayerManager.Instance.GetDatabase().PlayerResources.starterPackDisplayCount = (int) countDisplay; //save
                 PlayerManager.Instance.GetDatabase().SaveData();
             }
         }
@@ -283,16 +280,15 @@ namespace StarterPackSystem
             PlayerManager _playerManager = PlayerManager.Instance;
 
             int displayCount = _playerManager.GetDatabase().PlayerResources.starterPackDisplayCount;
-            // The expiry count casts straight to the price enum, so tier 0 covers the first window
-            // and each expiry moves one tier on.
-            return (StarerPackPrice) displayCount;
+            // Tier 0 covers the first window and each expiry moves one tier on, up to the last tier.
+            return (StarerPackPrice) Mathf.Min(displayCount, (int) StarerPackPrice.StarterPack3);
         }
 
         public void OnPackagePurchased()
         {
-            // 999 keeps the count check in IsAvaiable false from now on; this method does not call
-            // SaveData itself.
+            // 999 keeps the count check in IsAvaiable false from now on.
             PlayerManager.Instance.GetDatabase().PlayerResources.starterPackDisplayCount = 999;
+            PlayerManager.Instance.GetDatabase().SaveData();
         }
     }
     

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GameEvent.Events.Battle;
-using GameEvent;
 using UnityEngine.UI;
-using Common;
-using GameEvent.Events.Hero;
 
 namespace Tutorial
 {

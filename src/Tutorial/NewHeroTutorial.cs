@@ -1,13 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using GameEvent.Events.Battle;
-using GameEvent;
 using UnityEngine.UI;
-using MainMenu;
-using Database;
-using Common;
 using Gameplay;
-using GameEvent.Events.Hero;
 
 namespace Tutorial
 {

@@ -1,11 +1,6 @@
-using UnityEngine;
 using System.Collections;
-using GameEvent.Events.Battle;
-using GameEvent;
-using UnityEngine.UI;
 using MainMenu;
 using Database;
-using Common;
 using Gameplay;
 
 namespace Tutorial

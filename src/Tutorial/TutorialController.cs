@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common;
 using Common.Utilities;
 using GameEvent;
 using System.Collections.Generic;

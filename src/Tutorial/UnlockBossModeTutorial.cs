@@ -1,7 +1,4 @@
-using UnityEngine;
-using GameEvent.Events.Battle;
 using GameEvent;
-using UnityEngine.UI;
 
 namespace Tutorial
 {

@@ -1,16 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using GameEvent.Events.Battle;
 using GameEvent;
-using UnityEngine.UI;
-using GameEvent.Events.MainMenu;
-using MainMenu;
 using GameEvent.Events.Creep;
-using Database;
-using GameEvent.Events.End;
-using Common;
 using Gameplay;
-using Hero.Data;
 using CreepSystem.Models;
 
 namespace Tutorial

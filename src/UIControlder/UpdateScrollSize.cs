@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using Extensions;
 using System;
 
 namespace UIControlder

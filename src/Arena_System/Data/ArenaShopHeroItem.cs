@@ -1,7 +1,6 @@
 using System;
 using Hero.Manager;
 using Hero.Models;
-using Inventory.Manager;
 using Services;
 using UniRx;
 using UnityEngine;

@@ -85,14 +85,14 @@ namespace Arena_System.Data
             {
                 var itemDatabaseManager = DatabaseManager.Instance.ItemDatabaseManager;
                 var itemData = itemDatabaseManager.GetItemById(ItemData.ItemId);
-                // Buff items need only enough medals; for any other item the result comes from the
-                // inventory check on ItemValue.
+                // Buff items need only enough medals; any other item also needs room in the
+                // inventory for ItemValue.
                 if (itemData is ArenaBuffItem)
                 {
                     return true;
                 }
 
-                return InventoryManager.Instance.IsInventoryFull(ItemData.ItemValue);
+                return !InventoryManager.Instance.IsInventoryFull(ItemData.ItemValue);
             }
             else
             {

@@ -5,7 +5,6 @@
  * PvPManager.CloseOfflineHistory.
  */
 using System.Collections.Generic;
-using Extensions;
 using GameEvent;
 using Services;
 using UIControlder;

@@ -9,7 +9,6 @@ using BossSystem.UiControler;
 using Common.Utilities;
 using CommonComponents.Managers;
 using Database;
-using Extensions;
 using GameEvent;
 using GameEvent.Events.Popup;
 using Gameplay;
@@ -159,7 +158,7 @@ namespace Arena_System.Ui
                     partyAllyDataGameplay.listArenaBuff = buffActive;
                     foreach (var heroId in team)
                     {
-                        if (heroId == HeroId.HeroNone) continue;
+                        if (heroId == HeroId.None) continue;
                         var heroItemsUseAlly = inventoryMgr.GetHeroItems(heroId).Values.ToList();
                         var heroAlly         = heroesDatabaseManager.GetHeroOwn(heroId);
                         heroAlly.HeroItems = heroItemsUseAlly;

@@ -3,7 +3,6 @@ using System.Text;
 using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;
 using Common.Utilities;
-using Extensions;
 using GameEvent;
 using UIControlder;
 using UniRx;

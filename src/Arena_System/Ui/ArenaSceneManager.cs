@@ -6,7 +6,6 @@ using GameEvent.Events;
 using GameEvent.Events.Common;
 using GameEvent.Events.Popup;
 using Hero.Manager;
-using InapppurchaseSystem;
 using Inventory.UIControler;
 using System.Collections;
 using UnityEngine;
@@ -15,7 +14,6 @@ using Services;
 using Arena_System.Logic;
 using UniRx;
 using System;
-using UnityEngine.Serialization;
 using Arena_System.Data;
 using PlayerData;
 

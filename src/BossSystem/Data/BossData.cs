@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using BossSystem.CloudData.Handler;
 using CreepSystem.Models;
 using DradaNo.Base;
-using DradaNo.Handler;
+using GameEvent;
 using Hero.Data;
 using Hero.Models;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.BossSystem.Data;
 using Common.Utilities;
-using CreepSystem.Handler;
 using CreepSystem.Models;
 using Database;
 using GameConfigs;
@@ -239,12 +238,14 @@ namespace BossSystem.Data
         public void SetDailyBossHp(int id, int hp)
         {
             _bossData.DailyBossdDataList[id].CurrentHp = hp;
+            SaveData();
             Singleton<EventDispatcher>.Instance.Dispatch(new RefreshDailyBossDataEvent());
         }
 
         public void SetEventBossHp(int id, int hp)
         {
             _bossData.EventBossData[id].CurrentHp = hp;
+            SaveData();
             MessageBroker.Default.Publish(new DradaNo.Base.GameEvents.RefreshEventBoss());
         }
 
@@ -271,6 +272,7 @@ namespace BossSystem.Data
                 default:
                     break;
             }
+            SaveData();
         }
 
         public int[] GetBossReward()
@@ -404,6 +406,7 @@ namespace BossSystem.Data
             var data = _bossData.DailyBossdDataList[id];
             var boss = GetDailyBoss();
             data.CurrentHp = boss[id].Attribute.Health;
+            SaveData();
             Singleton<EventDispatcher>.Instance.Dispatch(new RefreshDailyBossDataEvent());
         }
 

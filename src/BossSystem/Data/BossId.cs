@@ -1,5 +1,5 @@
 /*
- * Boss identifiers in declaration order; Event is last, with value 8.
+ * Boss identifiers in declaration order; Event has value 8 and the world boss, WBoss, follows it.
  */
 namespace BossSystem.Data
 {
@@ -13,6 +13,7 @@ namespace BossSystem.Data
         SandKing,
         Venomancer,
         Tidehunter,
-        Event
+        Event,
+        WBoss
     }
 }

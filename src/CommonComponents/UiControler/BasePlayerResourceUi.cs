@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GameEvent.Events;
 using PlayerData;
-using UIManager;
 
 namespace CommonComponents.UiControler
 {

@@ -1,35 +1,19 @@
 using System.Collections;
 using System.Linq;
-using Common;
-using Common.UI.Popup;
 using Common.Utilities;
-using CoreGame.Models;
 using GameEvent;
 using GameEvent.Events;
-using GameEvent.Events.Common;
 using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
-using GameEvent.Events.Popup;
-using Hero.TowerUpradeHero;
-using Hero.TowerUpradeHero.TowerUpgradeHeroConstantEvents;
 using Hero.Data;
-using Hero.Models;
-using Hero.Network.API;
 using Hero.UI_Controler;
 using Hero.UI_Controler.Popup;
-using Inventory.Models;
 using Inventory.UIControler;
-using Inventory.UIControler.StoragePanel;
-using JetBrains.Annotations;
 using Popup;
-using Scene_Main_Menu.Main_Menu;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Extensions;
 using Managers.Inventory;
-using NetWork.RestAPI;
-using UI_Controler.ElixirPack.Common;
 
 namespace CommonComponents.UiControler
 {

@@ -4,7 +4,6 @@
  * DEFAULT_HEIGHT.
  */
 using UnityEngine;
-using Extensions;
 using UnityEngine.UI;
 
 namespace CommonComponents.UiControler

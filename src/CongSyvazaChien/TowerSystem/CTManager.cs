@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.BossSystem.Data;
 using Assets.Scripts.Hero.Data;
-using Assets.Scripts.Hero.Managers;
-using Assets.Scripts.Hero.Models;
 using CongSyvazaChien.TowerSystem.Models;
 using CongSyvazaChien.TowerSystem.UiControler;
 using Common.Utilities;
-using Firebase.Database;
 using GameEvent.Events;
 using Gameplay;
 using Hero.Data;
-using Hero.Managers;
 using Hero.Models;
 using Managers.Inventory;
 using PlayerData;
-using PlayerData.Models;
 using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -316,7 +311,7 @@ namespace CongSyvazaChien.TowerSystem
         
         public bool CheckResourceToPlay(bool showPopupOutofResource = false)
         {
-            return PlayerManager.Instance.IsValueVail(database.ResourceToPlay, showPopupOutofResource);
+            return PlayerManager.Instance.IsValueVaild(database.ResourceToPlay, 1, showPopupOutofResource);
         }
 
         public void UnlockTower(TowerUserData towerData)
@@ -587,6 +582,7 @@ namespace CongSyvazaChien.TowerSystem
 
         public void ResetMapStarData()
         {
+            userData.MapStarData.Clear();
             foreach (CTMapModel mapData in database.MapDataList)
             {
                 userData.MapStarData.Add(0);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,7 +17,6 @@ using PlayerData;
 using QuestSystem;
 using UniRx;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Utilities = Common.Utilities;
 
 namespace CreepSystem.Manager

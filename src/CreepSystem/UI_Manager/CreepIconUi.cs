@@ -6,6 +6,7 @@
  */
 using Common.Utilities;
 using CreepSystem.Models;
+using GameEvent;
 using GameEvent.Events.Creep;
 using Hero.UI_Controler;
 using UnityEngine;

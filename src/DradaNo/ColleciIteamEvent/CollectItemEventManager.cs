@@ -83,28 +83,17 @@ namespace DradaNo.ColleciIteamEvent
             var idFromServer = RemoteSettings.GetString(
                 Singleton<GameConfigManager>.Instance.Config.EVENT_ID,
                 Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID);
-            if (!string.IsNullOrEmpty(idFromUserData))
+            if (idFromUserData != idFromServer &&
+                idFromServer != Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID)
             {
-                if (idFromUserData == idFromServer)
+                userData = new CollectItemEventUserData();
+                userData.eventId = idFromServer;
+                foreach (var receipt in database.Data)
                 {
+                    userData.exchangeRewardClaimCount.Add(receipt.Id, 0);
                 }
-                else
-                {
-                    if (idFromServer == Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID)
-                    {
-                    }
-                    else
-                    {
-                        userData = new CollectItemEventUserData();
-                        userData.eventId = idFromServer;
-                        foreach (var receipt in database.Data)
-                        {
-                            userData.exchangeRewardClaimCount.Add(receipt.Id, 0);
-                        }
 
-                        SaveUserData();
-                    }
-                }
+                SaveUserData();
             }
         }
 
@@ -169,7 +158,7 @@ namespace DradaNo.ColleciIteamEvent
             var inventory = Singleton<InventoryManager>.Instance;
             var playerManager = Singleton<PlayerManager>.Instance;
 
-            if (receipt.HeroCrafted != null && receipt.HeroCrafted.id != HeroID.None &&
+            if (receipt.HeroCrafted != null && receipt.HeroCrafted.id != Hero.Data.HeroId.None &&
                 Singleton<HeroManager>.Instance.IsContainHero(receipt.HeroCrafted.id))
             {
                 return false;
@@ -199,6 +188,7 @@ namespace DradaNo.ColleciIteamEvent
                 receipt.OnClaimReward();
                 var inventory = Singleton<InventoryManager>.Instance;
                 inventory.ConsumeItems(receipt.MaterialList);
+                Singleton<PlayerManager>.Instance.ConsumeResourceValue(receipt.CraftCostList);
                 userData.exchangeRewardClaimCount[receipt.Id] += 1;
                 SaveUserData();
                 MessageBroker.Default.Publish(new RefreshCollectionPanelEvent());

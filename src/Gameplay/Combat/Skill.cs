@@ -116,6 +116,18 @@ namespace Gameplay.Combat
         }
         #endregion
 
+        public virtual void AffectOnTarget(ISkillAffectReceiver affectReceiver)
+        {
+        }
+
+        public virtual void ReportTakenDamage(float value)
+        {
+        }
+
+        public virtual void OnFinishCausingDamage()
+        {
+        }
+
         public virtual void GetSkillLevel(int skillLevel)
         {
             this.skillLevel = skillLevel;

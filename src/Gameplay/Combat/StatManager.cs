@@ -1,6 +1,4 @@
 using System;
-using Fabric;
-using Sound;
 using UnityEngine;
 
 namespace Gameplay.Combat

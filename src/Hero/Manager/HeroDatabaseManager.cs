@@ -382,7 +382,7 @@ namespace Hero.Manager {
 		public BaseHero GetHeroById(HeroId heroId) {
 			BaseHero hero = AllHero [heroId].GetCopy ();
 			hero.ResetData ();
-			return AllHero[heroId].GetCopy();
+			return hero;
 		}
 
 		public BaseHero GetHeroOwn(HeroId id, bool isClone = true) {

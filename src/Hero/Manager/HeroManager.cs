@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Hero.Data;
-using Common;
 using Common.Utilities;
 using GameConfigs;
 using GameEvent;
@@ -12,12 +11,9 @@ using GameEvent.Events.Notification;
 using GameEvent.Events.Reward;
 using Hero.Data;
 using Hero.Models;
-using Models.Hero;
 using PlayerData;
 using UniRx;
-using UnityEngine;
 
-using Inventory.Models;
 using Managers.Inventory;
 using Scene_Main_Menu.Special_Shop.Data;
 using GameEvent.Events.Popup;
@@ -223,6 +219,7 @@ namespace Hero.Manager
             var id = hero.HeroId;
             if (!IsContainHero(id))
             {
+                hero.StandaloneSkillLevel();
                 _listHero[id] = hero;
                 _eventDispatcher.Dispatch(new AddHeroEvent(hero.HeroId));
                 _eventDispatcher.Dispatch(new RefreshHeroListEvent());
@@ -378,7 +375,6 @@ namespace Hero.Manager
                             MessageBroker.Default.Publish(new OpenMessagePopupEvent("Need more Hero Fragment"));
                             return;
                         }
-                        Singleton<InventoryManager>.Instance.ChangeItemValue(heroFragmentValue.ItemId, -heroFragmentValue.ItemValue, true);
 
                     }
                     if (_playerManager.IsValueVaild(ferentialUpgradeCostList, 1, false))
@@ -387,6 +383,8 @@ namespace Hero.Manager
                         hero.HeroLevel = 1;
                         hero.HeroExp = 0;
                         _playerManager.ConsumeResourceValue(ferentialUpgradeCostList, 1);
+                        if (heroFragmentValue != null && heroFragmentValue.ItemValue > 0)
+                            Singleton<InventoryManager>.Instance.ChangeItemValue(heroFragmentValue.ItemId, -heroFragmentValue.ItemValue, true);
                         _eventDispatcher.Dispatch(new RefreshHeroListEvent());
                         _eventDispatcher.Dispatch(new ReportQuestDataEvent(QuestSystem.EQuestType.UpgradeHero, 1));
                         _eventDispatcher.Dispatch(new Tutorial.TutorialClearStepsEvent(Tutorial.TutorialType.PowerUpHero));

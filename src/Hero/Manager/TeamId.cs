@@ -1,8 +1,6 @@
 /*
  * Names the five team slots a player keeps, one per game mode, numbered explicitly from 0 to 4.
  */
-using Datas;
-using Hero.Controler;
 
 namespace Hero.Manager
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Text;
-using Hero.Data;
-using UnityEngine;
 
 namespace Hero.Models
 {

@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using Hero.Manager;
 using UnityEngine;
-using CommonComponents.Managers;
 using CreepSystem.Manager;
 using CreepSystem.Models;
-using DG.Tweening;
-using Hero.Models;
 using Common.Utilities;
 using Database;
 using GameEvent;
-using GameEvent.Events.Creeps;
-using GameEvent.Events.UI;
-using UI;
 
 namespace Hero.UI_Controler
 {

@@ -1,26 +1,16 @@
-using System.Linq;
-using CommonComponents.UiControler;
-using DigitalOpus.MB.Core;
 using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
-using GameEvent.Events.ItemPanelUi;
-using GameEvent.Events.Popup;
 using Hero.Config;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler.Effects;
-using Inventory.Models;
 using Inventory.UIControler;
 using Models.Inventory;
 using QuestSystem;
-using system_;
 using Tutorial;
-using UI.UiControler;
-using UIControlder;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Hero.UI_Controler

@@ -1,7 +1,6 @@
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

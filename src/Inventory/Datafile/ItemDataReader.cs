@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Models.Inventory;
-using UnityEngine;
-using UnityEngine.Experimental.PlayerLoop;
 
 namespace Inventory.Datafile
 {

@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.Serialization;
-
 namespace Inventory.Events
 {
     public class ItemBulkRegistrationEvent    

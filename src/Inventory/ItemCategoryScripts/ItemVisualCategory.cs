@@ -1,6 +1,5 @@
 using DradaNo.Base;
 using Inventory.Datafile;
-using Inventory.Models;
 using Models.Inventory;
 using System.Collections.Generic;
 using UnityEngine;

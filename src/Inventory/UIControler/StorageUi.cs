@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Utilities;
 using GameConfigs;
 using GameEvent;
 using GameEvent.Events.Inventory;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common.Utilities;
 using Hero.Data;
-using UnityEngine;
 
 namespace LuckySummon.Data
 {

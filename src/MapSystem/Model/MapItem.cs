@@ -6,7 +6,6 @@
  * array it is given, and a getter returns the stored reference itself. A newly constructed MapItem
  * has no null collection fields.
  */
-using Common.SaveLoadSystem;
 using CreepSystem.Models;
 using Hero.Data;
 using MapSystem.LogicManager;

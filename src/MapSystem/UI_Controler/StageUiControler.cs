@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using Common.Utilities;
 using Database;
-using Extensions;
 using GameEvent.Events.Map;
 using MapSystem.LogicManager;
 using MapSystem.Model;

@@ -5,7 +5,6 @@ using GameEvent;
 using GameEvent.Events.HeroShop;
 using GameEvent.Events.Reward;
 using Hero;
-using Hero.Components;
 using UniRx;
 using Hero.Manager;
 using Hero.Models;
@@ -13,15 +12,9 @@ using Hero.UI_Controler;
 using Inventory.UIControler;
 using Popup;
 using Scene_Main_Menu.Special_Shop.Data;
-using UI_Control;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using Hero.ViewModel;
-using Scene_Main_Menu.HeroUI;
-using Skill.Models;
-using Common.Utilities.Spritesheet;
-using UnityEngine.Purchasing.MiniJSON;
 
 namespace Scene_Main_Menu.Special_Shop
 {

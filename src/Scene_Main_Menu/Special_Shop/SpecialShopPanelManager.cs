@@ -1,10 +1,8 @@
 using Assets.Scripts.GameEvent.Events.HeroShop;
 using Common.Utilities;
 using DG.Tweening;
-using Extensions;
 using GameEvent;
 using GameEvent.Events;
-using GameUIPackage;
 using MainMenu;
 using Managers;
 using Managers.Inventory;

@@ -1,6 +1,5 @@
 namespace Scene_Main_Menu.Special_Shop
 {
-    using GameUIPackage;
     using MainMenu;
     using UnityEngine;
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Utilities;
-using Common.Utilities.Spritesheet;
 using Database;
 using DG.Tweening;
-using Extensions;
 using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events;
@@ -15,7 +13,6 @@ using Hero.Manager;
 using Hero.Models;
 using Scene_Main_Menu.Special_Shop.Data;
 using UniRx;
-using UI_Control.HeroShop;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -84,8 +81,12 @@ namespace Scene_Main_Menu.Special_Shop
                 for (var i = 0; i < rangeNum; i++)
                 {
                     heroSlots.Add(AddItem());
+                }
+
+                for (var i = 0; i < realConvertedHeroesCount; i++)
+                {
                     var slotHero = heroSlots[i];
-                    if (i < realConvertedHeroesCount && heroItemConverted[i].HeroStar <= 5)
+                    if (heroItemConverted[i].HeroStar <= 5)
                     {
                         slotHero.gameObject.SetActive(true);
                         slotHero.Hero = heroItemConverted[i];

@@ -1,7 +1,5 @@
 using Common.Utilities;
-using CustomData.Json.GameData;
 using Hero.Models;
-using Inventory.RewardPackSystem;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -3,17 +3,12 @@
  * SubscriptionType, and two signals without payload that refresh or show the subscription panel.
  */
 using Common.Utilities;
-using Cysharp.Threading.Tasks;
-using Events;
-using Extensions;
 using GameEvent;
 using Inventory.Models;
 using PlayerData;
-using Popup.UpgradeSuccessPopup;
 using Scene_Main_Menu;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Utilities;
 
 namespace Subscription.Logic
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Tower.Data;
 using Common.Utilities;
 using GameConfigs;

@@ -4,7 +4,6 @@
  * together with the row's border anchor, so the list and the enemy preview can react.
  */
 using System.Collections.Generic;
-using Extensions;
 using Tower.Logic;
 using UnityEngine;
 using UnityEngine.UI;

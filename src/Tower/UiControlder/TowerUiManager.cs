@@ -2,7 +2,7 @@
  * Builds and maintains the scrolling list of floor rows. Refresh grows the row pool from a prefab
  * to match the floor data and refreshes or hides each row; a frame later it scrolls to the current
  * floor and selects it. A floor tap moves a shared highlight border onto the tapped row, and
- * FloorDataChanged refreshes only the matching row.
+ * FloorDataChanged refreshes the matching row, or every row for -1.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +13,6 @@ using System;
 using UniRx;
 using Models;
 using Common;
-using Extensions;
 
 namespace Tower.UiControlder
 {
@@ -69,6 +68,9 @@ namespace Tower.UiControlder
 
             List<FloorData> floorData = TowerManager.Instance.FloorDataList;
             int floorClear = TowerManager.Instance.UserData.CurrentFloorCleared;
+
+            // -1 stands for every floor.
+            if (floorId == -1) { Refresh(); return; }
 
             for (int i = 0; i < floorUiList.Count; i++)
             {

@@ -11,7 +11,6 @@ using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;
 using Common.Utilities;
 using Database;
-using Extensions;
 using Inventory.LogicManger;
 using UniRx;
 using UnityEngine;

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Common.Utilities;
-using UIControler;
 using Database;
 using Hero.UI_Controler;
 using Hero.Manager;

@@ -2,13 +2,9 @@ using System;
 using Arena_System.Data;
 using Arena_System.Logic;
 using GameEvent;
-using GameEvent.Events.Shop;
-using GameSetting;
-using Managers.UI;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 
 namespace Arena_System.Ui.Shop

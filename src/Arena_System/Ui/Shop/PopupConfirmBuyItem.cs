@@ -1,11 +1,9 @@
 using Arena_System.Data;
 using Common.UI.Popup;
-using Inventory.Base;
 using Inventory.LogicManger;
 using Inventory.UIControler;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 namespace Arena_System.Ui.Shop
 {

@@ -1,19 +1,15 @@
 #region Library
 
-using Arena_System.Database;
 using Arena_System.Logic;
 using Arena_System.Ui;
 using Assets.Scripts.DradaNo.Base.GameEvents;
 using MapSystem.DataBase;
-using Assets.Scripts.MapSystem.UI_Controler.ArenaPopup;
 using Assets.Scripts.MapSystem.UI_Controler.ChestReward;
 using Assets.Scripts.Platforms.Publish.Facebook;
-using Battle;
 using Common.Utilities;
 using CreepSystem;
 using CreepSystem.Manager;
 using Database;
-using Extensions;
 using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events.Common;
@@ -26,7 +22,6 @@ using DradaNo.Cristmas.Ui;
 using DradaNo.SubEvents.HeroPackWithLimitTime.Ui;
 using Hero;
 using Hero.Manager;
-using Holoville.HOTween.Components;
 using Inventory.LogicManger;
 using Inventory.Models;
 using LuckySummon.Ui;
@@ -35,13 +30,10 @@ using Scene_Main_Menu.Special_Shop.Combo;
 using Services;
 using Spell;
 using Spell.Logic;
-using Spell.Managers;
 using StarterPackSystem;
 using Subscription.Logic;
 using System;
 using UI;
-using UI.Common;
-using UI.MapSelect;
 using UniRx;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scene_Main_Menu.Special_Shop.View.Scripts;
 using UnityEngine;
 
 namespace DradaNo.Base.Data

@@ -1,5 +1,4 @@
 using DradaNo.Base.GameEvents;
-using Extensions;
 using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;

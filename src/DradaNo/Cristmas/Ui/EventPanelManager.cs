@@ -8,7 +8,6 @@ using DradaNo.Base.GameEvents;
 using DradaNo.Base.Ui;
 using DradaNo.ColleciIteamEvent;
 using DradaNo.IAPEvent.Logics;
-using DradaNo.IAPEvent.Ui;
 using DradaNo.SubEvents.NoelBoss.Logics;
 using Scene_Main_Menu.Collection_System.Scripts.ItemCollection;
 using UniRx;

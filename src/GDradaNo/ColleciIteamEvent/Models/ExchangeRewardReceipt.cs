@@ -10,7 +10,6 @@ using Hero.Manager;
 using Hero.Models;
 using Managers.Inventory;
 using Scene_Main_Menu.Special_Shop.Data;
-using Scene_Main_Menu.Special_Shop.View.Scripts;
 using UniRx;
 using UnityEngine;
 
@@ -42,7 +41,7 @@ namespace GDradaNo.ColleciIteamEvent.Models
                 MessageBroker.Default.Publish(new OpenPopupShowRewardV1Event(itemsCrafted, false));
             }
 
-            if (heroCrafted != null && heroCrafted.id != HeroID.None)
+            if (heroCrafted != null && heroCrafted.id != Hero.Data.HeroId.None)
             {
                 HeroManager.Instance.AddHero(heroCrafted.id, heroCrafted.star, heroCrafted.level, heroCrafted.skillLevel, false);
                 EventDispatcherPortal.Dispatch(new ShowPopupHero(heroCrafted.id, heroCrafted.star, heroCrafted.level));

@@ -4,7 +4,6 @@ using GameEvent.Events.Inventory;
 using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
@@ -10,13 +9,10 @@ using Inventory.Models;
 using UniRx;
 using GameEvent;
 using GameEvent.Events;
-using System.Linq;
-using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
 using GameEvent.Events.Popup;
 using Managers.Inventory;
 using Inventory.Events;
-using Extensions;
 namespace Inventory.UIControler.StoragePanel
 {
     public class StorageUiPageControler : MonoBehaviour
@@ -440,7 +436,7 @@ namespace Inventory.UIControler.StoragePanel
         public void RefreshCurrentPage()
         {
             GetItemListData();
-            if (currentPage > numberPage) currentPage = numberPage;
+            if (currentPage >= numberPage) currentPage = numberPage - 1;
             RefreshButtonState();
             textNumberSlot.text = string.Format("{0}/{1}", currentPage + 1, numberPage);
 

@@ -9,7 +9,6 @@
  */
 using Common.Utilities;
 using Database;
-using Extensions;
 using GameConfigs;
 using GameEvent;
 using GameEvent.Events.Map;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Inventory.UIControler;
-using Inventory.Models;
 using UniRx;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ namespace Scene_Main_Menu.Special_Shop.Combo
     using UnityEngine.UI;
     using System.Collections.Generic;
     using Scene_Main_Menu.Special_Shop.Data;
-    using Extensions;
     using Database;
     public class ComboBonusResourceHandler : MonoBehaviour
     {

@@ -2,13 +2,9 @@ namespace Scene_Main_Menu.Special_Shop.Combo
 {
     using Common.Utilities;
     using Database;
-    using Extensions;
     using GameEvent.Events.Reward;
-    using Hero.Manager;
-    using Hero.Models;
+    using global::Hero.Manager;
     using Inventory.LogicManger;
-    using Inventory.Models;
-    using Inventory.TemplateModel;
     using UniRx;
     using UnityEngine;
     using UnityEngine.UI;
@@ -22,7 +18,7 @@ namespace Scene_Main_Menu.Special_Shop.Combo
     public class ComboPanelUiHandler : MonoBehaviour, IAPOrder
     {
         [SerializeField]
-        private Hero.UI_Controler.HeroShowupManager heroShowup;
+        private global::Hero.UI_Controler.HeroShowupManager heroShowup;
         
         [SerializeField]
         private ComboBonusResourceHandler bonusUiHanlder;
@@ -95,7 +91,7 @@ namespace Scene_Main_Menu.Special_Shop.Combo
             btnBuy.interactable = heroManager.IsContainHero(currentComboData.HeroId) == false;
 
             var currentItemList = this.itemDatabaseManager.GetItemList(currentComboData.Items.ToArray());
-            var currentHero = heroDatabaseManager.GetHero(currentComboData.HeroId, currentComboData.Star, currentComboData.Level, currentItemList, skillLevels: currentComboData.SkillLevels);
+            var currentHero = heroDatabaseManager.GetHero(currentComboData.HeroId, currentComboData.Star, currentComboData.Level, currentItemList, skillLevel: currentComboData.SkillLevels);
             heroShowup.CurrentHero = currentHero;
             Observable.TimerFrame(2, FrameCountType.Update).Subscribe(l => {
                 heroShowup.RefreshItem(currentItemList);

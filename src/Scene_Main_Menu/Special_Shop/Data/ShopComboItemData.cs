@@ -4,10 +4,7 @@ namespace Scene_Main_Menu.Special_Shop.Data
     using Database;
     using GameEvent.Events;
     using GameEvent.Events.Reward;
-    using Hero.Data;
-    using Hero.Models;
-    using Inventory.Models;
-    using Inventory.TemplateModel;
+    using global::Hero.Data;
     using System;
     using System.Collections.Generic;
     using UniRx;
@@ -147,8 +144,8 @@ namespace Scene_Main_Menu.Special_Shop.Data
         {
             MessageBroker.Default.Publish(new Assets.Scripts.DradaNo.Base.GameEvents.RecordIAPMissionProgressEvent(
                 DradaNo.Base.IAPMissionType.PurchaseCombo, 1));
-            var hero = DatabaseManager.Instance.HeroDatabaseManager.GetHero(heroId, star, level, skillLevels: skillLevels);
-            Common.Utilities.Singleton<Hero.Manager.HeroManager>.Instance.AddHero(hero);
+            var hero = DatabaseManager.Instance.HeroDatabaseManager.GetHero(heroId, star, level, skillLevel: skillLevels);
+            Common.Utilities.Singleton<global::Hero.Manager.HeroManager>.Instance.AddHero(hero);
             GameEvent.EventDispatcherPortal.Dispatch(new ShowPopupHero(hero.HeroId, hero.HeroStar, hero.HeroLevel));
             Common.Utilities.Singleton<Managers.Inventory.InventoryManager>.Instance.SetItemsForHero(hero.HeroId, this.items);
             for (var i = 0; i < bonusResources.Count; i++)

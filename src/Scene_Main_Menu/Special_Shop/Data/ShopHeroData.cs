@@ -5,8 +5,7 @@ namespace Scene_Main_Menu.Special_Shop.Data
     using GameEvent;
     using GameEvent.Events;
     using GameEvent.Events.Reward;
-    using Hero.Data;
-    using Hero.Models;
+    using global::Hero.Data;
     using System;
     using System.Collections.Generic;
     using UniRx;
@@ -21,8 +20,8 @@ namespace Scene_Main_Menu.Special_Shop.Data
 
         public void OnPurchaseCompleted()
         {
-            var hero = DatabaseManager.Instance.HeroDatabaseManager.GetHero(id, heroStar, heroLevel, skillLevels: skillLevel);
-            Common.Utilities.Singleton<Hero.Manager.HeroManager>.Instance.AddHero(hero);
+            var hero = DatabaseManager.Instance.HeroDatabaseManager.GetHero(id, heroStar, heroLevel, skillLevel: skillLevel);
+            Common.Utilities.Singleton<global::Hero.Manager.HeroManager>.Instance.AddHero(hero);
             GameEvent.EventDispatcherPortal.Dispatch(new ShowPopupHero(hero.HeroId, hero.HeroStar, hero.HeroLevel));
         }
     }

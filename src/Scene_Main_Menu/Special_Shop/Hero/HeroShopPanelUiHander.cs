@@ -1,14 +1,10 @@
 using System;
-using Common.Scripts.Utilities;
 using Common.Utilities;
 using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events;
-using GameEvent.Events.PlayerResource;
 using Hero.Manager;
 using JetBrains.Annotations;
-using UI.UITooltip;
-using UI_Control;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,15 +6,12 @@ using GameEvent.Events.HeroShop;
 using GameEvent.Events.Reward;
 using Hero.Manager;
 using Inventory.UIControler;
-using PopUpScript;
 using Popup;
 using Scene_Main_Menu.Special_Shop.Special;
 using UniRx;
 using UnityEngine;
-using Extensions;
 using Database;
 using Common.Utilities;
-using GameEvent.Events.PlayerResource;
 
 namespace Scene_Main_Menu.Special_Shop.Hero
 {

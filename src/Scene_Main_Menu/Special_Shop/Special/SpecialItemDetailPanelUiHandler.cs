@@ -3,7 +3,6 @@ namespace Scene_Main_Menu.Special_Shop.Special
     using Common.Utilities;
     using Database;
     using DG.Tweening;
-    using Extensions;
     using GameEvent;
     using GameEvent.Events.HeroShop;
     using GameEvent.Events.Popup;

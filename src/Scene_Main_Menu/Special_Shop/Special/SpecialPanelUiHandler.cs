@@ -4,8 +4,6 @@ namespace Scene_Main_Menu.Special_Shop.Special
     using Common.Utilities;
     using Data;
     using Database;
-    using Extensions;
-    using GameData;
     using GameEvent;
     using PlayerData;
     using UIControlder;

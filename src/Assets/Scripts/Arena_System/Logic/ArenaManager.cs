@@ -17,7 +17,6 @@ using Database;
 using GameEvent;
 using GameEvent.Events.Popup;
 using Managers.Inventory;
-using Managers.PlayerData;
 using Services;
 using UniRx;
 using UnityEngine;
@@ -41,7 +40,7 @@ namespace Assets.Scripts.Arena_System.Logic
         private bool needLoadHistory = false;
         public int FindCount { get; set; } = 0;
         private ArenaBuffDataFile arenaBuffDataFile;
-        private Inventory.LogicManger.ItemDatabaseManager itemDatabaseManager;
+        private global::Inventory.LogicManger.ItemDatabaseManager itemDatabaseManager;
         private bool isShowedHistory = false;
 
         /// <summary>

@@ -1,6 +1,5 @@
 using GameEvent.Events.Popup;
 using GameEvent.Events;
-using SoundEngine;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +15,7 @@ namespace Assets.Scripts.CommonComponents.UiControler
         public void ShowMessage()
         {
 
-            MessageBroker.Default.Publish(new GameEvent.Events.Popup.OpenMessagePopupEvent(GameSettingManager.GetString(this.messageKey)));
+            MessageBroker.Default.Publish(new global::GameEvent.Events.Popup.OpenMessagePopupEvent(GameSettingManager.GetString(this.messageKey)));
 
         }
     }

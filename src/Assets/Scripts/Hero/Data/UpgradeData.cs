@@ -1,4 +1,3 @@
-using Scene_Main_Menu.Special_Shop.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -102,7 +102,7 @@ namespace Scene_Main_Menu.Collection_System.Scripts.ItemCollection
 
         public void InitData()
         {
-            MapDataBase mapDatabase = Resources.Load("MapDataBase") as MapDataBase;
+            MapDatabase mapDatabase = Resources.Load("MapDataBase") as MapDatabase;
             ItemVisualCategory itemVisualCategory = Resources.Load("Data/ItemData/Item Visuals") as ItemVisualCategory;
             
             ItemData = new List<ItemCollectionModel>();

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Inventory.UIControler;
 using Common.UI;
 using Inventory.LogicManger;
 using Inventory.Models;
-using Scene_Main_Menu.Collection_System.Scripts.MonsterCollection;
-using Scene_Main_Menu.Init_System.Scripts.UpGradeSystem;
-using UIControlder;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 
 namespace Scene_Main_Menu.Collection_System.Scripts.ItemCollection

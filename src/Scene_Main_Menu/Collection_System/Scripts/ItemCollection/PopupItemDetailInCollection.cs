@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Assets.Scripts.Inventory.UIControler;
 using Common.Utilities;
 using CommonComponents.UiControler;
-using Inventory.LogicManger;
 using Inventory.Models;
 using Inventory.UIControler;
 using MapSystem.LogicManager;
-using Scene_Main_Menu.Init_System.Scripts.InventorySystem.TabHandle.Equipment;
 using UIControlder;
 using UniRx;
 using UnityEngine;

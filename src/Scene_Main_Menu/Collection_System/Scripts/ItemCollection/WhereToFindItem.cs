@@ -1,8 +1,3 @@
-using GameEvent;
-using GameEvent.Events;
-using MapSystem.DataBase;
-using MapSystem.Model;
-using Scene_Main_Menu.Collection_System.Scripts.MonsterCollection;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,7 +8,6 @@
  */
 using Common.Utilities;
 using Database;
-using Extensions;
 using GameEvent;
 using Inventory.UIControler;
 using MapSystem.DataBase;
@@ -86,7 +85,7 @@ namespace Assets.Scripts.MapSystem.UI_Controler.ChestReward
                 // When there are more items than slots, extra icon objects are created from
                 // itemPrefab and returned through defSoundNeed. They are added to the cached list,
                 // so the number of slots grows across refreshes and never shrinks.
-                TrashMan.AddMissingItemToList(iconVisualList.Count, soundCount, itemPrefab, rewardContainer, out defSoundNeed, Vector3.one);
+                TrashMan.AddMissingItemToList(iconVisualList.Count, soundCount + (heroReward.Id != global::Hero.Data.HeroId.None ? 1 : 0), itemPrefab, rewardContainer, out defSoundNeed, Vector3.one);
 
                 iconVisualList.AddRange(defSoundNeed);
 
@@ -103,7 +102,7 @@ namespace Assets.Scripts.MapSystem.UI_Controler.ChestReward
 
                 // A hero reward takes the slot right after the last item and turns it back on
                 // after the loop has hidden it.
-                if (chestData.Hero.Id != Hero.Data.HeroId.None)
+                if (chestData.Hero.Id != global::Hero.Data.HeroId.None)
                 {
                     iconVisualList[soundCount].ShowIcon(heroReward.Id, heroReward.HeroStar, heroReward.HeroLevel);
                     iconVisualList[soundCount].SetActive(true);

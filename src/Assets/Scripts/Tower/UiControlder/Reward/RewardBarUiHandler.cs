@@ -3,10 +3,6 @@
  * gem price texts. No behaviour is defined on it.
  */
 using System.Collections.Generic;
-using Common.Utilities;
-using Database;
-using DG.Tweening;
-using Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Inventory.UIControler;
 using Common.Utilities;
 using Database;
-using Extensions;
 using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Hero;
@@ -189,10 +188,10 @@ namespace Assets.Scripts.MapSystem.UI_Controler.PrepareBattlePanel.EnemyInfo
             }
 
             var hero = heroDatabaseManager.GetHero(
-                id: heroDataInMap.Id,
-                star: heroDataInMap.HeroStar,
+                heroId: heroDataInMap.Id,
+                upgradeLevel: heroDataInMap.HeroStar,
                 level: heroDataInMap.HeroLevel,
-                itemList: heroItem,
+                items: heroItem,
                 skillLevel: heroDataInMap.HeroSkillLevel
             );
 

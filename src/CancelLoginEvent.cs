@@ -1,0 +1,8 @@
+/*
+ * Sent when a sign-in attempt ends, with or without success, so the waiting UI closes.
+ */
+using GameEvent.Contracts;
+
+public class CancelLoginEvent : IGameEvent
+{
+}

@@ -1,0 +1,5 @@
+public enum AnchorPresets
+{
+    MiddleCenter,
+    StretchAll
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameMainCanvas : MonoBehaviour
+{
+    public static Transform Instance { get; private set; }
+
+    private void Awake()
+    {
+        Instance = transform;
+    }
+}

@@ -1,0 +1,5 @@
+using GameEvent.Contracts;
+
+public class LinkingAccountEvent : IGameEvent
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// A manager held by GameSingleton; nothing calls it.
+public class RestoreManager : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Common.Pooling
+{
+    [Serializable]
+    public class ObjectPoolItem
+    {
+        public GameObject objectToPool;
+    }
+}

@@ -1,0 +1,6 @@
+namespace CongSyvazaChien.TowerSystem.UiControler
+{
+    public class CTEventSkillLevelUp
+    {
+    }
+}

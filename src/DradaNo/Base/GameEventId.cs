@@ -1,0 +1,11 @@
+namespace DradaNo.Base
+{
+    public enum GameEventId
+    {
+        None,
+        Cristmas,
+        NewYear,
+        TimeLimitSale,
+        Valentine
+    }
+}

@@ -1,0 +1,9 @@
+namespace DradaNo.Base
+{
+    // What an IAP mission counts.
+    public enum IAPMissionType
+    {
+        None,
+        PurchaseCombo
+    }
+}

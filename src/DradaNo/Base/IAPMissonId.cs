@@ -1,0 +1,9 @@
+namespace DradaNo.Base
+{
+    public enum IAPMissonId
+    {
+        Mission1,
+        Mission2,
+        Mission3
+    }
+}

@@ -1,0 +1,10 @@
+namespace DradaNo.Base
+{
+    public enum SubEventId
+    {
+        None,
+        ExchangeItem,
+        IapMisson,
+        NoelBoss
+    }
+}

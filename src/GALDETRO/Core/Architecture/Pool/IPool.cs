@@ -1,0 +1,6 @@
+namespace GALDETRO.Core.Architecture.Pool
+{
+    public interface IPool<T>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameEvent.Contracts
+{
+    public interface IGameEvent
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Boss
+{
+    public class RefreshDailyBossDataEvent : IGameEvent
+    {
+    }
+}

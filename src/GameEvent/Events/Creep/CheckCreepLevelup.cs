@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Creep
+{
+    public class CheckCreepLevelup : IGameEvent
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using Hero.Data;
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Hero
+{
+    public class AddHeroEvent : IGameEvent
+    {
+        public HeroId HeroId;
+
+        public AddHeroEvent(HeroId heroId)
+        {
+            HeroId = heroId;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Hero
+{
+    public class HeroDataLoadedEvent : IGameEvent
+    {
+    }
+}

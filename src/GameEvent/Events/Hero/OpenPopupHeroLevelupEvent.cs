@@ -1,0 +1,14 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Hero
+{
+    public class OpenPopupHeroLevelupEvent : IGameEvent
+    {
+        public int ExpItemId;
+
+        public OpenPopupHeroLevelupEvent(int expItemId = 0)
+        {
+            ExpItemId = expItemId;
+        }
+    }
+}

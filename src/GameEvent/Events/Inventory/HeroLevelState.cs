@@ -1,0 +1,8 @@
+namespace GameEvent.Events.Inventory
+{
+    public enum HeroLevelState
+    {
+        Normal,
+        MaxLevel,
+    }
+}

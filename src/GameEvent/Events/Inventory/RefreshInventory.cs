@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Inventory
+{
+    public class RefreshInventory : IGameEvent
+    {
+    }
+}

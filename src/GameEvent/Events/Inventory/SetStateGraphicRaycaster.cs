@@ -1,0 +1,14 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Inventory
+{
+    public class SetStateGraphicRaycaster : IGameEvent
+    {
+        public bool Enable;
+
+        public SetStateGraphicRaycaster(bool enable)
+        {
+            Enable = enable;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.LuckySummonBox
+{
+    public class ClosePopupShowRewardEvent : IGameEvent
+    {
+    }
+}

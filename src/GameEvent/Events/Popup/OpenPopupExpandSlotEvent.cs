@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Popup
+{
+    public class OpenPopupExpandSlotEvent : IGameEvent
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using GameEvent.Contracts;
+using Hero.Data;
+
+namespace GameEvent.Events.Popup
+{
+    public class OpenPopupUpgradeHeroEvent : IGameEvent
+    {
+        public HeroId CurrentHeroId;
+
+        public OpenPopupUpgradeHeroEvent(HeroId currentHeroId)
+        {
+            CurrentHeroId = currentHeroId;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum AnimationType
+    {
+        None, Attack, Movement
+    }
+}

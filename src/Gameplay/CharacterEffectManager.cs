@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+    public class CharacterEffectManager : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gameplay.Combat
+{
+    public interface IAnimationComponent : ICharacterComponent
+    {
+    }
+}

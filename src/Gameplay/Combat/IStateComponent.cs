@@ -1,0 +1,7 @@
+namespace Gameplay.Combat
+{
+    public interface IStateComponent : ICharacterComponent
+    {
+        void OnCharacterDead();
+    }
+}

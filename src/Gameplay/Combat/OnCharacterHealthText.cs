@@ -1,0 +1,4 @@
+namespace Gameplay.Combat
+{
+    public delegate void OnCharacterHealthText(ICharacter character, int textType, int value, float offsetY);
+}

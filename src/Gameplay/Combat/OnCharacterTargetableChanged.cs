@@ -1,0 +1,4 @@
+namespace Gameplay.Combat
+{
+    public delegate void OnCharacterTargetableChanged(ICharacter character);
+}

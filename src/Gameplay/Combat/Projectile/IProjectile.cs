@@ -1,0 +1,6 @@
+namespace Gameplay.Combat.Projectile
+{
+    public interface IProjectile
+    {
+    }
+}

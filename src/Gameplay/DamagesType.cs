@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum DamagesType
+    {
+        Physic, Magic, TrueDamage, Reflection, OverTime
+    }
+}

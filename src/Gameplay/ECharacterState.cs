@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum ECharacterState
+    {
+        DodgedDamage, DamagedPhysic, DamagedCritPhysic, DamagedTrue
+    }
+}

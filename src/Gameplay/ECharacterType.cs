@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum ECharacterType
+    {
+        Hero, Creep, Crystal, DailyBoss, WorldBoss, EventBoss, Turret, Nexus, Army, Enemy
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace Gameplay
+{
+    public class FinishVideoRewardEvent : IGameEvent
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Gameplay
+{
+    public delegate void HandleOnHealthChanged();
+}

@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public interface IHealth
+    {
+        void TakeDamage(float damage, float critRate, EffectType effect);
+    }
+}

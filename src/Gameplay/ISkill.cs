@@ -1,0 +1,9 @@
+namespace Gameplay
+{
+    public interface ISkill
+    {
+        void AffectOnTarget(ISkillAffectReceiver affectReceiver);
+        void ReportTakenDamage(float value);
+        void OnFinishCausingDamage();
+    }
+}

@@ -1,0 +1,4 @@
+namespace Gameplay
+{
+    public delegate void LastHitEvent(ISkillAffectReceiver victim, ISkillAffectReceiver killer, ISkill skill);
+}

@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum MoveInputState
+    {
+        None, Left, Right
+    }
+}

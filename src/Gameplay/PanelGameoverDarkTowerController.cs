@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+    // Result panel of a dark-tower floor: shows victory or defeat; its button goes back to the tower.
+    public class PanelGameoverDarkTowerController : MonoBehaviour
+    {
+        [SerializeField] private GameObject victoryTitle;
+        [SerializeField] private GameObject defeatTitle;
+
+        public bool IsVitory
+        {
+            set
+            {
+                victoryTitle.SetActive(value);
+                defeatTitle.SetActive(!value);
+            }
+        }
+
+        public void BackToTower()
+        {
+            GameplayComponentCacher.Instance.GameplayManager.ReplayLevel();
+        }
+    }
+}

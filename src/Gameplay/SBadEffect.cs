@@ -1,0 +1,11 @@
+using System;
+
+namespace Gameplay
+{
+    [Serializable]
+    public struct SBadEffect
+    {
+        public EffectType effectType;
+        public float duration;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gameplay
+{
+    [Serializable]
+    public struct SDarkScreenEffect
+    {
+        public float fadeSpeed;
+        public float darkDuration;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Gameplay
+{
+    [Serializable]
+    public struct SKnockEffect
+    {
+        public float v0;
+        public float duration;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gameplay
+{
+    public enum SpellType
+    {
+        None, Healing, AtkBuffs, Damage, Stun
+    }
+}

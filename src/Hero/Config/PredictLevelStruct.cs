@@ -1,0 +1,8 @@
+namespace Hero.Config
+{
+    public struct PredictLevelStruct
+    {
+        public int LevelPredict;
+        public int ExpPredict;
+    }
+}

@@ -1,0 +1,12 @@
+namespace MapSystem.DataBase
+{
+    public class OpenChestRewardPreviewPopup
+    {
+        public ChestRewardDataModel chestData;
+
+        public OpenChestRewardPreviewPopup(ChestRewardDataModel chestData)
+        {
+            this.chestData = chestData;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using GameEvent.Contracts;
+
+namespace GameEvent.Events.Map
+{
+    public class ClosePreparePanelEvent : IGameEvent
+    {
+    }
+}

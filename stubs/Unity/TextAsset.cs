@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.TextAsset (Unity engine): a text or binary file loaded from Resources.
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+
+        public TextAsset() : this("") { }
+        public TextAsset(string text) => data = Encoding.UTF8.GetBytes(text);
+        internal TextAsset(byte[] bytes) => data = bytes;
+
+        public string text => Encoding.UTF8.GetString(data);
+        public byte[] bytes => data;
+        public override string ToString() => text;
+    }
+}
