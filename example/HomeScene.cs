@@ -135,7 +135,7 @@ public static class HomeScene
         EngineHost.Set(selecter, "txtClose", Widget<Text>(language.gameObject, "TxtClose", true));
         EngineHost.Set(selecter, "txtChose", Widget<Text>(language.gameObject, "TxtChose", true));
         EngineHost.Set(selecter, "buttons", Enum.GetNames(typeof(Language))
-            .Select(name => Widget<Button>(language.gameObject, name, true)).ToList());
+            .Select(name => Widget<Image>(language.gameObject, name, true).gameObject.AddComponent<Button>()).ToList());
         EngineHost.Set(holder, "panelLanguageSelecter", language);
         return prefab;
     }

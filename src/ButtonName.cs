@@ -2,7 +2,6 @@
  * Names UI buttons by implicit value, with None as zero; a member placed mid-list renumbers every
  * one after it.
  */
-using UnityEngine;
 
 public enum ButtonName
 {

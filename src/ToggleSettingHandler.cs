@@ -1,4 +1,3 @@
-using Common.Utilities;
 using GameEvent;
 using Services;
 using UnityEngine;

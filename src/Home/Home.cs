@@ -8,7 +8,6 @@
  * back up first; after a backup it quits only when the backup event reports success.
  */
 using CommonComponents.Managers;
-using DG.Tweening;
 using Firebase.Auth;
 using Managers;
 using Managers.Inventory;
@@ -19,17 +18,13 @@ using Hero.Manager;
 using LuckySummon;
 using PlayerData;
 using SaleSystem;
-using Services;
 using Tower.Logic;
 using Tutorial;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Debug = UnityEngine.Debug;
 using MainMenu;
 using Common.Utilities;
 using CongSyvazaChien.TowerSystem;
-using GameConfigs;
 using DradaNo.Base;
 using StarterPackSystem;
 
@@ -536,9 +531,9 @@ namespace Home
         /// </summary>
         public void BackupThenQuit()
         {
-            GameEventSystem.Enable = false;
             if (initData)
             {
+                GameEventSystem.Enable = false;
                 gameSingleton.CloudDataManager.BackupData();
             }
         }

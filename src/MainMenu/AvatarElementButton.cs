@@ -1,5 +1,4 @@
 using System;
-using GameEvent;
 using UnityEngine;
 using UnityEngine.UI;
 

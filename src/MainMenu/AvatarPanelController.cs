@@ -1,8 +1,6 @@
-using Hero.Models;
 using MainMenu;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace MainMenu
 {

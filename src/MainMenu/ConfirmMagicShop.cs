@@ -1,5 +1,3 @@
-using MainMenu;
-using Inventory.LogicManger;
 using UnityEngine;
 using UnityEngine.UI;
 using GameEvent;

@@ -1,8 +1,6 @@
 using System;
 using Common.Utilities;
 using GameEvent;
-using Inventory.Models;
-using MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using System;
-using Inventory.LogicManger;
-using Inventory.Models;
 using UnityEngine;
 
 namespace MainMenu

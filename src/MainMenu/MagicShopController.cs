@@ -1,6 +1,5 @@
 using Database;
 using Inventory.LogicManger;
-using Inventory.Models;
 using Managers.Inventory;
 using MainMenu.MagicShop;
 using Services;

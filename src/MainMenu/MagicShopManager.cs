@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Database;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

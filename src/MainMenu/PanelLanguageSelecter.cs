@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using GameEvent;
-using PlayerData;
 using UnityEngine;
 using UnityEngine.UI;
-using DatabaseManager = Database.DatabaseManager;
 
 namespace MainMenu
 {

@@ -2,7 +2,6 @@
  * Names main-menu screens, numbered implicitly from 0; None is the default and HeroShop2 is 17, so
  * reordering renumbers the screens.
  */
-using UnityEngine;
 using GameEvent.Contracts;
 using System;
 

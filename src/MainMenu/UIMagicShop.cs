@@ -2,14 +2,7 @@
  * Describes magic-shop offers: an item and its count, the price and the resource paid, and
  * per-slot state tying an offer to its database index.
  */
-using System;
 using GameEvent.Events;
-using Inventory.Models;
-using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
-using Random = UnityEngine.Random;
-using Firebase.Analytics;
 
 namespace MainMenu
 {

@@ -1,12 +1,6 @@
 namespace ShopHero2
 {
-    using Common.Utilities;
     using Hero.Models;
-    using Data;
-    using GameEvent.Events.Popup;
-    using Managers;
-    using UniRx;
-    using UnityEngine;
 
     public class HeroShop2Events
     {

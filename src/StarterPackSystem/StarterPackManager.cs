@@ -8,7 +8,6 @@
  */
 using Common.Utilities;
 using Database;
-using Gameplay;
 using Hero.Manager;
 using Hero.UI_Controler;
 using Inventory.LogicManger;

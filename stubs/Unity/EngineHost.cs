@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static readonly List<string> sceneNames = new List<string>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static int order, loading;
+        static int loading;
         static bool inFrame;
 
         /// <summary>Set by Application.Quit (the process does not exit).</summary>
@@ -151,7 +151,6 @@ namespace UnityEngine
 
         // ---- internals used by the stand-in ----
 
-        internal static int NextOrder() => ++order;
         internal static void Register(GameObject go) => objects.Add(go);
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList();
         internal static bool Loading => loading > 0;

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true, isAsset, keepOnLoad;
-        internal int order = EngineHost.NextOrder();
         Transform tr;
 
         public GameObject() : this("New Game Object") { }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object (Unity engine): names, Instantiate (tree clone), Destroy, Find, Unity's null semantics.
+// Stand-in for UnityEngine.Object (Unity engine): names, Instantiate (tree clone), Destroy, FindObjectOfType, Unity's null semantics.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +51,6 @@ namespace UnityEngine
             if (IsAlive(obj)) EngineHost.ScheduleDestroy(obj, t);
         }
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

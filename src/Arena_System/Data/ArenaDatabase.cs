@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using Inventory.Datafile;
 using UnityEngine;
 
 namespace Arena_System.Data

@@ -1,7 +1,6 @@
 using System;
 using Hero.Manager;
 using Hero.Models;
-using Services;
 using UniRx;
 using UnityEngine;
 

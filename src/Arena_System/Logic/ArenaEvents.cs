@@ -1,7 +1,6 @@
 /*
  * Wraps one ArenaEvent id for publishing through MessageBroker.
  */
-using UnityEngine;
 
 namespace Arena_System.Logic
 {

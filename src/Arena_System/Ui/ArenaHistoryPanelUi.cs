@@ -10,7 +10,6 @@ using Services;
 using UIControlder;
 using UniRx;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 namespace Arena_System.Ui
 {

@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;

@@ -1,9 +1,12 @@
+using System.Collections;
 using System.Collections.Generic;
 using Common.Utilities;
 using GameEvent;
+using GameEvent.Events;
 using UnityEngine;
 
-// Shows and hides panels behind a dark cover on ShowUIWithCoverEvent, and blocks the screen for the tutorials.
+// Shows and hides panels behind a dark cover on ShowUIWithCoverEvent, blocks the screen while a
+// LoadingScreenEvent's work runs (and for the tutorials).
 public class ScreenCoverManager : MonoBehaviour
 {
     [SerializeField] private GameObject coverCanvas;
@@ -16,11 +19,14 @@ public class ScreenCoverManager : MonoBehaviour
     {
         eventDispatcher = Singleton<EventDispatcher>.Instance;
         eventDispatcher.AddListener<ShowUIWithCoverEvent>(HandleOnShowUIWithCover);
+        eventDispatcher.AddListener<LoadingScreenEvent>(HandleOnLoadingScreen);
     }
 
     private void OnDestroy()
     {
-        if (eventDispatcher != null) eventDispatcher.RemoveListener<ShowUIWithCoverEvent>(HandleOnShowUIWithCover);
+        if (eventDispatcher == null) return;
+        eventDispatcher.RemoveListener<ShowUIWithCoverEvent>(HandleOnShowUIWithCover);
+        eventDispatcher.RemoveListener<LoadingScreenEvent>(HandleOnLoadingScreen);
     }
 
     public void BlockScreen(bool isBlock)
@@ -43,5 +49,18 @@ public class ScreenCoverManager : MonoBehaviour
             e.panel.gameObject.SetActive(e.isShow);
         }
         if (coverCanvas != null) coverCanvas.SetActive(openedPanels.Count > 0);
+    }
+
+    private void HandleOnLoadingScreen(LoadingScreenEvent e)
+    {
+        StartCoroutine(Loading(e.OnDone));
+    }
+
+    private IEnumerator Loading(System.Action onDone)
+    {
+        BlockScreen(true);
+        yield return null;
+        onDone?.Invoke();
+        BlockScreen(false);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Common.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using GameEvent.Events;
 
 namespace CommonComponents.UiControler
 {

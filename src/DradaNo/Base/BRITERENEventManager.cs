@@ -1,5 +1,4 @@
 using Common.Utilities;
-using GameEvent.Events;
 using GameEvent.Events.Common;
 using DradaNo.Base.Data;
 using DradaNo.Cristmas.Models;

@@ -165,6 +165,7 @@ namespace Hero.Manager
             if (!IsContainHero(heroId))
             {
                 _listHero[heroId] = _heroDatabaseManager.GetHeroById(heroId);
+                _listHero[heroId].StandaloneSkillLevel();
                 _eventDispatcher.Dispatch(new AddHeroEvent(heroId));
                 _eventDispatcher.Dispatch(new RefreshHeroListEvent());
                 MessageBroker.Default.Publish(new OnAddNotifiValue(GameNotification.NotiCategory.Inventory, 1));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Database;
-using Inventory.Models;
 using System;
 namespace MainMenu.MagicShop
 {

@@ -1,7 +1,6 @@
 namespace Scene_Main_Menu.Special_Shop
 {
     using MainMenu;
-    using UnityEngine;
 
     /// <summary>
     /// Handles all actions in Special panel in tab shop.

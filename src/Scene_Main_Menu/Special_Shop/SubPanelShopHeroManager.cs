@@ -1,12 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Common.Utilities;
 using Database;
-using DG.Tweening;
 using GameEvent;
-using GameEvent.Contracts;
-using GameEvent.Events;
 using GameEvent.Events.Hero;
 using Hero.Data;
 using Hero.Manager;
@@ -14,7 +9,6 @@ using Hero.Models;
 using Scene_Main_Menu.Special_Shop.Data;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Scene_Main_Menu.Special_Shop
 {

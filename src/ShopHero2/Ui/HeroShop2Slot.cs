@@ -7,7 +7,6 @@
  */
 using Common.Utilities;
 using Database;
-using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler;

@@ -3,7 +3,6 @@
  * border anchor, a clear result with the floor id and the clear count, and an empty marker
  * published when the background is tapped.
  */
-using Tower.Logic;
 using UnityEngine;
 
 namespace Tower.UiControlder

@@ -3,7 +3,6 @@
  * open and close events.
  */
 using Arena_System.Data;
-using Arena_System.Logic;
 using Common.Utilities;
 using UniRx;
 using UnityEngine;

@@ -11,7 +11,6 @@ using Common.Utilities;
 using UIControlder;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 
 
 namespace Arena_System.Ui.Shop {

@@ -1,5 +1,4 @@
 using System;
-using Arena_System.Data;
 using Arena_System.Logic;
 using GameEvent;
 using UniRx;

@@ -7,32 +7,25 @@ using MapSystem.DataBase;
 using Assets.Scripts.MapSystem.UI_Controler.ChestReward;
 using Assets.Scripts.Platforms.Publish.Facebook;
 using Common.Utilities;
-using CreepSystem;
 using CreepSystem.Manager;
 using Database;
 using GameEvent;
-using GameEvent.Contracts;
 using GameEvent.Events.Common;
-using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
 using GameEvent.Events.Popup;
 using GameEvent.Events.Reward;
 using GameEvent.Events.Spell;
 using DradaNo.Cristmas.Ui;
 using DradaNo.SubEvents.HeroPackWithLimitTime.Ui;
-using Hero;
 using Hero.Manager;
 using Inventory.LogicManger;
-using Inventory.Models;
 using LuckySummon.Ui;
 using Popup;
 using Scene_Main_Menu.Special_Shop.Combo;
 using Services;
-using Spell;
 using Spell.Logic;
 using StarterPackSystem;
 using Subscription.Logic;
-using System;
 using UI;
 using UniRx;
 using UnityEngine;
@@ -164,6 +157,7 @@ namespace Common.UI.Popup
             eventDispatcher.AddListener<OpenPopupUnlockSpellEvent>(HandlerEventOpenUnlockSpell);
             eventDispatcher.AddListener<OpenMessagePopupEvent>(OpenMessagePopup);
             eventDispatcher.AddListener<OpenPopupFullInventoryEvent>(HandlerPopupInventoryFull);
+            eventDispatcher.AddListener<ShowToastEvent>(OnShowToast);
 
             MessageBroker.Default.Receive<OpenPopupExpandSlotEvent>().Subscribe(OnOpenPopupExpandInventorySlot)
                 .AddTo(disposable);
@@ -202,6 +196,7 @@ namespace Common.UI.Popup
                 eventDispatcher.RemoveListener<OpenPopupUnlockSpellEvent>(HandlerEventOpenUnlockSpell);
                 eventDispatcher.RemoveListener<OpenMessagePopupEvent>(OpenMessagePopup);
                 eventDispatcher.RemoveListener<OpenPopupFullInventoryEvent>(HandlerPopupInventoryFull);
+                eventDispatcher.RemoveListener<ShowToastEvent>(OnShowToast);
             }
 
             disposable.Clear();
@@ -370,6 +365,25 @@ namespace Common.UI.Popup
                 {
                     EventDispatcherPortal.ShowUIWithCoverEvent(popUpFullInventoryRectTransform, false, true, 230f);
                 }, popUpFullInventoryRectTransform.gameObject);
+        }
+
+        private void OnShowToast(ShowToastEvent @event)
+        {
+            if (toastObject == null)
+            {
+                toastObject = TrashMan.spawn(toasPrefapPath);
+                toastObject.transform.rectTransform().SetParentAndResetTransform(GameMainCanvas.Instance);
+            }
+
+            foreach (var text in toastObject.GetComponentsInChildren<UnityEngine.UI.Text>(true)) text.text = @event.Message;
+            toastObject.SetActive(true);
+            CancelInvoke(nameof(HideToast));
+            Invoke(nameof(HideToast), 2f);
+        }
+
+        private void HideToast()
+        {
+            toastObject.SetActive(false);
         }
 
         private void OnOpenFbPopup(OpenFbPopupEvent openFbPopupEvent)

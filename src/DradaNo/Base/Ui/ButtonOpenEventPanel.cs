@@ -1,5 +1,4 @@
 using Assets.Scripts.DradaNo.Base.GameEvents;
-using Common.Utilities;
 using DradaNo.Base;
 using DradaNo.ColleciIteamEvent;
 using DradaNo.IAPEvent.Logics;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CreepSystem.Models;
-using Managers.Inventory;
 
 namespace DradaNo.ColleciIteamEvent.Data
 {

@@ -1,5 +1,4 @@
 using GameEvent.Contracts;
-using GameEvent.Events;
 
 namespace GameEvent.Events.Popup
 {

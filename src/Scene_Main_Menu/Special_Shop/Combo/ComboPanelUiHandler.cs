@@ -1,8 +1,6 @@
 namespace Scene_Main_Menu.Special_Shop.Combo
 {
-    using Common.Utilities;
     using Database;
-    using GameEvent.Events.Reward;
     using global::Hero.Manager;
     using Inventory.LogicManger;
     using UniRx;

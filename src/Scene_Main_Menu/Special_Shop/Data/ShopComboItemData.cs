@@ -1,6 +1,5 @@
 namespace Scene_Main_Menu.Special_Shop.Data
 {
-    using Common.Utilities;
     using Database;
     using GameEvent.Events;
     using GameEvent.Events.Reward;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Common.Utilities;
-using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Common;
 using Inventory.LogicManger;

@@ -11,7 +11,6 @@ namespace Scene_Main_Menu.Special_Shop.Special
     using UniRx;
     using UnityEngine;
     using UnityEngine.UI;
-    using Debug = UnityEngine.Debug;
 
     public class SpecialItemUiHandler : MonoBehaviour
     {

@@ -1,10 +1,8 @@
 namespace Scene_Main_Menu.Special_Shop.Special
 {
-    using System;
     using Common.Utilities;
     using Data;
     using Database;
-    using GameEvent;
     using PlayerData;
     using UIControlder;
     using UniRx;

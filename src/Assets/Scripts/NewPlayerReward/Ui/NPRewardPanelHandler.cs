@@ -6,15 +6,11 @@
  */
 using Common.Utilities;
 using Database;
-using DG.Tweening;
-using GameEvent.Events;
 using GameEvent.Events.Notification;
 using PlayerData;
-using Services;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.NewPlayerReward.Ui
 {

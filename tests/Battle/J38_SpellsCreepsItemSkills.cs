@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using CreepSystem.Models;
+using Gameplay;
+using Hero.Data;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Battle
+{
+    [Collection("Engine")]
+    public class J38_SpellsCreepsItemSkills : GameTest
+    {
+        readonly BattleScene scene = new BattleScene();
+
+        static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go.AddComponent<T>();
+        }
+
+        HeroStatsManager Hero(bool ally) => Object.FindObjectsOfType<HeroStatsManager>().Single(h => h.IsAlly == ally);
+
+        void AddStillHeroes(HeroUnitData allyUnit = null)
+        {
+            var still = BattleScene.Stats(3000, 10, moveSpeed: 0);
+            scene.Allies.listHeroes.Add(allyUnit ?? BattleScene.Unit(HeroId.Jug, BattleScene.HeroPrefab("Jug", 10), still));
+            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
+        }
+
+        [Fact]
+        public void HealingSpellHealsOverTimeThenCoolsDown()
+        {
+            scene.Parameters.SpellType = SpellType.Healing;
+            AddStillHeroes();
+            scene.Load();
+            // The spell bar as the scene holds it: the healing spell heals 300 over 3 s, then needs 20 s.
+            var managerGo = new GameObject("Spells");
+            managerGo.SetActive(false);
+            var spells = managerGo.AddComponent<SpellManager>();
+            var healing = Part<HealingSpell>(managerGo, "Healing");
+            var data = ScriptableObject.CreateInstance<PairValueConfig>();
+            EngineHost.Set(data, "affectValueAndDuration", new[] { new SValueAndDurationSkill { value = 300, duration = 3 } });
+            var affect = Part<BoxCollider2D>(healing.gameObject, "Affect");
+            affect.gameObject.layer = 11;
+            affect.isTrigger = true;
+            affect.size = new Vector2(100, 100);
+            var sender = affect.gameObject.AddComponent<SkillAffectSender>();
+            ((UnityEngine.Events.UnityEvent)typeof(SkillAffectSender).GetField("onTriggerEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(sender)).AddListener(() => sender.SetActive(false));
+            affect.gameObject.SetActive(false);
+            EngineHost.Set(healing, "healingData", data);
+            EngineHost.Set(healing, "fxHealing", healing.gameObject.AddComponent<ParticleSystem>());
+            EngineHost.Set(healing, "affecter", sender);
+            EngineHost.Set(healing, "healingBuff", new SStatEffect { stat = ECharacterStat.Health });
+            EngineHost.Set(healing, "cooldown", 20f);
+            EngineHost.Set(spells, "spellButton", Part<GroupButtonSkill>(managerGo, "Button"));
+            EngineHost.Set(spells, "listSpells", new SpellSkill[] { healing });
+            EngineHost.Set(spells, "imageSpell", Part<Image>(managerGo, "Icon"));
+            managerGo.SetActive(true);
+            EngineHost.Run(2f);
+
+            var ally = Hero(true);
+            ally.GetDamaged(new SSkillDamages { type = DamagesType.TrueDamage, value = 1000 });
+            spells.OnTriggerSpell();
+            EngineHost.Run(3.5f);
+            Assert.Equal(2000 + 300, ally.Health);
+            Assert.Equal(3000, Hero(false).Health);
+
+            spells.OnTriggerSpell();
+            EngineHost.Run(3.5f);
+            Assert.Equal(2300, ally.Health);
+            Assert.True(EngineHost.RunUntil(() => healing.IsAvailable(), 20f));
+        }
+
+        [Fact]
+        public void ItemSkillFromResourcesGainsDamageOnEachLastHit()
+        {
+            var skillItem = EngineHost.CreatePrefab("QuyenTruongLinhHon");
+            var item = skillItem.AddComponent<QuyenTruongLinhHon>();
+            EngineHost.Set(item, "damageBonusData", BattleScene.Config(5, 25));
+            EngineHost.RegisterPrefab("SkillItem/QuyenTruongLinhHon", skillItem);
+            var unit = BattleScene.Unit(HeroId.Jug, BattleScene.HeroPrefab("Jug", 10), BattleScene.Stats(3000, 10, moveSpeed: 0));
+            unit.SkillItems = new List<SSkillItem> { new SSkillItem { skillName = "QuyenTruongLinhHon", skillLevel = 1 } };
+            AddStillHeroes(unit);
+            scene.Load();
+            EngineHost.Run(2f);
+
+            var ally = Hero(true);
+            Hero(false).GetDamaged(new SSkillDamages { type = DamagesType.TrueDamage, value = 5000, characterSource = ally });
+            Assert.Equal(35, ally.OriginStats.Damage);
+            Assert.Equal(35, ally.CurrentPhysicDamage);
+        }
+
+        [Fact]
+        public void CreepButtonsSpendEnergyToSummonCreeps()
+        {
+            EngineHost.RegisterPrefab("Data/Creep/CreepPrefab/" + CreepId.Sword, BattleScene.CreepPrefab("Sword", 5));
+            scene.Allies.maxEnergyCreep = 100;
+            scene.Allies.startEnergy = 50;
+            scene.Allies.energyRechargeSpeed = 0;
+            scene.Allies.listCreeps.Add(new CreepUnitData
+            {
+                CreepId = CreepId.Sword, CountPerWave = 2, CooldownTime = 30, EnergyToCall = 40, CreepLevel = 1,
+                BaseStats = BattleScene.Stats(100, 5, moveSpeed: 0)
+            });
+            AddStillHeroes();
+            scene.Load();
+            var button = scene.CreepButton;
+            var ally = Object.FindObjectsOfType<AllyManager>().Single();
+            Assert.Equal(1, ally.GetAliveArmyCount());
+            button.InvokeCreep();
+            EngineHost.Step();
+            Assert.Equal(3, ally.GetAliveArmyCount());
+            Assert.Equal(2, Object.FindObjectsOfType<CreepController>().Count(c => c.isAlly));
+
+            // 10 energy left and the button cooling down: a second press only marks the creep as next.
+            button.InvokeCreep();
+            EngineHost.Step();
+            Assert.Equal(3, ally.GetAliveArmyCount());
+            Assert.False(button.IsAvailable());
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Common.Utilities;
+using GameEvent;
+using Tutorial;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Heroes
+{
+    public class J33_Tutorials : GameTest
+    {
+        static TutorialManager StartTutorialManager()
+        {
+            var tutorial = EngineHost.CreatePrefab("Unlock Boss Mode Tutorial");
+            tutorial.AddComponent<UnlockBossModeTutorial>().tutType = TutorialType.UnlockBossMode;
+            var go = new GameObject("GameSingleton");
+            go.SetActive(false);
+            var singleton = go.AddComponent<GameSingleton>();
+            var manager = go.AddComponent<TutorialManager>();
+            var finger = new GameObject("Finger").AddComponent<TutorialFinger>();
+            EngineHost.Set(manager, "tutorialPrefabs", new List<TutorialController> {tutorial.GetComponent<UnlockBossModeTutorial>()});
+            EngineHost.Set(manager, "tutFinger", finger);
+            EngineHost.Set(singleton, "tutorialManager", manager);
+            EngineHost.Set(singleton, "screenCoverManager", go.AddComponent<ScreenCoverManager>());
+            go.SetActive(true);
+            return manager;
+        }
+
+        [Fact]
+        public void J33_Tutorials_UnlockBossModeStepsThroughAndIsSaved()
+        {
+            var manager = StartTutorialManager();
+            for (int id = 1101; id <= 1105; id++)
+            {
+                var anchor = new GameObject("Anchor" + id);
+                anchor.SetActive(false);
+                anchor.AddComponent<RectTransform>();
+                EngineHost.Set(anchor.AddComponent<TutorialAnchor>(), "anchorId", id);
+                anchor.SetActive(true);
+            }
+
+            manager.SelectTut(TutorialType.UnlockBossMode);
+            Assert.True(manager.IsDoingTutorial());
+            Assert.True(manager.IsClearStepATutorial(TutorialType.UnlockBossMode));
+            manager.SelectTut(TutorialType.UnlockBossMode); // one runs already: no second copy
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<UnlockBossModeTutorial>());
+
+            EngineHost.Run(1f);
+            Assert.True(manager.TutFinger.gameObject.activeSelf);
+            for (int step = 0; step < 5 && manager.IsDoingTutorial(); step++)
+            {
+                Singleton<EventDispatcher>.Instance.Dispatch(new TutorialDoneStateEvent(TutorialType.UnlockBossMode));
+                EngineHost.Run(1f);
+            }
+
+            Assert.False(manager.IsDoingTutorial());
+            Assert.True(manager.IsCompleteTutorial(TutorialType.UnlockBossMode));
+            HeroesScene.Restart();
+            manager = StartTutorialManager();
+            Assert.True(manager.IsCompleteTutorial(TutorialType.UnlockBossMode));
+            Assert.False(manager.IsCompleteTutorial(TutorialType.GetStart));
+        }
+    }
+}
