@@ -1,7 +1,4 @@
-using System;
-using Spine.Unity;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public static class ParticleSystemExtension
 {

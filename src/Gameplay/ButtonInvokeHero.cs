@@ -1,7 +1,6 @@
 namespace Gameplay
 {
     using UnityEngine;
-    using UnityEngine.Events;
     using UnityEngine.UI;
     using Database;
     using Hero.Data;

@@ -6,9 +6,6 @@
  */
 namespace Gameplay {
     using UnityEngine;
-    using Common.Utilities;
-    using GameConfigs;
-    using DG.Tweening;
 
     public class CMFrostbite : HeroSkillDamage{
 

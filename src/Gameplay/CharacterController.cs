@@ -7,9 +7,7 @@
  * input hooks are empty virtual methods for subclasses.
  */
 using System;
-using Gameplay.Combat;
 using UnityEngine;
-using Spine;
 using Spine.Unity;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Spine;
 
 namespace Gameplay
 {

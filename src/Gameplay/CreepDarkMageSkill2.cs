@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Spine.Unity;
 
-using Debug = CustomDebug;
 
 namespace Gameplay
 {

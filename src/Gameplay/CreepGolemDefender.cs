@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = CustomDebug;
 
 namespace Gameplay
 {

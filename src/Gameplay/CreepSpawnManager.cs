@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CreepSystem.Models;
 using UnityEngine;
 
 namespace Gameplay

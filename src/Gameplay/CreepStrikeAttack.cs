@@ -1,9 +1,4 @@
-using UnityEngine;
-using Spine;
-using DG.Tweening;
 
-using Debug = CustomDebug;
-using Event = Spine.Event;
 
 namespace Gameplay
 {

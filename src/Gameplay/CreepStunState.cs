@@ -1,4 +1,3 @@
-using UnityEngine;
 using Spine.Unity;
 
 namespace Gameplay

@@ -6,8 +6,6 @@
  */
 namespace Gameplay {
     using UnityEngine;
-    using Common.Utilities;
-    using DG.Tweening;
     
     public class CrystalNovaAffacter : MonoBehaviour{
 

@@ -1,5 +1,4 @@
 #pragma warning disable 0414, 0108, 0649
-using DG.Tweening;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,5 +1,4 @@
 using System;
-using Gameplay.Combat;
 using Hero.Data;
 using UnityEngine;
 

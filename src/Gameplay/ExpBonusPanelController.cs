@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
-using Common.Utilities;
 using DG.Tweening;
 using UnityEngine;
 

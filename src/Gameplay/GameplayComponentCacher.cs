@@ -1,7 +1,6 @@
 using System;
 using Arena_System.Data;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 namespace Gameplay
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using CongSyvazaChien.TowerSystem;
 using CommonComponents.Managers;
-using Common.Utilities;
 using Database;
 using GameEvent;
-using GameEvent.Contracts;
 using Managers.Inventory;
 using MapSystem.LogicManager;
 using QuestSystem;
@@ -17,7 +14,6 @@ using Tower.Logic;
 using Tutorial;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 

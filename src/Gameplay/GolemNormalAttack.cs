@@ -1,6 +1,4 @@
-using Spine;
 using UnityEngine;
-using Event = Spine.Event;
 
 namespace Gameplay
 {

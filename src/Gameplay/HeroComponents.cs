@@ -4,7 +4,6 @@
  * controller's death action. It also creates skill items from Resources prefabs.
  */
 using UnityEngine;
-using Spine.Unity;
 
 namespace Gameplay
 {

@@ -1,6 +1,5 @@
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Gameplay {
 	public class HeroSkill : MonoBehaviour, ISkill, IHeroState, IInputController {

@@ -1,4 +1,3 @@
-using Common.Utilities;
 using Spine;
 using UnityEngine;
 

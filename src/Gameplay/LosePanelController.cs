@@ -1,7 +1,5 @@
 using Common.Utilities;
-using Database;
 using Spine;
-using Spine.Unity;
 using UnityEngine;
 using PlayerData;
 using Services;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Debug = CustomDebug;
 
 namespace Gameplay
 {

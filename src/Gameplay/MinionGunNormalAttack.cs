@@ -1,8 +1,5 @@
 using UnityEngine;
-using Spine;
 
-using Debug = CustomDebug;
-using Event = Spine.Event;
 
 namespace Gameplay
 {

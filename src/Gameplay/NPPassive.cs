@@ -1,5 +1,4 @@
 using GameEvent;
-using Gameplay;
 
 namespace Gameplay
 {

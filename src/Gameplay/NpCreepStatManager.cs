@@ -1,6 +1,4 @@
 using GameEvent;
-using GameEvent.Contracts;
-using Gameplay;
 
 namespace Gameplay
 {

@@ -1,4 +1,3 @@
-using UnityEngine;
 namespace Gameplay
 {
     public class RedKnightShieldController : IdleObjectController

@@ -1,5 +1,4 @@
 using Spine;
-using UnityEngine;
 
 namespace Gameplay
 {

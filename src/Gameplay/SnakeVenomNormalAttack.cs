@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine;
-using CreepSystem.Models;
 using Event = Spine.Event;
 
 namespace Gameplay

@@ -1,5 +1,3 @@
-using CreepSystem.Models;
-using UnityEngine;
 
 namespace Gameplay
 {

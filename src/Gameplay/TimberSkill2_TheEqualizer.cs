@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 namespace Gameplay
 {
     public class TimberSkill2_TheEqualizer : HeroSkillDamage

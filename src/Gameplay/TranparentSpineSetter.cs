@@ -3,7 +3,6 @@
  * tint or alpha fade left on it.
  */
 using UnityEngine;
-using Spine;
 using Spine.Unity;
 
 namespace Gameplay

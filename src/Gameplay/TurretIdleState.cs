@@ -1,6 +1,5 @@
 namespace Gameplay
 {
-    using UnityEngine;
 
     public class TurretIdleState : HeroIdleState
     {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using DG.Tweening;
 
 namespace Gameplay
 {

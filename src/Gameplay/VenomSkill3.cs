@@ -1,8 +1,6 @@
-using Spine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Event = Spine.Event;
 
 namespace Gameplay
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using QuestSystem;
 using Spine;
-using Spine.Unity;
 using Tower.Logic;
 using UniRx;
 using UnityEngine;

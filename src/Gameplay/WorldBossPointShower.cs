@@ -1,4 +1,3 @@
-using Common.Utilities;
 using Database;
 using Managers.Inventory;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Common.Utilities;
-using Managers.Inventory;
 using UnityEngine;
 
 namespace Gameplay

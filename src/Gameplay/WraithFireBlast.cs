@@ -1,8 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Spine.Unity;
-using Spine;
 
 namespace Gameplay
 {

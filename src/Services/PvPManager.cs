@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BestHTTP.Extensions;
 using Common.Utilities;
 using Database;
-using Firebase.Analytics;
 using GameEvent;
 using GameEvent.Contracts;
 using Hero.Manager;

@@ -7,10 +7,8 @@ using Xunit;
 
 namespace Tests.Services
 {
-    [Collection("Engine")]
-    public class J02_SignIn : System.IDisposable
+    public class J02_SignIn : ServicesTest
     {
-        readonly ServicesScene scene = new ServicesScene();
         readonly List<string> events = new List<string>();
 
         public J02_SignIn()
@@ -19,55 +17,54 @@ namespace Tests.Services
             dispatcher.AddListener<CancelLoginEvent>(e => events.Add("CancelLogin"));
             dispatcher.AddListener<PreSignOutEvent>(e => events.Add("PreSignOut"));
             dispatcher.AddListener<ReInitDataEvent>(e => events.Add("ReInitData"));
-            scene.Auth.onAuthStateChange += () => events.Add("AuthStateChange");
+            Auth.onAuthStateChange += () => events.Add("AuthStateChange");
         }
-
-        public void Dispose() => scene.Dispose();
 
         [Fact]
         public void GuestThenGoogleSignInThenSignOut()
         {
-            var auth = scene.Auth;
-            Assert.False(auth.IsSignedIn);
+            Assert.False(Auth.IsSignedIn);
+            Assert.True(Home.NonAuthenticatedButtons.activeSelf);
 
-            auth.LoginAnonymous();
-            ServicesScene.Settle();
-            Assert.True(auth.IsSignedIn);
-            Assert.True(auth.IsSignInAnonymous);
-            Assert.False(auth.IsAuthenticated);
+            Home.Home.ClosePanelGoogleLinkingRecommend();
+            Settle();
+            Assert.True(Auth.IsSignedIn);
+            Assert.True(Auth.IsSignInAnonymous);
+            Assert.False(Auth.IsAuthenticated);
             Assert.Contains("AuthStateChange", events);
-            var guestId = auth.FirebaseUserID;
+            var guestId = Auth.FirebaseUserID;
 
             events.Clear();
-            auth.LoginWithGoogle();
-            ServicesScene.Settle();
-            Assert.True(auth.IsAuthenticatedWithGoogle);
-            Assert.False(auth.IsAuthenticatedWithFacebook);
-            Assert.True(auth.IsNewLogin);
-            Assert.NotEqual(guestId, auth.FirebaseUserID);
-            Assert.Equal("Player", auth.UserDisplayName);
+            Home.Home.SignInWithGoogle();
+            Settle();
+            Assert.True(Auth.IsAuthenticatedWithGoogle);
+            Assert.False(Auth.IsAuthenticatedWithFacebook);
+            Assert.True(Auth.IsNewLogin);
+            Assert.NotEqual(guestId, Auth.FirebaseUserID);
+            Assert.Equal("Player", Auth.UserDisplayName);
             Assert.Contains("CancelLogin", events);
-            Assert.Contains("AuthStateChange", events);
+            Assert.True(Home.AuthenticatedButtons.activeSelf);
 
-            var googleId = auth.FirebaseUserID;
+            var googleId = Auth.FirebaseUserID;
             events.Clear();
-            auth.SignOut();
-            ServicesScene.Settle();
-            Assert.False(auth.IsSignedIn);
+            Auth.SignOut();
+            Settle();
+            Assert.False(Auth.IsSignedIn);
             Assert.Equal(new[] { "PreSignOut", "AuthStateChange", "ReInitData" }, events.Take(3));
-            Assert.Equal("", auth.UsedUserID);
+            Assert.Equal("", Auth.UsedUserID);
+            Assert.True(Home.NonAuthenticatedButtons.activeSelf);
 
             // The same Google account signs in to the same user; Facebook gives the account's own user.
-            auth.LoginWithGoogle();
-            ServicesScene.Settle();
-            Assert.Equal(googleId, auth.FirebaseUserID);
-            auth.SignOut();
-            ServicesScene.Settle();
-            auth.LoginWithFacebook();
-            ServicesScene.Settle();
-            Assert.True(auth.IsAuthenticatedWithFacebook);
-            Assert.True(auth.IsSignedInFacebook());
-            Assert.NotEqual(googleId, auth.FirebaseUserID);
+            Home.Home.SignInWithGoogle();
+            Settle();
+            Assert.Equal(googleId, Auth.FirebaseUserID);
+            Auth.SignOut();
+            Settle();
+            Home.Home.SignInWithFacebook();
+            Settle();
+            Assert.True(Auth.IsAuthenticatedWithFacebook);
+            Assert.True(Auth.IsSignedInFacebook());
+            Assert.NotEqual(googleId, Auth.FirebaseUserID);
         }
     }
 }

@@ -11,10 +11,8 @@ using Xunit;
 
 namespace Tests.Services
 {
-    [Collection("Engine")]
-    public class J03_CloudSave : IDisposable
+    public class J03_CloudSave : ServicesTest
     {
-        readonly ServicesScene scene = new ServicesScene();
         readonly List<string> events = new List<string>();
 
         public J03_CloudSave()
@@ -25,8 +23,6 @@ namespace Tests.Services
             dispatcher.AddListener<CloudDataRestoredEvent>(e => events.Add("Restored " + e.isSucceed));
         }
 
-        public void Dispose() => scene.Dispose();
-
         static PlayerManager Player => Singleton<PlayerManager>.Instance;
 
         static Dictionary<string, object> UserNode(string uid)
@@ -34,27 +30,27 @@ namespace Tests.Services
             Dictionary<string, object> node = null;
             FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(uid).GetValueAsync()
                 .ContinueWith(t => node = t.Result.Value as Dictionary<string, object>);
-            ServicesScene.Settle(1);
+            Settle(1);
             return node;
         }
 
         [Fact]
         public void BackupThenRestoreAfterANewLogin()
         {
-            var auth = scene.Auth;
-            var cloud = scene.Singleton.CloudDataManager;
-            auth.LoginWithGoogle();
-            ServicesScene.Settle();
+            var auth = Auth;
+            var cloud = Game.CloudDataManager;
+            Home.Home.SignInWithGoogle();
+            Settle();
             var uid = auth.FirebaseUserID;
 
             // The managers that the backup reads have run for a while, as in a game session.
             _ = Singleton<Tower.Logic.TowerManager>.Instance;
             _ = Singleton<DradaNo.IAPEvent.Logics.IAPEventManager>.Instance;
             _ = Singleton<DradaNo.ColleciIteamEvent.CollectItemEventManager>.Instance;
-            ServicesScene.Settle(1);
+            Settle(1);
             Player.SetResourceValue(PlayerResourceType.Gold, 1234);
             cloud.BackupData();
-            ServicesScene.Settle(10);
+            Settle(10);
             Assert.Contains("Backup True", events);
             var saved = UserNode(uid);
             foreach (var key in new[] { "jsonMainQuestData", "jsonRewardData", "jsonTutorialData", "jsonGameSettingData", "jsonBossData", "jsonCreepData",
@@ -63,14 +59,14 @@ namespace Tests.Services
             Assert.Equal(true, saved["isAuthenticatedWithGoogle"]);
 
             auth.SignOut();
-            ServicesScene.Settle();
+            Settle();
             Player.SetResourceValue(PlayerResourceType.Gold, 5);
 
             auth.LoginWithGoogle();
-            ServicesScene.Settle();
+            Settle();
             Assert.Contains("AskRestore", events);
             auth.SelectionRestoreExistingData(true);
-            ServicesScene.Settle(10);
+            Settle(10);
             Assert.Contains("Restored True", events);
             Assert.Equal(1234, Player.GetValue(PlayerResourceType.Gold));
         }

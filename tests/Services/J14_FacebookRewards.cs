@@ -10,15 +10,14 @@ using Xunit;
 
 namespace Tests.Services
 {
-    [Collection("Engine")]
-    public class J14_FacebookRewards : IDisposable
+    public class J14_FacebookRewards : ServicesTest
     {
-        readonly ServicesScene scene = new ServicesScene();
-        readonly GameObject popup = new GameObject("Facebook popup");
+        readonly GameObject popup;
         readonly FacebookManager facebook;
 
         public J14_FacebookRewards()
         {
+            popup = new GameObject("Facebook popup");
             popup.SetActive(false);
             popup.AddComponent<AndroidFbFunction>();
             facebook = popup.AddComponent<FacebookManager>();
@@ -29,13 +28,13 @@ namespace Tests.Services
             popup.SetActive(true);
             Environment.SetEnvironmentVariable("GAME_LOCAL_FRIENDS", "friend1,friend2");
             facebook.Login();
-            ServicesScene.Settle();
+            Settle();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Environment.SetEnvironmentVariable("GAME_LOCAL_FRIENDS", null);
-            scene.Dispose();
+            base.Dispose();
         }
 
         static PlayerManager Player => Singleton<PlayerManager>.Instance;
@@ -49,26 +48,26 @@ namespace Tests.Services
             int gold = Gold, gem = Gem;
 
             facebook.Share();
-            ServicesScene.Settle();
+            Settle();
             facebook.Share();
-            ServicesScene.Settle();
+            Settle();
             Assert.Equal(gold + config.SharePost, Gold);
             Assert.Equal(1, Player.GetValue(PlayerResourceType.FBShareRewardClaim));
 
             facebook.OpenFanpage();
             EngineHost.Pause(true);
             EngineHost.Pause(false);
-            ServicesScene.Settle();
+            Settle();
             EngineHost.Pause(true);
             EngineHost.Pause(false);
-            ServicesScene.Settle();
+            Settle();
             Assert.Equal(gold + config.SharePost + config.LikePage, Gold);
             Assert.Equal(1, Player.GetValue(PlayerResourceType.FBLikePage));
 
             facebook.InviteFriend();
-            ServicesScene.Settle();
+            Settle();
             facebook.InviteFriend();
-            ServicesScene.Settle();
+            Settle();
             Assert.Equal(gem + 2, Gem);
             Assert.Equal(2, Player.GetValue(PlayerResourceType.FBInviteRewardClaim));
         }
@@ -80,7 +79,7 @@ namespace Tests.Services
             popup.SetActive(false);
             popup.SetActive(true);
             facebook.InviteFriend();
-            ServicesScene.Settle();
+            Settle();
             Assert.Equal(gem + 2, Gem);
         }
     }

@@ -17,23 +17,21 @@ using Xunit;
 
 namespace Tests.Services
 {
-    [Collection("Engine")]
-    public class J46_RateAdsBadges : IDisposable
+    public class J46_RateAdsBadges : ServicesTest
     {
-        readonly ServicesScene scene = new ServicesScene();
         readonly string remoteSettings;
 
         public J46_RateAdsBadges()
         {
-            remoteSettings = Path.Combine(scene.Folder, "remote.json");
+            remoteSettings = Path.Combine(DataPath, "remote.json");
             File.WriteAllText(remoteSettings, "{\"show_rate\": true, \"show_rate_playtime\": 2, \"show_rate_mapid\": 3}");
             Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", remoteSettings);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", null);
-            scene.Dispose();
+            base.Dispose();
         }
 
         static T Make<T>(string name) where T : Component
@@ -82,13 +80,7 @@ namespace Tests.Services
         [Fact]
         public void RewardedVideoDoublesTheFreeMagicShopItem()
         {
-            var go = scene.Singleton.gameObject;
-            var ads = go.AddComponent<UnityAdsManager>();
-            EngineHost.Set(scene.Singleton, "unityAdsManager", ads);
-            var magicShop = go.AddComponent<MagicShopManager>();
-            EngineHost.Set(magicShop, "magicShopDatabase", Resources.Load<MainMenu.MagicShop.MagicShopDatabase>("Data/Shop/MagicShopDatabase"));
-            EngineHost.Set(scene.Singleton, "magicShopManager", magicShop);
-            EngineHost.Run(1);
+            var magicShop = Game.MagicShopManager;
             var shop = Make<MagicShopController>("Magic Shop");
             var rewards = new List<int>();
             using (MessageBroker.Default.Receive<OpenPopupShowRewardV1Event>().Subscribe(e => rewards.AddRange(e.ItemDatalist.Select(i => i.ItemValue))))
@@ -96,7 +88,7 @@ namespace Tests.Services
                 var free = magicShop.GetItemState(0);
                 shop.SelectFreeItem();
                 shop.ShowRewardAds();
-                ServicesScene.Settle();
+                Settle();
                 Assert.Equal(new[] { free.item.itemCount, free.item.itemCount }, rewards);
                 Assert.True(magicShop.GetItemState(0).isSold);
             }
@@ -105,9 +97,8 @@ namespace Tests.Services
         [Fact]
         public void InventoryBadgeCountsNewHeroesUntilRefreshed()
         {
-            var badges = scene.Singleton.gameObject.AddComponent<GameNotification.NotificationManager>();
+            var badges = Game.GameNotificationManager;
             var heroes = Singleton<HeroManager>.Instance;
-            ServicesScene.Settle();
             var newHeroes = Enum.GetValues(typeof(HeroId)).Cast<HeroId>().Where(id => id != HeroId.None && !heroes.IsContainHero(id)).Take(2).ToList();
             heroes.AddHero(newHeroes);
             Assert.Equal(2, badges.GetValue(NotiCategory.Inventory));

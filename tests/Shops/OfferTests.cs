@@ -91,7 +91,7 @@ namespace Tests.Shops
         public void PackagesAreListedAndBoughtThroughTheStore()
         {
             SubscriptionManager.Instance.WarmUp();
-            var packages = Resources.Load<SubscriptionDatabase>("Data/Sale/SubscriptionDatabase").SubPackData;
+            var packages = Resources.Load<SubscriptionDatabase>("Assets/SubscriptionDatabase").SubPackData;
             Assert.Equal(new[] { SubscriptionType.GemSubscription7, SubscriptionType.GoldSubscription7 }, packages.ConvertAll(p => p.Type));
             Assert.All(packages, p => Assert.Equal(7, p.Data.Count));
 

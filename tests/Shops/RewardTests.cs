@@ -25,7 +25,7 @@ namespace Tests.Shops
         public static int Value(PlayerResourceType type) => Singleton<PlayerManager>.Instance.GetValue(type);
 
         public static DailyRewardSubPanelController Daily() => ShopsScene.Build<DailyRewardSubPanelController>(
-            "database", Resources.Load<DailyRewardDatabase>("Data/Reward/DailyRewardDatabase"),
+            "database", Resources.Load<DailyRewardDatabase>("Assets/DailyRewardDatabase"),
             "dailyRewardBoard", Enumerable.Range(0, 7).Select(_ => ShopsScene.Build<DailyRewardUI>("storageSlotUI", Slot())).ToArray(),
             "subPanelKeyName", "DailyReward", "coverAvailable", Hidden());
 
@@ -48,7 +48,7 @@ namespace Tests.Shops
 
         public static OnlineGiftDatabase Gifts(int firstHour)
         {
-            var db = Resources.Load<OnlineGiftDatabase>("Data/Reward/OnlineGiftDatabase");
+            var db = Resources.Load<OnlineGiftDatabase>("Assets/OnlineGiftDatabase");
             for (int i = 0; i < db.onlineGiftDatabase.Length; i++) db.onlineGiftDatabase[i].timeToGet = i == 0 ? firstHour : (firstHour + 3 + i) % 24;
             return db;
         }
@@ -58,7 +58,7 @@ namespace Tests.Shops
             db.onlineGiftDatabase.Select(_ => ShopsScene.Build<OnlineGiftDetail>("slotsGift", ShopsScene.Many<OnlineGiftSlot>(2))).ToArray());
 
         public static DiamondChestSubPanelController Diamond() => ShopsScene.Build<DiamondChestSubPanelController>(
-            "diamondChestData", Resources.Load<DiamondChestDatabase>("Data/Reward/DiamondChestDatabase"),
+            "diamondChestData", Resources.Load<DiamondChestDatabase>("Assets/DiamondChestDatabase"),
             "chestsBox", ShopsScene.Many<DiamondChestBoxUI>(5));
     }
 
@@ -222,7 +222,7 @@ namespace Tests.Shops
             var cards = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Card));
             for (int i = 0; i < 7; i++)
                 cards.Add(ShopsScene.Build(Card, "itemListUi", ShopsScene.Many<Inventory.UIControler.IconVisualForReward>(3).ToList()));
-            return ShopsScene.Build<NPRewardPanelHandler>("database", Resources.Load<NPDatabase>("Data/Reward/New Player Database"), "cardUiList", cards);
+            return ShopsScene.Build<NPRewardPanelHandler>("database", Resources.Load<NPDatabase>("Assets/NPDatabase"), "cardUiList", cards);
         }
 
         static void Claim(NPRewardPanelHandler panel, int day) =>

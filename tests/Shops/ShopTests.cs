@@ -131,7 +131,7 @@ namespace Tests.Shops
         {
             var card = ShopsScene.Build<SpecialItemUiHandler>().gameObject;
             var scroll = ShopsScene.Scroll();
-            var special = ShopsScene.Build<SpecialPanelUiHandler>("data", Resources.Load<SpecialItemData>("Data/Shop/Special Pack"), "itemPrefab", card,
+            var special = ShopsScene.Build<SpecialPanelUiHandler>("data", Resources.Load<SpecialItemData>("Assets/SpecialItemData"), "itemPrefab", card,
                 "container", scroll.transform, "updateScrollSize", scroll);
             ShopsScene.Settle();
             var cards = ShopsScene.Get<List<SpecialItemUiHandler>>(special, "itemUiList");
@@ -152,14 +152,14 @@ namespace Tests.Shops
 
             // Single heroes: each slot shows its hero in the data's order.
             var container = ShopsScene.Box(ShopsScene.Build<SlotItemHeroShop>());
-            var heroes = ShopsScene.Build<SubPanelShopHeroManager>("data", Resources.Load<ShopHeroData>("Data/Shop/Hero Shop"),
+            var heroes = ShopsScene.Build<SubPanelShopHeroManager>("data", Resources.Load<ShopHeroData>("Assets/ShopHeroData"),
                 "container", container, "itemPrefab", ShopsScene.Build<SlotItemHeroShop>().gameObject);
             Assert.Equal(new[] { HeroId.Skeleton, HeroId.DragonKnight, HeroId.PhantomAssassin },
                 container.GetListComponent<SlotItemHeroShop>().Select(s => s.Hero.HeroId));
 
             // Combos: the first combo whose hero is not owned, priced by the store.
             var bonus = ShopsScene.Build<ComboBonusResourceHandler>("container", ShopsScene.Box(ShopsScene.Many<BonusItemUiHandler>(2)));
-            var combo = ShopsScene.Build<ComboPanelUiHandler>("data", Resources.Load<ShopComboItemData>("Data/Shop/Hero Combo"), "bonusUiHanlder", bonus);
+            var combo = ShopsScene.Build<ComboPanelUiHandler>("data", Resources.Load<ShopComboItemData>("Assets/ShopComboItemData"), "bonusUiHanlder", bonus);
             ShopsScene.Settle();
             Assert.Equal(HeroId.Lycan, ShopsScene.Get<Hero.UI_Controler.HeroShowupManager>(combo, "heroShowup").CurrentHero.HeroId);
             Assert.StartsWith("USD", ShopsScene.Get<Text>(combo, "newpriceText").text);
@@ -175,7 +175,7 @@ namespace Tests.Shops
         [Fact]
         public void ThreePickedHeroesAreGrantedAfterAPaidPurchase()
         {
-            var db = Resources.Load<HeroShop2Database>("Data/Shop/HeroShop2 Database");
+            var db = Resources.Load<HeroShop2Database>("Assets/HeroShop2Database");
             var scroll = ShopsScene.Scroll();
             var buy = ShopsScene.Build<HeroShop2BuyPanel>("database", db, "packId", HeroShop2PackId.RandomPack, "container", scroll.transform, "updateScrollSize", scroll,
                 "slotPrefab", ShopsScene.Build<HeroShop2Slot>().gameObject, "heroIconSelectedList", ShopsScene.Many<IconVisualForReward>(3).ToList());

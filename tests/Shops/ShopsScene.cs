@@ -37,7 +37,7 @@ namespace Tests.Shops
             EngineHost.Set(Singleton, "gameSettingManager", go.AddComponent<GameSettingManager>());
             EngineHost.Set(Singleton, "screenCoverManager", go.AddComponent<ScreenCoverManager>());
             EngineHost.Set(Singleton, "magicShopManager", EngineHost.Set(go.AddComponent<MagicShopManager>(), "magicShopDatabase",
-                Resources.Load<MagicShopDatabase>("Data/Shop/MagicShopDatabase")));
+                Resources.Load<MagicShopDatabase>("Assets/MagicShopDatabase")));
             go.SetActive(true);
             // The store controller is static: point it at this start's manager.
             foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
@@ -46,7 +46,13 @@ namespace Tests.Shops
             Settle();
         }
 
-        public void Remote(string json) => File.WriteAllText(Path.Combine(Folder, "remote.json"), json);
+        /// <summary>The remote settings' values from now on (a new file, so the stand-in reads them again).</summary>
+        public void Remote(string json)
+        {
+            var path = Path.Combine(Folder, "remote-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(path, json);
+            Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", path);
+        }
 
         public static void Settle(int frames = 5)
         {

@@ -1,7 +1,5 @@
 namespace Gameplay.Combat
 {
-    using Spine.Unity;
-    using UnityEngine;
 
     public class NexusStatManager : StatManager
     {

@@ -1,5 +1,4 @@
 using Common.Pooling;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Gameplay.Combat

@@ -1,5 +1,3 @@
-using Common.Utilities;
-using Database;
 using UnityEngine;
 
 namespace Gameplay.Combat

@@ -1,4 +1,3 @@
-using Common.Utilities;
 
 namespace Gameplay.Combat
 {

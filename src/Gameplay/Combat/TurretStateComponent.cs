@@ -1,6 +1,5 @@
 namespace Gameplay.Combat
 {
-    using UnityEngine;
 
     public class TurretStateComponent : StateComponent
     {

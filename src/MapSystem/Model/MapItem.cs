@@ -8,7 +8,6 @@
  */
 using CreepSystem.Models;
 using Hero.Data;
-using MapSystem.LogicManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

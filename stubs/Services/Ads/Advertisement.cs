@@ -13,8 +13,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
-        public static bool isShowing { get; private set; }
+        static bool isInitialized, isShowing;
 
         public static void Initialize(string gameId, bool testMode = false) => isInitialized = true;
 

@@ -26,7 +26,6 @@ namespace Facebook.Unity
         }
 
         public string TokenString { get; internal set; }
-        public string UserId { get; internal set; }
         internal List<string> Permissions = new List<string>();
     }
 
@@ -51,12 +50,11 @@ namespace Facebook.Unity
         {
             var token = AccessToken.CurrentAccessToken ?? new AccessToken
             {
-                TokenString = $"facebook.com|{Device.Account}|{Device.NewId()}",
-                UserId = "fb:" + Device.Account
+                TokenString = $"facebook.com|{Device.Account}|{Device.NewId()}"
             };
             token.Permissions = token.Permissions.Union(permissions ?? Enumerable.Empty<string>()).ToList();
             AccessToken.CurrentAccessToken = token;
-            Answer(callback, new Result(new { access_token = token.TokenString, user_id = token.UserId }));
+            Answer(callback, new Result(new { access_token = token.TokenString }));
         }
 
         public static void LogOut() => AccessToken.CurrentAccessToken = null;

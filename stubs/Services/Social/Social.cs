@@ -22,13 +22,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
@@ -46,8 +40,6 @@ namespace UnityEngine.SocialPlatforms
         readonly ISocialPlatform platform;
         public LocalUser(ISocialPlatform platform) { this.platform = platform; }
         public bool authenticated { get; set; }
-        public string userName => authenticated ? Device.Account : "";
-        public string id => authenticated ? "local:" + Device.Account : "0";
 
         public void Authenticate(Action<bool> callback) => platform.Authenticate(this, callback);
 

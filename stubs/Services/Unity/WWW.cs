@@ -7,12 +7,10 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             (text, error) = GameServer.Request(url);
             text = text ?? "";
         }
 
-        public string url { get; }
         public string text { get; }
         public string error { get; }
         public bool isDone => true;

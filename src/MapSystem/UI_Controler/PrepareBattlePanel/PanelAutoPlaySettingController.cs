@@ -1,6 +1,5 @@
 using GameEvent;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel
 {

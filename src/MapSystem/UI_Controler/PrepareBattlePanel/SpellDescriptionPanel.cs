@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using Gameplay;
 
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel

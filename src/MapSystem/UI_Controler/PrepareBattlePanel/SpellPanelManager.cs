@@ -7,8 +7,6 @@
  * SpellDescriptionPanel.
  */
 using UnityEngine;
-using MapSystem.UI_Controler.PrepareBattlePanel;
-using MapSystem.LogicManager;
 using Gameplay;
 using Common.Utilities;
 using GameEvent;

@@ -13,7 +13,7 @@ namespace Firebase.Auth
     }
 
     [JsonObject(MemberSerialization.OptIn)]
-    public sealed class FirebaseUser : IUserInfo
+    public sealed class FirebaseUser
     {
         sealed class ProviderInfo : IUserInfo
         {
@@ -27,7 +27,6 @@ namespace Firebase.Auth
 
         [JsonProperty] public string UserId { get; internal set; }
         [JsonProperty] public string DisplayName { get; internal set; } = "";
-        public string ProviderId => "firebase";
         public IEnumerable<IUserInfo> ProviderData => providers.ToList();
 
         public FirebaseTask<string> TokenAsync(bool forceRefresh) => FirebaseTask.FromResult("firebase|" + UserId);

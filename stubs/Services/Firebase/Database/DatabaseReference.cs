@@ -14,8 +14,6 @@ namespace Firebase.Database
 
         internal DatabaseReference(string path) : base(path) { }
 
-        public string Key => LocalDatabase.Keys(Path).LastOrDefault();
-
         public DatabaseReference Child(string pathString)
         {
             if (pathString == null) throw new ArgumentNullException(nameof(pathString));

@@ -26,7 +26,6 @@ namespace Firebase.Database
 
         public Query OrderByChild(string path) => With(q => q.orderBy = path);
         public Query StartAt(double value) => With(q => q.startAt = new JValue(value));
-        public Query StartAt(string value) => With(q => q.startAt = new JValue(value));
         public Query LimitToFirst(int limit) => With(q => q.first = limit);
         public Query LimitToLast(int limit) => With(q => q.last = limit);
 

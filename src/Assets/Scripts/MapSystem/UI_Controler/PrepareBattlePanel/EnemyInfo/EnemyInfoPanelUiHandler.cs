@@ -6,7 +6,6 @@ using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Hero;
 using Hero.Manager;
-using Hero.Models;
 using Hero.UI_Controler;
 using Inventory.LogicManger;
 using Inventory.Models;
