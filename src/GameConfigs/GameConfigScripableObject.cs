@@ -52,8 +52,8 @@ namespace GameConfigs
         public int LikePage = 1000;
         public int JoinGroup = 1000;
         [Header("Stats limits")]
-        public float MaxMoveSpeed = 400f;
-        public float MinMoveSpeed = 50f;
+        public float MaxMoveSpeed = 10f;
+        public float MinMoveSpeed = 1.25f;
         public float MaxAtkSpeed = 3f;
         public float MinAtkSpeed = 0.2f;
         public float MaxMagicResist = 0.8f;

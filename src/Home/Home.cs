@@ -531,9 +531,9 @@ namespace Home
         /// </summary>
         public void BackupThenQuit()
         {
+            GameEventSystem.Enable = false;
             if (initData)
             {
-                GameEventSystem.Enable = false;
                 gameSingleton.CloudDataManager.BackupData();
             }
         }

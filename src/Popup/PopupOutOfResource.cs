@@ -3,16 +3,12 @@ using GameEvent.Events;
 using GameEvent.Events.Common;
 using Scene_Main_Menu.Special_Shop;
 using UniRx;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Popup
 {
     // Tells the player a resource is short; confirming opens the shop tab that sells it.
     public class PopupOutOfResource : BasePopupUi
     {
-        [SerializeField] private Image resourceIcon;
-
         private PlayerResourceType type;
 
         public void SetType(PlayerResourceType resourceType)

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): no sound device; holds clip, volume and playing state.
+// Stand-in for UnityEngine.AudioSource (Unity engine): no sound device; holds volume and playing state.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
 

@@ -1,5 +1,4 @@
-// Part of the Unity stand-in (not a Unity type): Instantiate's copy of a GameObject tree or asset, following Unity's serialization
-// rules (public or [SerializeField] fields of serializable types; references inside the copied tree point at the copies).
+// Part of the Unity stand-in (not a Unity type): Instantiate's copy of a GameObject tree or asset by Unity's serialization rules, references inside the tree pointing at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;

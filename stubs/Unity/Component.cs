@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity engine): a part attached to a GameObject.
-using System;
 
 namespace UnityEngine
 {
@@ -12,8 +11,6 @@ namespace UnityEngine
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
 }

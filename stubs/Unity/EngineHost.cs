@@ -138,7 +138,9 @@ namespace UnityEngine
         public static void Reset()
         {
             SceneManager.Clear();
-            foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
+            // An OnDisable/OnDestroy may make new objects (a singleton's Instance): they go too.
+            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+                foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             sceneNames.Clear(); sceneBuilders.Clear(); prefabs.Clear();
             Resources.ClearCache();
@@ -362,7 +364,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= c.until - 1e-5f && c.frame < Time.frameCount;
                 case CustomYieldInstruction y: return c.frame < Time.frameCount && !y.keepWaiting;
                 case Coroutine other: return other.done;
-                case AsyncOperation op: return op.isDone;
                 default: return c.frame < Time.frameCount;
             }
         }

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.JsonUtility (Unity engine): Unity's field rules (public or [SerializeField] fields, no properties,
-// [NonSerialized] skipped, [Serializable] nested types) handed on to Newtonsoft.Json. A UnityEngine.Object field written as a
-// string in the JSON is loaded with Resources.Load; written out it is {"instanceID": id}.
+// Stand-in for UnityEngine.JsonUtility (Unity engine): Unity's field rules handed on to Newtonsoft.Json; an Object field given as a string is loaded with Resources.Load.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -15,7 +15,6 @@ namespace UnityEngine
         public void Play(bool withChildren) => ForTree(withChildren, p => p.isPlaying = true);
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) => ForTree(withChildren, p => p.isPlaying = false);
-        public void Clear() { }
 
         void ForTree(bool withChildren, System.Action<ParticleSystem> action)
         {

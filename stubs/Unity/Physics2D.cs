@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Physics2D (Unity engine): each frame moves the rigidbodies and sends OnTriggerEnter2D/OnTriggerExit2D
-// for pairs of active colliders (one a trigger, one with a rigidbody, layers not ignored) whose world boxes overlap or stop overlapping.
+// Stand-in for UnityEngine.Physics2D (Unity engine): moves the rigidbodies each frame and sends OnTriggerEnter2D/OnTriggerExit2D as collider boxes start or stop overlapping.
 using System.Collections.Generic;
 using System.Linq;
 

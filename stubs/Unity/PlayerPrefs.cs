@@ -23,7 +23,7 @@ namespace UnityEngine
                     values = new Dictionary<string, object>();
                     if (File.Exists(path))
                         foreach (var kv in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path)))
-                            values[kv.Key] = kv.Value is long l ? (int)l : kv.Value is double d ? (float)d : kv.Value;
+                            values[kv.Key] = kv.Value is long l ? (int)l : kv.Value;
                 }
                 return values;
             }
@@ -33,14 +33,9 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = value; Save(); }
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
 
         internal static void ClearCache() => values = null;

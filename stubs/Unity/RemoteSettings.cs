@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.RemoteSettings (Unity engine service): the dashboard's key-values come from a local JSON object file,
-// setting GAME_REMOTE_SETTINGS or else <output>/Resources/RemoteSettings.json; a key not there answers the default.
+// Stand-in for UnityEngine.RemoteSettings (Unity engine service): key-values from the JSON file GAME_REMOTE_SETTINGS names, else <output>/Resources/RemoteSettings.json.
 using System;
 using System.IO;
 using Newtonsoft.Json.Linq;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): loads from <output>/Resources/. ScriptableObjects from <path>.json (an untyped
-// load reads the class name from "m_Script"), TextAssets from text files, GameObjects from EngineHost.RegisterPrefab, art as blank placeholders.
+// Stand-in for UnityEngine.Resources (Unity engine): loads from <output>/Resources/ (ScriptableObjects from JSON, TextAssets from text files, EngineHost.RegisterPrefab prefabs, art as blank placeholders).
 using System;
 using System.Collections.Generic;
 using System.IO;

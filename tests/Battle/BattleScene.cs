@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Gameplay;
 using Hero.Data;
+using Hero.UI_Controler;
+using MapSystem.UI_Controler;
+using MapSystem.UI_Controler.PrepareBattlePanel;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -39,15 +43,10 @@ namespace Tests.Battle
             for (int i = 0; i < 3; i++) Parameters.ListStarReward.Add(new RewardAndGiftStruct { rewardID = 196, rewardValue = 7 });
         }
 
-        public static CharacterBaseStats Stats(int health, float damage, float armor = 0, float moveSpeed = 3, float attackSpeed = 1)
-        {
-            var stats = new CharacterBaseStats
-            {
-                Health = health, Damage = damage, Armor = armor, MoveventSpeed = moveSpeed, AttackSpeed = attackSpeed,
-                CritDamage = 1.5f, SelfHealingEffective = 1
-            };
-            return stats;
-        }
+        // Stats as the game makes them from a hero attribute.
+        public static CharacterBaseStats Stats(int health, float damage, float armor = 0, float moveSpeed = 3, float attackSpeed = 1) =>
+            new Hero.Models.HeroAttribute { Health = health, Damage = damage, Armor = armor, MoveventSpeed = moveSpeed, AttackSpeed = attackSpeed, CritDamage = 1.5f }
+                .GetCharacterBaseStats();
 
         public static SingleValueConfig Config(params float[] values)
         {
@@ -173,10 +172,58 @@ namespace Tests.Battle
             return EngineHost.Set(unit, "characterPrefab", prefab);
         }
 
-        public void Load()
+        public static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go.AddComponent<T>();
+        }
+
+        static CreepSlotVisualUi CreepSlot(GameObject parent, string name)
+        {
+            var slot = Part<CreepSlotVisualUi>(parent, name);
+            EngineHost.Set(slot, "icon", Part<Image>(slot.gameObject, "Icon"));
+            EngineHost.Set(slot, "textLevel", Part<Text>(slot.gameObject, "Level"));
+            EngineHost.Set(slot, "starManager", Part<HeroStarManager>(slot.gameObject, "Stars"));
+            EngineHost.Set(slot, "selectedMark", new GameObject("Mark"));
+            return slot;
+        }
+
+        // The map's prepare panel as the map screen holds it, sharing the battle's parameter and party assets.
+        public static PanelPrepareBattle PreparePanel(GameplayParameters parameters, PartyDataGameplay allies, PartyDataGameplay enemies)
+        {
+            var go = new GameObject("PreparePanel");
+            go.SetActive(false);
+            go.AddComponent<RectTransform>();
+            var panel = go.AddComponent<PanelPrepareBattle>();
+            EngineHost.Set(panel, "_btnNextMap", Part<Button>(go, "Next"));
+            EngineHost.Set(panel, "_btnPreMap", Part<Button>(go, "Prev"));
+            EngineHost.Set(panel, "_textMap", Part<Text>(go, "MapText"));
+            EngineHost.Set(panel, "_allyTeamCreep", Enumerable.Range(0, 4).Select(i => CreepSlot(go, "AllyCreep" + i)).ToList());
+            EngineHost.Set(panel, "_enemyTeamCreep", Enumerable.Range(0, 4).Select(i => CreepSlot(go, "EnemyCreep" + i)).ToList());
+            EngineHost.Set(panel, "partyAllyData", allies);
+            EngineHost.Set(panel, "partyEnemyData", enemies);
+            EngineHost.Set(panel, "_allyHeroVisual", Part<HeroVisualUIManager>(go, "AllyHero"));
+            EngineHost.Set(panel, "_enemyHeroVisual", new[] { Part<HeroVisualUIManager>(go, "EnemyHero") });
+            EngineHost.Set(panel, "enemyHeroSlot", new[] { new GameObject("EnemySlot") });
+            EngineHost.Set(panel, "_gameplayParameters", parameters);
+            EngineHost.Set(panel, "_starMapManager", Part<StarMapManager>(go, "Stars"));
+            EngineHost.Set(panel, "settingPanelRect", Part<RectTransform>(go, "Settings"));
+            EngineHost.Set(panel, "toggleLoop", Part<Toggle>(go, "Loop"));
+            EngineHost.Set(panel, "textToggleNameFunc", Part<Text>(go, "LoopName"));
+            EngineHost.Set(panel, "textSecondCountDown", Part<Text>(go, "CountDown"));
+            EngineHost.Set(panel, "showEnemyInfoButton", Part<Button>(go, "EnemyInfo"));
+            EngineHost.Set(panel, "enemyPanelRectTransform", Part<RectTransform>(go, "EnemyPanel"));
+            go.SetActive(true);
+            return panel;
+        }
+
+        // Loads the "Gameplay" scene, directly or through `start` (the caller that loads it in the game).
+        public void Load(System.Action start = null)
         {
             EngineHost.RegisterScene("Gameplay", Build);
-            SceneManager.LoadScene("Gameplay");
+            (start ?? (() => SceneManager.LoadScene("Gameplay")))();
+            Xunit.Assert.True(EngineHost.RunUntil(() => Manager != null, 5f));
             EngineHost.Step();
             Manager.gameEvent += e => Events.Add(e);
         }

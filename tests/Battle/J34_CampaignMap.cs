@@ -5,11 +5,9 @@ using Common.Utilities;
 using Database;
 using GameEvent.Events;
 using Gameplay;
-using Hero.UI_Controler;
 using MapSystem.LogicManager;
 using MapSystem.UI_Controler;
 using MapSystem.UI_Controler.ChestReward;
-using MapSystem.UI_Controler.PrepareBattlePanel;
 using PlayerData;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -31,37 +29,20 @@ namespace Tests.Battle
             player = Singleton<PlayerManager>.Instance;
         }
 
-        static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
-        }
-
-        static CreepSlotVisualUi CreepSlot(GameObject parent, string name)
-        {
-            var slot = Part<CreepSlotVisualUi>(parent, name);
-            EngineHost.Set(slot, "icon", Part<Image>(slot.gameObject, "Icon"));
-            EngineHost.Set(slot, "textLevel", Part<Text>(slot.gameObject, "Level"));
-            EngineHost.Set(slot, "starManager", Part<HeroStarManager>(slot.gameObject, "Stars"));
-            EngineHost.Set(slot, "selectedMark", new GameObject("Mark"));
-            return slot;
-        }
-
         [Fact]
         public void StageShowsItsMapsAndChestAndThePanelStartsTheBattle()
         {
             // The stage screen: one map icon a position, and the stage's chest.
             var scroll = new GameObject("StageScroll").AddComponent<RectTransform>();
-            var stageGo = Part<RectTransform>(scroll.gameObject, "Stage").gameObject;
+            var stageGo = BattleScene.Part<RectTransform>(scroll.gameObject, "Stage").gameObject;
             stageGo.SetActive(false);
             var stage = stageGo.AddComponent<StageUiControler>();
             var icon = EngineHost.CreatePrefab("MapIcon");
             icon.AddComponent<RectTransform>();
             icon.AddComponent<MapItemUI>();
-            var chest = Part<ChestRewardUi>(stageGo, "Chest");
+            var chest = BattleScene.Part<ChestRewardUi>(stageGo, "Chest");
             EngineHost.Set(stage, "mapIconPrefab", icon);
-            EngineHost.Set(stage, "mapPosition", Enumerable.Range(0, 3).Select(i => Part<RectTransform>(stageGo, "Spot" + i)).ToList());
+            EngineHost.Set(stage, "mapPosition", Enumerable.Range(0, 3).Select(i => BattleScene.Part<RectTransform>(stageGo, "Spot" + i)).ToList());
             EngineHost.Set(stage, "chestRewardUi", chest);
             stageGo.SetActive(true);
             EngineHost.Step();
@@ -75,8 +56,8 @@ namespace Tests.Battle
             var popupGo = new GameObject("ChestPopup");
             popupGo.SetActive(false);
             var popup = popupGo.AddComponent<ChestRewardPreviewPanelUi>();
-            EngineHost.Set(popup, "rewardContainer", Part<RectTransform>(popupGo, "Rewards"));
-            EngineHost.Set(popup, "btnConfirm", Part<Button>(popupGo, "Confirm"));
+            EngineHost.Set(popup, "rewardContainer", BattleScene.Part<RectTransform>(popupGo, "Rewards"));
+            EngineHost.Set(popup, "btnConfirm", BattleScene.Part<Button>(popupGo, "Confirm"));
             popupGo.SetActive(true);
             popup.chestData = chest.chestData;
             Assert.False(maps.IsPassMap(chest.chestData.MapId, chest.chestData.MinimumStar));
@@ -92,7 +73,7 @@ namespace Tests.Battle
 
             // The prepare panel on map 2-1 (map 3) starts the campaign battle with that map's parameters.
             var parameters = ScriptableObject.CreateInstance<GameplayParameters>();
-            var panel = PreparePanel(parameters);
+            var panel = BattleScene.PreparePanel(parameters, ScriptableObject.CreateInstance<PartyDataGameplay>(), ScriptableObject.CreateInstance<PartyDataGameplay>());
             panel.CurrentMapId = 3;
             panel.RefreshUi();
             Assert.Equal("2-1", ((Text)Field(panel, "_textMap")).text);
@@ -119,33 +100,5 @@ namespace Tests.Battle
 
         static object Field(object target, string name) =>
             target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
-
-        static PanelPrepareBattle PreparePanel(GameplayParameters parameters)
-        {
-            var go = new GameObject("PreparePanel");
-            go.SetActive(false);
-            go.AddComponent<RectTransform>();
-            var panel = go.AddComponent<PanelPrepareBattle>();
-            EngineHost.Set(panel, "_btnNextMap", Part<Button>(go, "Next"));
-            EngineHost.Set(panel, "_btnPreMap", Part<Button>(go, "Prev"));
-            EngineHost.Set(panel, "_textMap", Part<Text>(go, "MapText"));
-            EngineHost.Set(panel, "_allyTeamCreep", Enumerable.Range(0, 4).Select(i => CreepSlot(go, "AllyCreep" + i)).ToList());
-            EngineHost.Set(panel, "_enemyTeamCreep", Enumerable.Range(0, 4).Select(i => CreepSlot(go, "EnemyCreep" + i)).ToList());
-            EngineHost.Set(panel, "partyAllyData", ScriptableObject.CreateInstance<PartyDataGameplay>());
-            EngineHost.Set(panel, "partyEnemyData", ScriptableObject.CreateInstance<PartyDataGameplay>());
-            EngineHost.Set(panel, "_allyHeroVisual", Part<HeroVisualUIManager>(go, "AllyHero"));
-            EngineHost.Set(panel, "_enemyHeroVisual", new[] { Part<HeroVisualUIManager>(go, "EnemyHero") });
-            EngineHost.Set(panel, "enemyHeroSlot", new[] { new GameObject("EnemySlot") });
-            EngineHost.Set(panel, "_gameplayParameters", parameters);
-            EngineHost.Set(panel, "_starMapManager", Part<StarMapManager>(go, "Stars"));
-            EngineHost.Set(panel, "settingPanelRect", Part<RectTransform>(go, "Settings"));
-            EngineHost.Set(panel, "toggleLoop", Part<Toggle>(go, "Loop"));
-            EngineHost.Set(panel, "textToggleNameFunc", Part<Text>(go, "LoopName"));
-            EngineHost.Set(panel, "textSecondCountDown", Part<Text>(go, "CountDown"));
-            EngineHost.Set(panel, "showEnemyInfoButton", Part<Button>(go, "EnemyInfo"));
-            EngineHost.Set(panel, "enemyPanelRectTransform", Part<RectTransform>(go, "EnemyPanel"));
-            go.SetActive(true);
-            return panel;
-        }
     }
 }

@@ -7,10 +7,10 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class EventDispatcherTests : CoreScene
+    public class EventDispatcherTests : GameTest
     {
         [Fact]
-        public void ListenersRunInOrderAndMayRemoveListenersWhileDispatching()
+        public void ListenersRunInOrderMayRemoveListenersWhileDispatchingAndDieWithTheDispatcher()
         {
             var dispatcher = EventDispatcher.Instance;
             var log = new List<string>();
@@ -28,18 +28,11 @@ namespace Tests.Core
             Assert.Equal(new[] {"first", "second", "second"}, log);
             dispatcher.RemoveListener<ReInitDataEvent>(e => { });
             dispatcher.Dispatch(new ReInitDataEvent());
-        }
 
-        [Fact]
-        public void DestroyedDispatcherIsRecreatedWithoutItsListeners()
-        {
-            var calls = 0;
-            EventDispatcher.Instance.AddListener<LinkingAccountEvent>(e => calls++);
-            UnityEngine.Object.DestroyImmediate(EventDispatcher.Instance.gameObject);
-
+            // A destroyed dispatcher comes back without its listeners.
+            UnityEngine.Object.DestroyImmediate(dispatcher.gameObject);
             EventDispatcherPortal.Dispatch(new LinkingAccountEvent());
-
-            Assert.Equal(0, calls);
+            Assert.Equal(3, log.Count);
             Assert.NotNull(EventDispatcher.Instance);
         }
     }

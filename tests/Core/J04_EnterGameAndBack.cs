@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class J04_EnterGameAndBack : CoreScene
+    public class J04_EnterGameAndBack : GameTest
     {
         private GameObject village, maps;
 

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class J05_MainMenuScreens : CoreScene
+    public class J05_MainMenuScreens : GameTest
     {
         [Fact]
         public void NavigationButtonsSwitchScreensAndBackReturns()
@@ -33,7 +33,7 @@ namespace Tests.Core
             });
             MainMenuManager.currentScreen = ScreenMainMenu.Village;
             SceneManager.LoadScene("Main Menu");
-            Frames();
+            SceneBuilder.Frames(3);
             Assert.True(village.activeSelf);
             Assert.False(shop.activeSelf);
 

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class J06_SettingsAndLanguage : CoreScene
+    public class J06_SettingsAndLanguage : GameTest
     {
         private static AvatarCollection Avatars(int count)
         {
@@ -17,14 +17,19 @@ namespace Tests.Core
             return EngineHost.Set(avatars, "avatars", Enumerable.Range(0, count).Select(i => Resources.Load<Sprite>("Avatar/" + i)).ToList());
         }
 
-        private static GameSingleton GameSingletonObject() => Spawn<GameSingleton>("GameSingleton", gs =>
+        private static GameSingleton GameSingletonObject()
         {
-            EngineHost.Set(gs, "authenticationManager", gs.gameObject.AddComponent<AuthenticationManager>());
-            EngineHost.Set(gs, "cloudDataManager", gs.gameObject.AddComponent<CloudDataManager>());
-            EngineHost.Set(gs, "gameSettingManager", gs.gameObject.AddComponent<GameSettingManager>());
+            var go = new GameObject("GameSingleton");
+            go.SetActive(false);
+            var gs = go.AddComponent<GameSingleton>();
+            EngineHost.Set(gs, "authenticationManager", go.AddComponent<AuthenticationManager>());
+            EngineHost.Set(gs, "cloudDataManager", go.AddComponent<CloudDataManager>());
+            EngineHost.Set(gs, "gameSettingManager", go.AddComponent<GameSettingManager>());
             EngineHost.Set(gs, "avatarCollection", Avatars(4));
             EngineHost.Set(gs, "languageIcons", Avatars(5));
-        }, wire: false);
+            go.SetActive(true);
+            return gs;
+        }
 
         private static Button LanguageButton(int i)
         {
@@ -37,24 +42,24 @@ namespace Tests.Core
         public void TogglesLanguageAndAvatarAreAppliedAndKept()
         {
             var singleton = GameSingletonObject();
-            var selecter = Spawn<PanelLanguageSelecter>("PanelLanguageSelecter", s => EngineHost.Set(s, "buttons",
+            var selecter = SceneBuilder.Build<PanelLanguageSelecter>("PanelLanguageSelecter", s => EngineHost.Set(s, "buttons",
                 Enumerable.Range(0, 5).Select(LanguageButton).ToList()), active: false);
             var avatarPrefab = EngineHost.CreatePrefab("AvatarElement");
             var element = avatarPrefab.AddComponent<AvatarElementButton>();
             EngineHost.Set(element, "avatarImage", avatarPrefab.AddComponent<Image>());
             EngineHost.Set(element, "rectTransform", avatarPrefab.AddComponent<RectTransform>());
-            var avatarPanel = Spawn<AvatarPanelController>("PanelSelectAvatar", p =>
+            var avatarPanel = SceneBuilder.Build<AvatarPanelController>("PanelSelectAvatar", p =>
             {
                 EngineHost.Set(p, "avatarPrefab", element);
                 EngineHost.Set(p, "listAvatar", new List<RectTransform>());
             }, active: false);
-            Spawn<PanelHolderManager>("PanelHolder", h =>
+            SceneBuilder.Build<PanelHolderManager>("PanelHolder", h =>
             {
                 EngineHost.Set(h, "panelLanguageSelecter", selecter.transform.rectTransform());
                 EngineHost.Set(h, "panelSelectAvatar", avatarPanel.transform.rectTransform());
             });
-            var settings = Spawn<SettingPanelController>("PanelSetting");
-            Frames();
+            var settings = SceneBuilder.Build<SettingPanelController>("PanelSetting");
+            SceneBuilder.Frames(3);
 
             settings.ChangeLanguage();
             Assert.True(selecter.gameObject.activeInHierarchy);
@@ -66,14 +71,14 @@ namespace Tests.Core
             Assert.Equal("Phiên bản", GameSettingManager.GetString("Version"));
             Assert.Equal("Some Item Name", GameSettingManager.GetString("Some Item Name"));
 
-            Field<ToggleSettingHandler>(settings, "soundToggle").OnStateChange(false);
+            SceneBuilder.Field<ToggleSettingHandler>(settings, "soundToggle").OnStateChange(false);
             Assert.False(GameSettingManager.isSoundOn);
 
             singleton.AuthenticationManager.LoginWithGoogle();
-            Frames(10);
+            SceneBuilder.Frames(10);
             settings.OpenAvatarPanel();
             Assert.True(avatarPanel.gameObject.activeInHierarchy);
-            var buttons = Field<RectTransform>(avatarPanel, "collectionView").GetComponentsInChildren<AvatarElementButton>();
+            var buttons = SceneBuilder.Field<RectTransform>(avatarPanel, "collectionView").GetComponentsInChildren<AvatarElementButton>();
             Assert.Equal(4, buttons.Length);
             buttons[2].OnClick();
             avatarPanel.UpdateAvatar();

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class J07_TopBarCounters : CoreScene
+    public class J07_TopBarCounters : GameTest
     {
         private static (T ui, Text text) Counter<T>(PlayerResourceType type) where T : BasePlayerResourceUi
         {
@@ -37,7 +37,7 @@ namespace Tests.Core
             EngineHost.Set(regenGo.AddComponent<ResourceRegenTimeUi>(), "textTime", regenText);
             EngineHost.Set(regenGo.GetComponent<ResourceRegenTimeUi>(), "resourceType", PlayerResourceType.Stamina);
             regenGo.SetActive(true);
-            Frames();
+            SceneBuilder.Frames(3);
 
             Assert.Equal($"{1200:N0}", gold.text.text);
             Assert.Equal("10/50", stamina.text.text);

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Core
 {
     [Collection("Engine")]
-    public class StackSceneManagerTests : CoreScene
+    public class StackSceneManagerTests : GameTest
     {
         public StackSceneManagerTests()
         {
@@ -17,39 +17,32 @@ namespace Tests.Core
         private static void Load(string scene, bool push)
         {
             StackSceneManager.Instance.LoadScene(scene, push, true, null, 0f);
-            Frames();
+            SceneBuilder.Frames(3);
         }
 
         [Fact]
-        public void BackPressReturnsBelowAPushedSceneAndStopsAtTheRoot()
+        public void BackPressReturnsBelowAPushedSceneUntilTheRootAndARootLoadForgetsTheStack()
         {
             Load("Main Menu", false);
             var loaded = false;
             StackSceneManager.Instance.LoadScene("Gameplay", true, true, () => loaded = true);
-            Frames();
+            SceneBuilder.Frames(3);
             Assert.True(loaded);
             Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
 
             StackSceneManager.Instance.BackPress(true);
-            Frames();
+            SceneBuilder.Frames(3);
             Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
 
             StackSceneManager.Instance.BackPress(true);
-            Frames();
+            SceneBuilder.Frames(3);
             Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
             Assert.True(GameEventSystem.Enable);
-        }
 
-        [Fact]
-        public void LoadingARootSceneForgetsTheStack()
-        {
-            Load("Main Menu", false);
             Load("Gameplay", true);
             Load("Home", false);
-
             StackSceneManager.Instance.BackPress(true);
-            Frames();
-
+            SceneBuilder.Frames(3);
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
         }
     }

@@ -21,13 +21,13 @@ namespace Tests.Heroes
             var icon = EngineHost.CreatePrefab("Hero Icon");
             icon.AddComponent<Image>();
             icon.AddComponent<Button>();
-            var screen = HeroesScene.Build<HeroUiManager>("Hero Screen", ui =>
+            var screen = SceneBuilder.Build<HeroUiManager>("Hero Screen", ui =>
             {
-                EngineHost.Set(ui, "_goPanelHeroInfo", HeroesScene.Build<HeroInfoUi>("Hero Info").gameObject);
-                EngineHost.Set(ui, "_goBtnAssignHero", HeroesScene.Build<Button>("Assign").gameObject);
-                EngineHost.Set(ui, "_goBtnRemoveHero", HeroesScene.Build<Button>("Remove").gameObject);
+                EngineHost.Set(ui, "_goPanelHeroInfo", SceneBuilder.Build<HeroInfoUi>("Hero Info").gameObject);
+                EngineHost.Set(ui, "_goBtnAssignHero", SceneBuilder.Build<Button>("Assign").gameObject);
+                EngineHost.Set(ui, "_goBtnRemoveHero", SceneBuilder.Build<Button>("Remove").gameObject);
                 EngineHost.Set(ui, "dataShopHero", ScriptableObject.CreateInstance<ShopHeroData>());
-                EngineHost.Set(ui, "_scrollList", HeroesScene.Build<HeroScrollList>("Hero List", list => EngineHost.Set(list, "iconPrefab", icon)));
+                EngineHost.Set(ui, "_scrollList", SceneBuilder.Build<HeroScrollList>("Hero List", list => EngineHost.Set(list, "iconPrefab", icon)));
             });
             EngineHost.Step();
             EngineHost.Step();

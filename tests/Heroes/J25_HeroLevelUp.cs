@@ -30,20 +30,20 @@ namespace Tests.Heroes
         public void J25_HeroLevelUp_ExpBottlesForGold()
         {
             var screen = HeroScreen.Build();
-            var storage = HeroesScene.Build<StorageUi>("Storage", s => s.gameObject.AddComponent<PickMultiItem>());
-            HeroesScene.Build<PanelHolderManager>("Panels");
+            var storage = SceneBuilder.Build<StorageUi>("Storage", s => s.gameObject.AddComponent<PickMultiItem>());
+            SceneBuilder.Build<PanelHolderManager>("Panels");
             var levelUpType = typeof(HeroUiManager).Assembly.GetType("Hero.UI_Controler.LevelUpHeroUi");
-            var levelUp = HeroesScene.Build(levelUpType, "Level Up", c => c.gameObject.AddComponent<LevelupEffectManager>());
+            var levelUp = SceneBuilder.Build(levelUpType, "Level Up", c => c.gameObject.AddComponent<LevelupEffectManager>());
             levelUp.gameObject.SetActive(false);
-            var complete = HeroesScene.Prefab(typeof(HeroLevelUpcompletePopup), "Level Up Complete");
+            var complete = SceneBuilder.Prefab(typeof(HeroLevelUpcompletePopup), "Level Up Complete");
             var rows = Get<Transform>(complete.GetComponent<HeroLevelUpcompletePopup>(), "_attributeContainer");
-            for (int i = 0; i < 4; i++) HeroesScene.Build<TextAttributeUi>("Row" + i, null, rows);
+            for (int i = 0; i < 4; i++) SceneBuilder.Build<TextAttributeUi>("Row" + i, null, rows);
             EngineHost.RegisterPrefab("Test/Level Up Complete", complete);
-            HeroesScene.Build<InventoryPopupManager>("Inventory", m =>
+            SceneBuilder.Build<InventoryPopupManager>("Inventory", m =>
             {
                 EngineHost.Set(m, "popupLevelup", levelUp.GetComponent<RectTransform>());
                 EngineHost.Set(m, "popupShowHeroAttributePath", "Test/Level Up Complete");
-                EngineHost.Set(m, "_goPanelHeroInfo", HeroesScene.Build<HeroInfoUi>("Hero Info").gameObject);
+                EngineHost.Set(m, "_goPanelHeroInfo", SceneBuilder.Build<HeroInfoUi>("Hero Info").gameObject);
             });
             var inventory = Singleton<InventoryManager>.Instance;
             var player = HeroesScene.Player;

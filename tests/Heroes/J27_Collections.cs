@@ -34,13 +34,13 @@ namespace Tests.Heroes
             var button = buttonPrefab.AddComponent<CollectionElementButton>();
             EngineHost.Set(button, "myRect", buttonPrefab.GetComponent<RectTransform>());
             EngineHost.Set(button, "imageAvatar", buttonPrefab.AddComponent<Image>());
-            var detail = HeroesScene.Build<CollectionDetailPanelManager>("Detail", d =>
+            var detail = SceneBuilder.Build<CollectionDetailPanelManager>("Detail", d =>
             {
                 var rows = new List<AttributeShower>();
-                for (int i = 0; i < 14; i++) rows.Add(HeroesScene.Build<AttributeShower>("Stat" + i, null, d.transform));
+                for (int i = 0; i < 14; i++) rows.Add(SceneBuilder.Build<AttributeShower>("Stat" + i, null, d.transform));
                 EngineHost.Set(d, "listAttributeElement", rows);
             });
-            var panel = HeroesScene.Build<CollectionPanelManager>("Collection", p =>
+            var panel = SceneBuilder.Build<CollectionPanelManager>("Collection", p =>
             {
                 EngineHost.Set(p, "buttonPrefab", button);
                 EngineHost.Set(p, "detailRectTransform", detail.GetComponent<RectTransform>());

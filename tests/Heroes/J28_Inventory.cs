@@ -36,7 +36,7 @@ namespace Tests.Heroes
             }
 
             Text pageText = null;
-            var page = HeroesScene.Build<StorageUiPageControler>("Storage", p =>
+            var page = SceneBuilder.Build<StorageUiPageControler>("Storage", p =>
             {
                 p.gameObject.AddComponent<PickMultiItem>();
                 EngineHost.Set(p, "itemContainer", container);
@@ -70,7 +70,7 @@ namespace Tests.Heroes
             Assert.Equal(2, picked.Count);
             Assert.True(slots[1].ItemInStorageUi.IsSelected);
 
-            var sell = HeroesScene.Build<SellItemPopup>("Sell");
+            var sell = SceneBuilder.Build<SellItemPopup>("Sell");
             sell.SellItemEvent = new RequestSellItemListEvent(picked.ToList());
             sell.Sell();
             Assert.Equal(4, inventory.GetItem(Sword).ItemValue);

@@ -43,7 +43,7 @@ namespace Tests.Heroes
             player.SetResourceValue(PlayerResourceType.Gold, 1000);
             inventory.AddItem(DrowFragment, 10);
 
-            var popup = HeroesScene.Build<ExchangeFragmentPopup>("Exchange Fragment", p =>
+            var popup = SceneBuilder.Build<ExchangeFragmentPopup>("Exchange Fragment", p =>
             {
                 p.FragmentId = HeroFragment;
                 EngineHost.Set(p, "iconPrefab", SlotPrefab());

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Common.Utilities;
 using Database;
 using Firebase.Database;
@@ -59,18 +58,14 @@ namespace Tests.Modes
             return value;
         }
 
-        public static void Settle(int frames = 10)
-        {
-            for (int i = 0; i < frames; i++) EngineHost.Step();
-        }
+        public static void Settle(int frames = 10) => SceneBuilder.Frames(frames);
 
         // A screen as its scene holds it: unset object fields get child objects; setup runs before it wakes.
         public static T Screen<T>(string name, Action<T> setup = null) where T : Component =>
-            Tests.Heroes.HeroesScene.Build(name, setup);
+            SceneBuilder.Build(name, setup);
 
-        public static GameObject Prefab<T>(string name) where T : Component => Tests.Heroes.HeroesScene.Prefab(typeof(T), name);
+        public static GameObject Prefab<T>(string name) where T : Component => SceneBuilder.Prefab(typeof(T), name);
 
-        public static T Field<T>(object owner, string name) =>
-            (T) owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        public static T Field<T>(object owner, string name) => SceneBuilder.Field<T>(owner, name);
     }
 }

@@ -134,7 +134,7 @@ namespace Tests.Shops
             pack.LifeTime.EndTime = DateTime.Now.Ticks + TimeSpan.TicksPerHour;
             var panel = ShopsScene.Build<HeroPackTimeLimitPanel>("itemBonusPrefab", ShopsScene.Build<IconVisualForReward>().gameObject);
             ShopsScene.Settle();
-            Assert.True(ShopsScene.Get<Button>(panel, "btnBuy").interactable);
+            Assert.True(SceneBuilder.Field<Button>(panel, "btnBuy").interactable);
 
             // Past its end the pack is not sold.
             StandInStore.Paid = true;

@@ -17,11 +17,11 @@ using Xunit;
 
 namespace Tests.Shops
 {
-    /// <summary>The reward centre's sub-panels as the reward panel prefab holds them.</summary>
+    // The reward centre's sub-panels as the reward panel prefab holds them.
     static class Rewards
     {
         public static RewardData Data => Singleton<DatabaseManager>.Instance.PlayerDatabaseManager.RewardData;
-        public static GameObject Sub(SubRewardPanelUI p) => ShopsScene.Get<GameObject>(p, "subPanel");
+        public static GameObject Sub(SubRewardPanelUI p) => SceneBuilder.Field<GameObject>(p, "subPanel");
         public static int Value(PlayerResourceType type) => Singleton<PlayerManager>.Instance.GetValue(type);
 
         public static DailyRewardSubPanelController Daily() => ShopsScene.Build<DailyRewardSubPanelController>(
@@ -83,7 +83,7 @@ namespace Tests.Shops
             button.OpenPanel();
             Assert.True(panel.gameObject.activeSelf);
             Assert.True(Rewards.Sub(daily).activeSelf);
-            Assert.Equal(GameSettingManager.GetString("DailyReward"), ShopsScene.Get<Text>(panel, "textSubPanelName").text);
+            Assert.Equal(GameSettingManager.GetString("DailyReward"), SceneBuilder.Field<Text>(panel, "textSubPanelName").text);
 
             // Today's login reward taken: the centre opens on the diamond chest instead.
             daily.ClaimAvailableDayReward();
@@ -108,7 +108,7 @@ namespace Tests.Shops
             var daily = Rewards.Daily();
             int gold = Rewards.Value(PlayerResourceType.Gold);
             daily.OpenSubPanel();
-            var cover = ShopsScene.Get<RectTransform>(daily, "coverAvailable");
+            var cover = SceneBuilder.Field<RectTransform>(daily, "coverAvailable");
             Assert.True(cover.gameObject.activeSelf);
 
             daily.ClaimAvailableDayReward();
@@ -122,7 +122,7 @@ namespace Tests.Shops
             Assert.False(Rewards.Data.IsDailyRewardAvailable());
             daily = Rewards.Daily();
             daily.OpenSubPanel();
-            Assert.False(ShopsScene.Get<RectTransform>(daily, "coverAvailable").gameObject.activeSelf);
+            Assert.False(SceneBuilder.Field<RectTransform>(daily, "coverAvailable").gameObject.activeSelf);
         }
     }
 
@@ -138,8 +138,8 @@ namespace Tests.Shops
             var db = Rewards.Gifts(DateTime.Now.Hour);
             var online = Rewards.Online(db);
             online.OpenSubPanel();
-            var details = ShopsScene.Get<OnlineGiftDetail[]>(online, "giftDetail");
-            Assert.True(ShopsScene.Get<GameObject>(details[0], "buttonClaim").activeSelf);
+            var details = SceneBuilder.Field<OnlineGiftDetail[]>(online, "giftDetail");
+            Assert.True(SceneBuilder.Field<GameObject>(details[0], "buttonClaim").activeSelf);
             Assert.True(Rewards.Data.IsOnlineRewardAvailable(db));
             int gold = Rewards.Value(PlayerResourceType.Gold), stamina = Rewards.Value(PlayerResourceType.Stamina);
 
@@ -150,8 +150,8 @@ namespace Tests.Shops
 
             // A second claim of the same gift is not offered.
             Assert.False(Rewards.Data.IsOnlineRewardAvailable(db));
-            Assert.False(ShopsScene.Get<GameObject>(details[0], "buttonClaim").activeSelf);
-            Assert.True(ShopsScene.Get<GameObject>(details[0], "checkAsClaimed").activeSelf);
+            Assert.False(SceneBuilder.Field<GameObject>(details[0], "buttonClaim").activeSelf);
+            Assert.True(SceneBuilder.Field<GameObject>(details[0], "checkAsClaimed").activeSelf);
         }
     }
 
@@ -167,7 +167,7 @@ namespace Tests.Shops
             var diamond = Rewards.Diamond();
             int gem = Rewards.Value(PlayerResourceType.Gem);
             diamond.OpenSubPanel();
-            var openAll = ShopsScene.Get<GameObject>(diamond, "buttonOpenAllChest");
+            var openAll = SceneBuilder.Field<GameObject>(diamond, "buttonOpenAllChest");
             Assert.True(openAll.activeSelf);
 
             diamond.ClaimAvailableChest();
@@ -179,7 +179,7 @@ namespace Tests.Shops
             scene.Restart();
             diamond = Rewards.Diamond();
             diamond.OpenSubPanel();
-            Assert.False(ShopsScene.Get<GameObject>(diamond, "buttonOpenAllChest").activeSelf);
+            Assert.False(SceneBuilder.Field<GameObject>(diamond, "buttonOpenAllChest").activeSelf);
             Assert.Equal(1, Rewards.Data.numberOfValidChestDay);
 
             var magic = ShopsScene.Build<MagicChestSubPanelController>();
@@ -204,7 +204,7 @@ namespace Tests.Shops
             panel.OpenSubRewardPanel(1);
             Assert.True(Rewards.Sub(account).activeSelf);
             Assert.False(Rewards.Sub(daily).activeSelf);
-            Assert.Same(account.GetItsButtonRect(), ShopsScene.Get<RectTransform>(panel, "hightlightCircle").parent);
+            Assert.Same(account.GetItsButtonRect(), SceneBuilder.Field<RectTransform>(panel, "hightlightCircle").parent);
         }
     }
 
@@ -226,7 +226,7 @@ namespace Tests.Shops
         }
 
         static void Claim(NPRewardPanelHandler panel, int day) =>
-            ShopsScene.Get<Button>(ShopsScene.Get<System.Collections.IList>(panel, "cardUiList")[day], "claimButton").onClick.Invoke();
+            SceneBuilder.Field<Button>(SceneBuilder.Field<System.Collections.IList>(panel, "cardUiList")[day], "claimButton").onClick.Invoke();
 
         [Fact]
         public void ClaimsTheDayOnceAndRefusesWhenTheInventoryIsFull()

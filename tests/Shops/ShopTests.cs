@@ -134,13 +134,13 @@ namespace Tests.Shops
             var special = ShopsScene.Build<SpecialPanelUiHandler>("data", Resources.Load<SpecialItemData>("Assets/SpecialItemData"), "itemPrefab", card,
                 "container", scroll.transform, "updateScrollSize", scroll);
             ShopsScene.Settle();
-            var cards = ShopsScene.Get<List<SpecialItemUiHandler>>(special, "itemUiList");
+            var cards = SceneBuilder.Field<List<SpecialItemUiHandler>>(special, "itemUiList");
             Assert.Equal(2, cards.Count);
-            Assert.StartsWith("USD", ShopsScene.Get<Text>(cards[0], "priceText").text);
+            Assert.StartsWith("USD", SceneBuilder.Field<Text>(cards[0], "priceText").text);
 
             // Unpaid in the store: the pack is not granted or counted.
             int exp = Singleton<InventoryManager>.Instance.GetItem(501)?.ItemValue ?? 0;
-            ShopsScene.Get<Button>(cards[0], "btnBuy").onClick.Invoke();
+            SceneBuilder.Field<Button>(cards[0], "btnBuy").onClick.Invoke();
             ShopsScene.Settle();
             Assert.Equal(exp, Singleton<InventoryManager>.Instance.GetItem(501)?.ItemValue ?? 0);
 
@@ -148,7 +148,7 @@ namespace Tests.Shops
             var resources = Singleton<Database.DatabaseManager>.Instance.PlayerDatabaseManager.PlayerResources;
             resources.BuyOneMoreSpecialPack(SpecialPackage.PackNewbie);
             special.RefreshBuyCount();
-            Assert.False(ShopsScene.Get<Button>(cards[1], "btnBuy").interactable);
+            Assert.False(SceneBuilder.Field<Button>(cards[1], "btnBuy").interactable);
 
             // Single heroes: each slot shows its hero in the data's order.
             var container = ShopsScene.Box(ShopsScene.Build<SlotItemHeroShop>());
@@ -161,8 +161,8 @@ namespace Tests.Shops
             var bonus = ShopsScene.Build<ComboBonusResourceHandler>("container", ShopsScene.Box(ShopsScene.Many<BonusItemUiHandler>(2)));
             var combo = ShopsScene.Build<ComboPanelUiHandler>("data", Resources.Load<ShopComboItemData>("Assets/ShopComboItemData"), "bonusUiHanlder", bonus);
             ShopsScene.Settle();
-            Assert.Equal(HeroId.Lycan, ShopsScene.Get<Hero.UI_Controler.HeroShowupManager>(combo, "heroShowup").CurrentHero.HeroId);
-            Assert.StartsWith("USD", ShopsScene.Get<Text>(combo, "newpriceText").text);
+            Assert.Equal(HeroId.Lycan, SceneBuilder.Field<Hero.UI_Controler.HeroShowupManager>(combo, "heroShowup").CurrentHero.HeroId);
+            Assert.StartsWith("USD", SceneBuilder.Field<Text>(combo, "newpriceText").text);
         }
     }
 
@@ -181,7 +181,7 @@ namespace Tests.Shops
                 "slotPrefab", ShopsScene.Build<HeroShop2Slot>().gameObject, "heroIconSelectedList", ShopsScene.Many<IconVisualForReward>(3).ToList());
             var tiers = ShopsScene.Build<HeroShop2SpecialPanel>("database", db, "buyPanel", buy);
             var window = ShopsScene.Build<HeroShop2Panel>("buyHeroPanel", buy, "panelPackShop", tiers.gameObject);
-            Assert.Equal(5, ShopsScene.Get<List<HeroShop2Slot>>(buy, "slotUiList").Count(s => s.gameObject.activeSelf));
+            Assert.Equal(5, SceneBuilder.Field<List<HeroShop2Slot>>(buy, "slotUiList").Count(s => s.gameObject.activeSelf));
 
             window.OpenTab(1);
             tiers.OnOpenPack(HeroShop2PackId.Tire1Pack);
@@ -200,7 +200,7 @@ namespace Tests.Shops
             var owned = Singleton<HeroManager>.Instance;
             Assert.All(picks, h => Assert.True(owned.IsContainHero(h.id)));
             Assert.Equal(1, Singleton<PlayerManager>.Instance.GetHeroShop2PackBuyCount(HeroShop2PackId.Tire1Pack));
-            Assert.False(ShopsScene.Get<Button>(buy, "btnBuy").interactable);
+            Assert.False(SceneBuilder.Field<Button>(buy, "btnBuy").interactable);
         }
     }
 }

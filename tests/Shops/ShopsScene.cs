@@ -12,21 +12,19 @@ using Object = UnityEngine.Object;
 
 namespace Tests.Shops
 {
-    /// <summary>The GameSingleton object with the shop managers on a fresh device folder, and panels built as their prefabs hold them.</summary>
-    public sealed class ShopsScene : IDisposable
+    // The GameSingleton object with the shop managers on a fresh device folder, and panels built as their prefabs hold them.
+    public sealed class ShopsScene : GameTest
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "shops-tests-" + Guid.NewGuid().ToString("N"));
+        public string Folder => DataPath;
         public GameSingleton Singleton { get; private set; }
 
         public ShopsScene()
         {
-            Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", Folder);
             Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", Path.Combine(Folder, "remote.json"));
             Restart();
         }
 
-        /// <summary>Clears the engine and builds the GameSingleton again on the same device folder, as a new start would.</summary>
+        // Clears the engine and builds the GameSingleton again on the same device folder, as a new start would.
         public void Restart()
         {
             EngineHost.Reset();
@@ -46,7 +44,7 @@ namespace Tests.Shops
             Settle();
         }
 
-        /// <summary>The remote settings' values from now on (a new file, so the stand-in reads them again).</summary>
+        // The remote settings' values from now on (a new file, so the stand-in reads them again).
         public void Remote(string json)
         {
             var path = Path.Combine(Folder, "remote-" + Guid.NewGuid().ToString("N") + ".json");
@@ -54,12 +52,9 @@ namespace Tests.Shops
             Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", path);
         }
 
-        public static void Settle(int frames = 5)
-        {
-            for (int i = 0; i < frames; i++) EngineHost.Step();
-        }
+        public static void Settle(int frames = 5) => SceneBuilder.Frames(frames);
 
-        /// <summary>A component on its own object with the given fields set and every other UI reference wired to a child, then enabled.</summary>
+        // A component on its own object with the given fields set and every other UI reference wired to a child, then enabled.
         public static T Build<T>(params object[] fields) where T : Component => (T)Build(typeof(T), fields);
 
         public static Component Build(Type type, params object[] fields)
@@ -105,18 +100,7 @@ namespace Tests.Shops
             return go;
         }
 
-        /// <summary>A serialized field's value, looked up through base classes.</summary>
-        public static T Get<T>(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
-        /// <summary>An object holding the given components' objects as children.</summary>
+        // An object holding the given components' objects as children.
         public static RectTransform Box(params Component[] children)
         {
             var box = new GameObject("Box").AddComponent<RectTransform>();
@@ -124,7 +108,7 @@ namespace Tests.Shops
             return box;
         }
 
-        /// <summary>A scroll content with its layout groups and size updater, as the shops' lists use.</summary>
+        // A scroll content with its layout groups and size updater, as the shops' lists use.
         public static UpdateScrollSize Scroll()
         {
             var go = new GameObject("Scroll");
@@ -135,7 +119,7 @@ namespace Tests.Shops
             return go.AddComponent<UpdateScrollSize>();
         }
 
-        /// <summary>count components of T built under one parent, as a prefab's list holds them.</summary>
+        // count components of T built under one parent, as a prefab's list holds them.
         public static T[] Many<T>(int count) where T : Component
         {
             var list = new T[count];
@@ -143,13 +127,11 @@ namespace Tests.Shops
             return list;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             StandInStore.Paid = false;
-            EngineHost.Reset();
-            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
+            base.Dispose();
             Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", null);
-            try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }
 }

@@ -3,7 +3,6 @@ namespace DradaNo.Base
     public enum IAPMissonId
     {
         Mission1,
-        Mission2,
-        Mission3
+        Mission2
     }
 }

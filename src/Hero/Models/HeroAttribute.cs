@@ -131,6 +131,7 @@ namespace Hero.Models
             s.CritDamage = CritDamage;
             s.AttackSpeed = AttackSpeed;
             s.MagicResist = MagicResist;
+            s.SelfHealingEffective = 1f;
             return s;
         }
 

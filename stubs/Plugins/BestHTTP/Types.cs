@@ -39,7 +39,7 @@ namespace BestHTTP.SignalR.Messages
 namespace BestHTTP.SignalR.Transports
 {
     public class TransportBase { }
-    public enum TransportStates { Initial, Connecting, Reconnecting, Starting, Started, Closing, Closed }
+    public enum TransportStates { }
 }
 
 namespace BestHTTP.SocketIO

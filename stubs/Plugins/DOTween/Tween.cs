@@ -8,9 +8,9 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {

@@ -8,7 +8,6 @@ namespace Spine
         internal float delay;
         internal bool begun;
 
-        public Animation Animation => animation;
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1;
         public float TrackTime { get; set; }

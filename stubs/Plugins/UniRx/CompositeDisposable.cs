@@ -9,8 +9,6 @@ namespace UniRx
         private readonly List<IDisposable> items = new List<IDisposable>();
         private bool disposed;
 
-        public int Count => items.Count;
-
         public void Add(IDisposable item)
         {
             if (disposed) item.Dispose();

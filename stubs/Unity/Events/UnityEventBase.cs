@@ -10,7 +10,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
 
         internal void Add(Delegate d) => Listeners.Add(d);
-        internal void Remove(Delegate d) => Listeners.Remove(d);
         internal List<Delegate> Listeners => listeners ??= new List<Delegate>();
 
         public void RemoveAllListeners() => Listeners.Clear();

@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
+        public enum Constraint { Flexible = 0, FixedRowCount = 2 }
 
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
         public Vector2 spacing { get; set; }

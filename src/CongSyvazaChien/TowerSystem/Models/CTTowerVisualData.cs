@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace CongSyvazaChien.TowerSystem.Models
 {
@@ -7,7 +6,5 @@ namespace CongSyvazaChien.TowerSystem.Models
     public class CTTowerVisualData
     {
         public TowerId Id;
-        public string Name;
-        public Sprite Icon;
     }
 }

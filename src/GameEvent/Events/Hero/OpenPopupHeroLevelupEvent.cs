@@ -5,10 +5,5 @@ namespace GameEvent.Events.Hero
     public class OpenPopupHeroLevelupEvent : IGameEvent
     {
         public int ExpItemId;
-
-        public OpenPopupHeroLevelupEvent(int expItemId = 0)
-        {
-            ExpItemId = expItemId;
-        }
     }
 }

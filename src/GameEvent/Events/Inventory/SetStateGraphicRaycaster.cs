@@ -5,10 +5,5 @@ namespace GameEvent.Events.Inventory
     public class SetStateGraphicRaycaster : IGameEvent
     {
         public bool Enable;
-
-        public SetStateGraphicRaycaster(bool enable)
-        {
-            Enable = enable;
-        }
     }
 }

@@ -6,10 +6,5 @@ namespace GameEvent.Events.Popup
     public class OpenPopupUpgradeHeroEvent : IGameEvent
     {
         public HeroId CurrentHeroId;
-
-        public OpenPopupUpgradeHeroEvent(HeroId currentHeroId)
-        {
-            CurrentHeroId = currentHeroId;
-        }
     }
 }

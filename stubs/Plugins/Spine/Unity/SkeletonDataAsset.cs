@@ -1,7 +1,4 @@
-// Stand-in for spine-unity's SkeletonDataAsset. Skeleton data is art, so this placeholder only lists animations:
-// JSON {"animations":[{"name":"Attack","duration":1.2,"events":[{"name":"1","time":0.4},{"name":"2","time":1.0}]}]}
-// (duration and event times in seconds; a listed animation has only the events it lists). An animation that is not
-// listed, or any animation when there is no asset, lasts 1 s with event "1" at 0.3 s and event "2" at 0.8 s.
+// Stand-in for spine-unity's SkeletonDataAsset: a placeholder listing animations, JSON {"animations":[{"name":"Attack","duration":1.2,"events":[{"name":"1","time":0.4}]}]}; an unlisted one lasts 1 s with events "1" at 0.3 s and "2" at 0.8 s.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -6,10 +6,5 @@ namespace Assets.Scripts.GameEvent.Events.Hero
     public class SelectHeroEvent : IGameEvent
     {
         public BaseHero HeroSelected;
-
-        public SelectHeroEvent(BaseHero heroSelected)
-        {
-            HeroSelected = heroSelected;
-        }
     }
 }
