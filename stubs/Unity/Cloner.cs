@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -31,7 +31,6 @@ namespace UnityEngine
                 t.parentT = parent;
                 parent.children.Add(t);
             }
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
             EngineHost.Adopt(root);
             return (Object)map[original];
         }

@@ -78,17 +78,28 @@ namespace DradaNo.ColleciIteamEvent
             var idFromServer = RemoteSettings.GetString(
                 Singleton<GameConfigManager>.Instance.Config.EVENT_ID,
                 Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID);
-            if (idFromUserData != idFromServer &&
-                idFromServer != Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID)
+            if (!string.IsNullOrEmpty(idFromServer))
             {
-                userData = new CollectItemEventUserData();
-                userData.eventId = idFromServer;
-                foreach (var receipt in database.Data)
+                if (idFromUserData == idFromServer)
                 {
-                    userData.exchangeRewardClaimCount.Add(receipt.Id, 0);
                 }
+                else
+                {
+                    if (idFromServer == Singleton<GameConfigManager>.Instance.Config.DEFAULT_EVENT_ID)
+                    {
+                    }
+                    else
+                    {
+                        userData = new CollectItemEventUserData();
+                        userData.eventId = idFromServer;
+                        foreach (var receipt in database.Data)
+                        {
+                            userData.exchangeRewardClaimCount.Add(receipt.Id, 0);
+                        }
 
-                SaveUserData();
+                        SaveUserData();
+                    }
+                }
             }
         }
 
