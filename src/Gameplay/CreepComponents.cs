@@ -1,5 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
+
 namespace Gameplay
 {
 	public class CreepComponents : CharacterComponents 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using CreepSystem.Models;
+
 namespace Gameplay
 {
     public class CreepRedKnightCreateShield : CreepSkill

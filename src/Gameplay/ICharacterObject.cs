@@ -6,9 +6,7 @@ namespace Gameplay
     {
         bool IsTargetable { get; }
         Transform GetTransform();
-        Vector3 GetPosition();
         float GetXPosition();
         void SetParty(bool isAlly);
-        void CharacterDie(ICharacterObject icb);
     }
 }

@@ -5,9 +5,6 @@ namespace Gameplay
         void Update();
         void ToIdleState();
         void ToAccostState();
-        void ToCastingState();
-        void ToDieState();
-        void ToNoneState();
         void Die();
         void GetSilent(bool activate);
         void GetHardCC(EffectType effectType = EffectType.Stun);

@@ -6,7 +6,6 @@ namespace Gameplay
         void OnActivateManualMode();
         void OnActivateAutoMode();
         void ToIdleState();
-        void ToAccostState();
         void Die();
         void GetSilent(bool silentActivation);
         void GetHardCC(EffectType effectType = EffectType.Stun);

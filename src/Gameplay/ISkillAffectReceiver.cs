@@ -15,7 +15,6 @@ namespace Gameplay
         void GetPushed(SPushEffect pushStruct);
         void GetKnocked(SKnockEffect knockStruct);
         void GetSkillRestartedCooldown();
-        void StealLifeOnCausedDamage(float causedDamage);
         void ShowMeleeHitFx();
         float GetHealthRate();
         void GetDamageOnHealthRate(float damageOnHealthRate);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Gameplay
 {
-    // Result panel of a dark-tower floor: shows victory or defeat; its button goes back to the tower.
+    // Result panel of a dark-tower floor: shows victory or defeat.
     public class PanelGameoverDarkTowerController : MonoBehaviour
     {
         [SerializeField] private GameObject victoryTitle;
@@ -15,11 +15,6 @@ namespace Gameplay
                 victoryTitle.SetActive(value);
                 defeatTitle.SetActive(!value);
             }
-        }
-
-        public void BackToTower()
-        {
-            GameplayComponentCacher.Instance.GameplayManager.ReplayLevel();
         }
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+
 namespace Gameplay
 {
     public class TimberSkill2_TheEqualizer : HeroSkillDamage

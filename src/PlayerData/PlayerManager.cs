@@ -197,13 +197,6 @@ namespace PlayerData
             return Resources.UnlockedSpells.Contains(type);
         }
 
-        public void UnlockSpell(SpellType type)
-        {
-            if (IsSpellUnlock(type)) return;
-            Resources.UnlockedSpells.Add(type);
-            GetDatabase().SaveData();
-        }
-
         public void AddPlayCountValue(int value)
         {
             SetPlayCountValue(Resources.PlayCount + value);

@@ -49,7 +49,7 @@ namespace Services
             }
             set
             {
-                if (string.IsNullOrEmpty(value.name) || string.Equals(value.name, "Guest"))
+                if (string.IsNullOrEmpty(value.name) || string.Equals(userProfile.name, "Guest"))
                 {
                     if (authenticationManager.IsAuthenticated)
                     {

@@ -403,7 +403,6 @@ namespace Services
                 }
                 else
                 {
-                    EventDispatcherPortal.Dispatch(new ShowProcessCoverEvent(false));
                 }
             }
             else
@@ -467,7 +466,9 @@ namespace Services
 
             if (!validPurchase)
             {
-				currentItem = null;
+				if (currentItem != null) {
+					currentItem = null;
+				}
 
 				if (lastOrder != null) {	
 					lastOrder.ReceiveResult (1);

@@ -64,6 +64,26 @@ namespace Tests.Battle
             return go;
         }
 
+        static BoxCollider2D Body(GameObject root)
+        {
+            var box = Add<BoxCollider2D>(Child(root, "Body", 8));
+            box.size = new Vector2(1, 2);
+            return box;
+        }
+
+        // A skill's hit box: a trigger reaching `range` in front, shut until the skill opens it.
+        static SkillAffectSender HitBox(GameObject skillGo, float range)
+        {
+            var affect = Child(skillGo, "Affect", 9);
+            var trigger = Add<BoxCollider2D>(affect);
+            trigger.isTrigger = true;
+            trigger.size = new Vector2(range, 2);
+            trigger.offset = new Vector2(range / 2, 0);
+            var sender = Add<SkillAffectSender>(affect);
+            affect.SetActive(false);
+            return sender;
+        }
+
         // A hero as its prefab holds it: body collider, stats, controller, skill manager and one damage skill
         // (the normal attack) whose trigger reaches `range` in front of the hero.
         public static GameObject HeroPrefab(string name, float skillDamage, float range = 2f, float cooldown = 1f)
@@ -74,10 +94,8 @@ namespace Tests.Battle
             var components = Add<HeroComponents>(root);
             var controller = Add<HeroController>(root);
             var stats = Add<HeroStatsManager>(root);
-            var body = Child(root, "Body", 8);
-            var box = Add<BoxCollider2D>(body);
-            box.size = new Vector2(1, 2);
-            var layerSetter = Add<CharacterLayerSetter>(body);
+            var box = Body(root);
+            var layerSetter = Add<CharacterLayerSetter>(box.gameObject);
             var solid = Child(root, "Solid");
             var skill = AddSkill<HeroSkillDamage>(root, SkillNumber.NORMAL, skillDamage, range, cooldown);
             var skills = Add<HeroSkillManager>(root);
@@ -114,18 +132,10 @@ namespace Tests.Battle
             var skills = Add<CreepSkillManager>(root);
             Add<BuffedManager>(root);
             Add<DebuffedManager>(root);
-            var body = Child(root, "Body", 8);
-            var box = Add<BoxCollider2D>(body);
-            box.size = new Vector2(1, 2);
+            var box = Body(root);
             var skillGo = Child(root, "Attack");
             var skill = Add<CreepSkillDamage>(skillGo);
-            var affect = Child(skillGo, "Affect", 9);
-            var trigger = Add<BoxCollider2D>(affect);
-            trigger.isTrigger = true;
-            trigger.size = new Vector2(range, 2);
-            trigger.offset = new Vector2(range / 2, 0);
-            skill.affectSenders.Add(Add<SkillAffectSender>(affect));
-            affect.SetActive(false);
+            skill.affectSenders.Add(HitBox(skillGo, range));
             skill.horizontalRange = range;
             EngineHost.Set(skill, "components", components);
             EngineHost.Set(skill, "skillDamages", new SSkillDamages { type = DamagesType.Physic, value = skillDamage, isBaseAttack = true });
@@ -133,7 +143,7 @@ namespace Tests.Battle
             foreach (var (field, value) in new (string, object)[] {
                 ("trans", root.transform), ("statsManager", stats), ("mecanimBox", box), ("buffedManager", root.GetComponent<BuffedManager>()),
                 ("debuffedManager", root.GetComponent<DebuffedManager>()), ("rigid2D", rigid), ("solidBox", Child(root, "Solid")),
-                ("skeletonAnimation", skeleton), ("characterLayerSetter", Add<CharacterLayerSetter>(body)), ("controller", controller),
+                ("skeletonAnimation", skeleton), ("characterLayerSetter", Add<CharacterLayerSetter>(box.gameObject)), ("controller", controller),
                 ("creepStatsManager", stats), ("creepSkillManager", skills) })
                 EngineHost.Set(components, field, value);
             EngineHost.Set(controller, "creepComponents", components);
@@ -147,13 +157,7 @@ namespace Tests.Battle
         {
             var skillGo = Child(hero, number.ToString());
             var skill = Add<T>(skillGo);
-            var affect = Child(skillGo, "Affect", 9);
-            var trigger = Add<BoxCollider2D>(affect);
-            trigger.isTrigger = true;
-            trigger.size = new Vector2(range, 2);
-            trigger.offset = new Vector2(range / 2, 0);
-            var sender = Add<SkillAffectSender>(affect);
-            affect.SetActive(false);
+            var sender = HitBox(skillGo, range);
             EngineHost.Set(skill, "components", hero.GetComponent<HeroComponents>());
             EngineHost.Set(skill, "skillNumber", number);
             EngineHost.Set(skill, "horizontalRange", range);

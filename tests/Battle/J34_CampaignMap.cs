@@ -76,9 +76,9 @@ namespace Tests.Battle
             var panel = BattleScene.PreparePanel(parameters, ScriptableObject.CreateInstance<PartyDataGameplay>(), ScriptableObject.CreateInstance<PartyDataGameplay>());
             panel.CurrentMapId = 3;
             panel.RefreshUi();
-            Assert.Equal("2-1", ((Text)Field(panel, "_textMap")).text);
-            Assert.True(((Button)Field(panel, "_btnPreMap")).interactable);
-            Assert.False(((Button)Field(panel, "_btnNextMap")).interactable);
+            Assert.Equal("2-1", SceneBuilder.Field<Text>(panel, "_textMap").text);
+            Assert.True(SceneBuilder.Field<Button>(panel, "_btnPreMap").interactable);
+            Assert.False(SceneBuilder.Field<Button>(panel, "_btnNextMap").interactable);
 
             int stamina = player.GetValue(PlayerResourceType.Stamina);
             bool loaded = false;
@@ -97,8 +97,5 @@ namespace Tests.Battle
             Assert.Equal(197, parameters.ListLoseReward.Single().rewardID);
             Assert.True(player.GetValue(PlayerResourceType.Stamina) < stamina);
         }
-
-        static object Field(object target, string name) =>
-            target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
     }
 }

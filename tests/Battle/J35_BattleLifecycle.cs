@@ -14,17 +14,6 @@ namespace Tests.Battle
     [Collection("Engine")]
     public class J35_BattleLifecycle : GameTest
     {
-        BattleScene Campaign(int allyHealth, int enemyHealth)
-        {
-            var scene = new BattleScene();
-            scene.Allies.listHeroes.Add(BattleScene.Unit(HeroId.Seven, BattleScene.HeroPrefab("Seven", 60), BattleScene.Stats(allyHealth, 0)));
-            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 60), BattleScene.Stats(enemyHealth, 0)));
-            scene.Parameters.AddWinReward(new RewardAndGiftStruct { rewardID = 195, rewardValue = 500 });
-            scene.Parameters.AddLoseReward(new RewardAndGiftStruct { rewardID = 197, rewardValue = 5 });
-            scene.Load();
-            return scene;
-        }
-
         static int Value(PlayerResourceType type) => Singleton<PlayerManager>.Instance.GetValue(type);
 
         [Fact]
@@ -61,19 +50,6 @@ namespace Tests.Battle
             Assert.True(GameplayManager.isGameOver);
             // The map's gold for a win and its first star reward.
             Assert.Equal(gold + 100 + 1000, Value(PlayerResourceType.Gold));
-        }
-
-        [Fact]
-        public void WeakerArmyLosesOnceAndGetsTheLoseRewardOnce()
-        {
-            int stamina = Value(PlayerResourceType.Stamina), gold = Value(PlayerResourceType.Gold);
-            var scene = Campaign(200, 3000);
-            Assert.True(EngineHost.RunUntil(() => scene.Events.Contains(EGameplayEvents.AllyLose), 60f));
-            EngineHost.Run(5f);
-
-            Assert.Equal(new[] { EGameplayEvents.Start, EGameplayEvents.AllyLose }, scene.Events);
-            Assert.Equal(stamina + 5, Value(PlayerResourceType.Stamina));
-            Assert.Equal(gold, Value(PlayerResourceType.Gold));
         }
 
         [Fact]

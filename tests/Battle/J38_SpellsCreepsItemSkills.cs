@@ -14,13 +14,6 @@ namespace Tests.Battle
     {
         readonly BattleScene scene = new BattleScene();
 
-        static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
-        }
-
         HeroStatsManager Hero(bool ally) => Object.FindObjectsOfType<HeroStatsManager>().Single(h => h.IsAlly == ally);
 
         void AddStillHeroes(HeroUnitData allyUnit = null)
@@ -40,25 +33,24 @@ namespace Tests.Battle
             var managerGo = new GameObject("Spells");
             managerGo.SetActive(false);
             var spells = managerGo.AddComponent<SpellManager>();
-            var healing = Part<HealingSpell>(managerGo, "Healing");
+            var healing = BattleScene.Part<HealingSpell>(managerGo, "Healing");
             var data = ScriptableObject.CreateInstance<PairValueConfig>();
             EngineHost.Set(data, "affectValueAndDuration", new[] { new SValueAndDurationSkill { value = 300, duration = 3 } });
-            var affect = Part<BoxCollider2D>(healing.gameObject, "Affect");
+            var affect = BattleScene.Part<BoxCollider2D>(healing.gameObject, "Affect");
             affect.gameObject.layer = 11;
             affect.isTrigger = true;
             affect.size = new Vector2(100, 100);
             var sender = affect.gameObject.AddComponent<SkillAffectSender>();
-            ((UnityEngine.Events.UnityEvent)typeof(SkillAffectSender).GetField("onTriggerEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .GetValue(sender)).AddListener(() => sender.SetActive(false));
+            SceneBuilder.Field<UnityEngine.Events.UnityEvent>(sender, "onTriggerEvent").AddListener(() => sender.SetActive(false));
             affect.gameObject.SetActive(false);
             EngineHost.Set(healing, "healingData", data);
             EngineHost.Set(healing, "fxHealing", healing.gameObject.AddComponent<ParticleSystem>());
             EngineHost.Set(healing, "affecter", sender);
             EngineHost.Set(healing, "healingBuff", new SStatEffect { stat = ECharacterStat.Health });
             EngineHost.Set(healing, "cooldown", 20f);
-            EngineHost.Set(spells, "spellButton", Part<GroupButtonSkill>(managerGo, "Button"));
+            EngineHost.Set(spells, "spellButton", BattleScene.Part<GroupButtonSkill>(managerGo, "Button"));
             EngineHost.Set(spells, "listSpells", new SpellSkill[] { healing });
-            EngineHost.Set(spells, "imageSpell", Part<Image>(managerGo, "Icon"));
+            EngineHost.Set(spells, "imageSpell", BattleScene.Part<Image>(managerGo, "Icon"));
             managerGo.SetActive(true);
             EngineHost.Run(2f);
 

@@ -31,26 +31,19 @@ namespace Tests.Battle
             RegisterPanels();
         }
 
-        static Text Label(GameObject parent, string name) => Part<Text>(parent, name);
-
-        static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
-        }
+        static Text Label(GameObject parent, string name) => BattleScene.Part<Text>(parent, name);
 
         static GameObject Hidden(GameObject parent, string name)
         {
-            var go = Part<RectTransform>(parent, name).gameObject;
+            var go = BattleScene.Part<RectTransform>(parent, name).gameObject;
             go.SetActive(false);
             return go;
         }
 
         static IconVisualForReward Icon(GameObject parent, string name)
         {
-            var icon = Part<IconVisualForReward>(parent, name);
-            EngineHost.Set(icon, "icon", Part<Image>(icon.gameObject, "Icon"));
+            var icon = BattleScene.Part<IconVisualForReward>(parent, name);
+            EngineHost.Set(icon, "icon", BattleScene.Part<Image>(icon.gameObject, "Icon"));
             EngineHost.Set(icon, "textValue", Label(icon.gameObject, "Value"));
             icon.gameObject.SetActive(false);
             return icon;
@@ -62,22 +55,22 @@ namespace Tests.Battle
             var exp = EngineHost.CreatePrefab("ExpBonus");
             exp.AddComponent<RectTransform>();
             var expPanel = exp.AddComponent<ExpBonusPanelController>();
-            var slot = Part<HeroExpBonusSlot>(exp, "Slot");
-            EngineHost.Set(slot, "imgAvatar", Part<Image>(slot.gameObject, "Avatar"));
-            EngineHost.Set(slot, "expBar", Part<Image>(slot.gameObject, "Bar"));
+            var slot = BattleScene.Part<HeroExpBonusSlot>(exp, "Slot");
+            EngineHost.Set(slot, "imgAvatar", BattleScene.Part<Image>(slot.gameObject, "Avatar"));
+            EngineHost.Set(slot, "expBar", BattleScene.Part<Image>(slot.gameObject, "Bar"));
             EngineHost.Set(slot, "textLevel", Label(slot.gameObject, "Level"));
             EngineHost.Set(slot, "textLevelNotify", Label(slot.gameObject, "Notify"));
-            EngineHost.Set(slot, "starShower", Part<HeroStarManager>(slot.gameObject, "Stars"));
+            EngineHost.Set(slot, "starShower", BattleScene.Part<HeroStarManager>(slot.gameObject, "Stars"));
             EngineHost.Set(expPanel, "heroSlots", new[] { slot });
-            EngineHost.Set(expPanel, "groupSlots", Part<RectTransform>(exp, "Group"));
+            EngineHost.Set(expPanel, "groupSlots", BattleScene.Part<RectTransform>(exp, "Group"));
             EngineHost.RegisterPrefab("Panels/ExpBonus", exp);
 
             var cards = EngineHost.CreatePrefab("CardReward");
             cards.AddComponent<RectTransform>();
             var cardPanel = cards.AddComponent<OpenCardPanelController>();
-            var cardSlot = Part<CardSlot>(cards, "Card");
+            var cardSlot = BattleScene.Part<CardSlot>(cards, "Card");
             EngineHost.Set(cardSlot, "iconVisualForReward", Icon(cardSlot.gameObject, "Reward"));
-            EngineHost.Set(cardSlot, "cardImage", Part<Image>(cardSlot.gameObject, "Image"));
+            EngineHost.Set(cardSlot, "cardImage", BattleScene.Part<Image>(cardSlot.gameObject, "Image"));
             EngineHost.Set(cardSlot, "textRewardCount", Label(cardSlot.gameObject, "Count"));
             EngineHost.Set(cardSlot, "light", Hidden(cardSlot.gameObject, "Light"));
             EngineHost.Set(cardSlot, "flipAnim", cardSlot.gameObject.AddComponent<UnityEngine.Animation>());
@@ -104,17 +97,17 @@ namespace Tests.Battle
             EngineHost.Set(panel, "audioGameOver", go.AddComponent<AudioSource>());
             var medals = Enumerable.Range(0, 3).Select(i =>
             {
-                var medal = Part<MedalRewardUI>(go, "Medal" + i);
-                EngineHost.Set(medal, "rewardIcon", Part<Image>(medal.gameObject, "Icon"));
+                var medal = BattleScene.Part<MedalRewardUI>(go, "Medal" + i);
+                EngineHost.Set(medal, "rewardIcon", BattleScene.Part<Image>(medal.gameObject, "Icon"));
                 EngineHost.Set(medal, "rewardCount", Label(medal.gameObject, "Count"));
-                EngineHost.Set(medal, "completedLevelSign", Part<CanvasGroup>(medal.gameObject, "Done").gameObject);
+                EngineHost.Set(medal, "completedLevelSign", BattleScene.Part<CanvasGroup>(medal.gameObject, "Done").gameObject);
                 return medal;
             }).ToArray();
             EngineHost.Set(panel, "medalRewards", medals);
             EngineHost.Set(panel, "rewards", Enumerable.Range(0, 4).Select(i => Icon(go, "Reward" + i)).ToList());
             foreach (var button in new[] { "buttonToMap", "buttonReplay", thirdButton })
             {
-                var group = Part<CanvasGroup>(go, button);
+                var group = BattleScene.Part<CanvasGroup>(go, button);
                 group.gameObject.SetActive(false);
                 EngineHost.Set(panel, button, group);
             }
@@ -164,13 +157,17 @@ namespace Tests.Battle
         [Fact]
         public void LoseShowsTheLosePanelWithItsReward()
         {
-            int stamina = Singleton<PlayerManager>.Instance.GetValue(PlayerResourceType.Stamina);
+            var player = Singleton<PlayerManager>.Instance;
+            int stamina = player.GetValue(PlayerResourceType.Stamina), gold = player.GetValue(PlayerResourceType.Gold);
             Load(200, 3000);
             Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<LosePanelController>().Any(), 60f));
             EngineHost.Run(1.5f);
 
+            // The battle is lost once: the lose reward alone, once.
             var lose = Object.FindObjectsOfType<LosePanelController>().Single();
-            Assert.Equal(stamina + 5, Singleton<PlayerManager>.Instance.GetValue(PlayerResourceType.Stamina));
+            Assert.Equal(new[] { EGameplayEvents.Start, EGameplayEvents.AllyLose }, scene.Events);
+            Assert.Equal(stamina + 5, player.GetValue(PlayerResourceType.Stamina));
+            Assert.Equal(gold, player.GetValue(PlayerResourceType.Gold));
             Assert.True(Child(lose, "buttonReplay").gameObject.activeSelf);
             // Map 0 has no map before it: going back a level is switched off.
             Assert.False(Child(lose, "buttonLastLevel").GetComponent<CanvasGroup>().blocksRaycasts);

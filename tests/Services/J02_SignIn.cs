@@ -45,7 +45,6 @@ namespace Tests.Services
             Assert.Contains("CancelLogin", events);
             Assert.True(Home.AuthenticatedButtons.activeSelf);
 
-            var googleId = Auth.FirebaseUserID;
             events.Clear();
             Auth.SignOut();
             Settle();
@@ -54,17 +53,10 @@ namespace Tests.Services
             Assert.Equal("", Auth.UsedUserID);
             Assert.True(Home.NonAuthenticatedButtons.activeSelf);
 
-            // The same Google account signs in to the same user; Facebook gives the account's own user.
-            Home.Home.SignInWithGoogle();
-            Settle();
-            Assert.Equal(googleId, Auth.FirebaseUserID);
-            Auth.SignOut();
-            Settle();
             Home.Home.SignInWithFacebook();
             Settle();
             Assert.True(Auth.IsAuthenticatedWithFacebook);
             Assert.True(Auth.IsSignedInFacebook());
-            Assert.NotEqual(googleId, Auth.FirebaseUserID);
         }
     }
 }

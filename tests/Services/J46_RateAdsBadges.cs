@@ -34,22 +34,13 @@ namespace Tests.Services
             base.Dispose();
         }
 
-        static T Make<T>(string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            var component = UiWiring.Wire(go.AddComponent<T>());
-            go.SetActive(true);
-            return component;
-        }
-
         [Fact]
         public void RatePopupOpensAfterTheCountedGamesUntilRated()
         {
-            Make<GameMainCanvas>("Main Canvas");
-            var panel = EngineHost.CreatePrefab("Rate Panel");
+            SceneBuilder.Build<GameMainCanvas>("Main Canvas");
+            var panel = SceneBuilder.Prefab(typeof(RatePopupManager), "Rate Panel");
             panel.AddComponent<RectTransform>();
-            UiWiring.Wire(panel.AddComponent<RatePopupManager>()).points = new GameObject[0];
+            panel.GetComponent<RatePopupManager>().points = new GameObject[0];
             EngineHost.RegisterPrefab("Prefabs/Rate Panel", panel);
             var rateObject = new GameObject("Rate");
             rateObject.SetActive(false);
@@ -81,7 +72,7 @@ namespace Tests.Services
         public void RewardedVideoDoublesTheFreeMagicShopItem()
         {
             var magicShop = Game.MagicShopManager;
-            var shop = Make<MagicShopController>("Magic Shop");
+            var shop = SceneBuilder.Build<MagicShopController>("Magic Shop");
             var rewards = new List<int>();
             using (MessageBroker.Default.Receive<OpenPopupShowRewardV1Event>().Subscribe(e => rewards.AddRange(e.ItemDatalist.Select(i => i.ItemValue))))
             {

@@ -21,9 +21,6 @@ namespace Tests.Services
         protected static AuthenticationManager Auth => GameSingleton.Instance.AuthenticationManager;
 
         /// <summary>Steps frames so that the SDK stand-ins' answers (given at the next frame) have all run.</summary>
-        protected static void Settle(int frames = 5)
-        {
-            for (int i = 0; i < frames; i++) EngineHost.Step();
-        }
+        protected static void Settle(int frames = 5) => SceneBuilder.Frames(frames);
     }
 }

@@ -6,10 +6,5 @@ namespace GameEvent.Events.Spell
     public class UnlockSpellEvent : IGameEvent
     {
         public SpellType Spell { get; }
-
-        public UnlockSpellEvent(SpellType spell)
-        {
-            Spell = spell;
-        }
     }
 }

@@ -4,7 +4,7 @@ using ServiceStandIns;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public class ShowOptions
     {

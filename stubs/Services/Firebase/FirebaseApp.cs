@@ -1,7 +1,7 @@
 // Stand-in for Firebase.FirebaseApp (Firebase SDK): the dependencies are always there.
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public sealed class FirebaseApp
     {

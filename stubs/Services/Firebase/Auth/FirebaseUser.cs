@@ -8,8 +8,6 @@ namespace Firebase.Auth
     public interface IUserInfo
     {
         string ProviderId { get; }
-        string UserId { get; }
-        string DisplayName { get; }
     }
 
     [JsonObject(MemberSerialization.OptIn)]
@@ -19,7 +17,6 @@ namespace Firebase.Auth
         {
             public string ProviderId { get; set; }
             public string UserId { get; set; }
-            public string DisplayName { get; set; }
         }
 
         [JsonProperty] List<ProviderInfo> providers = new List<ProviderInfo>();
@@ -38,7 +35,7 @@ namespace Firebase.Auth
         internal void AddProvider(Credential c)
         {
             if (Has(c)) return;
-            providers.Add(new ProviderInfo { ProviderId = c.ProviderId, UserId = c.AccountId, DisplayName = c.AccountName });
+            providers.Add(new ProviderInfo { ProviderId = c.ProviderId, UserId = c.AccountId });
             if (string.IsNullOrEmpty(DisplayName)) DisplayName = c.AccountName;
         }
 

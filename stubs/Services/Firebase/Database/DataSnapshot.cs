@@ -22,7 +22,6 @@ namespace Firebase.Database
         public bool Exists => node != null;
         public object Value => ToValue(node);
         public bool HasChildren => node is JObject obj && obj.HasValues;
-        public long ChildrenCount => (node as JObject)?.Count ?? 0;
 
         public IEnumerable<DataSnapshot> Children
         {

@@ -37,8 +37,6 @@ namespace Firebase.Database
         public FirebaseTask UpdateChildrenAsync(IDictionary<string, object> update) =>
             FirebaseTask.Run(() => LocalDatabase.Current.Write(update.Select(kv => (LocalDatabase.Join(Path, kv.Key), ToToken(kv.Value))).ToArray()));
 
-        public FirebaseTask RemoveValueAsync() => SetValueAsync(null);
-
         internal static JToken ToToken(object value)
         {
             switch (value)
