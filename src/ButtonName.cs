@@ -2,6 +2,7 @@
  * Names UI buttons by implicit value, with None as zero; a member placed mid-list renumbers every
  * one after it.
  */
+using UnityEngine;
 
 public enum ButtonName
 {

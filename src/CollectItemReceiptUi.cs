@@ -1,10 +1,12 @@
 using Assets.Scripts.Inventory.UIControler;
 using Common.Utilities;
 using GDradaNo.ColleciIteamEvent.Models;
+using Hero.Models;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Database;
+using Inventory.Models;
 using Scene_Main_Menu.Special_Shop.Data;
 using Managers.Inventory;
 using Inventory.LogicManger;

@@ -1,12 +1,18 @@
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Text;
 using DG.Tweening;
+using Firebase.Auth;
 using GameEvent;
 using GameEvent.Events.Popup;
+using Newtonsoft.Json;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using Spine;
 using System;
+using Debug = UnityEngine.Debug;
 using Popup;
 
 /// <summary>

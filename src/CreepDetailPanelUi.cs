@@ -6,6 +6,7 @@
  * through the event listeners registered in OnEnable. Gold changes published on the UniRx message
  * broker refresh only the blinking level-up highlight.
  */
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Utilities;

@@ -13,8 +13,10 @@ using CreepSystem.UI_Manager;
 using Database;
 using GameEvent;
 using GameEvent.Events.Creep;
+using Hero.UI_Controler;
 using UIControlder;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class CreepGridUiManager : MonoBehaviour
 {

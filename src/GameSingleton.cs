@@ -1,11 +1,14 @@
 using UnityEngine;
+using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events;
 using MainMenu;
+using PlayerData;
 using Platforms.Publish.Notification;
 using QuestSystem;
 using Services;
 using Tutorial;
+using Common.Utilities;
 using Gameplay;
 
 public class GameSingleton : MonoBehaviour

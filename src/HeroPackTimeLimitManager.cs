@@ -3,6 +3,8 @@ using UnityEngine;
 using DradaNo.SubEvents.HeroPackWithLimitTime.Data;
 using Common.Utilities;
 using GameConfigs;
+using PlayerData;
+using DradaNo.SubEvents.HeroPackWithLimitTime.Ui;
 
 public class HeroTimeLimitPurchasedEvent
 {

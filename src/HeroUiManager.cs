@@ -1,25 +1,34 @@
 using Assets.Scripts.Arena_System.Logic;
 using Assets.Scripts.GameEvent.Events.Hero;
 using Common.UI;
+using Common.UI.Popup;
 using Common.Utilities;
+using CommonComponents.Managers;
 using Database;
+using Facebook.Unity;
 using GameConfigs;
 using GameEvent;
 using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
 using GameEvent.Events.Notification;
+using GameEvent.Events.Popup;
 using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler;
+using Inventory.Models;
 using Inventory.UIControler;
 using Managers.Inventory;
 using Scene_Main_Menu.Special_Shop.Data;
+using Spine.Unity;
+using System;
 using System.Linq;
 using Tutorial;
 using UI;
 using UniRx;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class HeroUiManager : MonoBehaviour

@@ -1,4 +1,7 @@
+using Common.Utilities;
+using LuckySummon;
 using UnityEngine;
+using LuckySummon.Data;
 
 public class LuckySummonManager : MonoBehaviour
 {

@@ -2,10 +2,16 @@ using Common.Utilities;
 using Database;
 using GameEvent.Events;
 using Hero.Manager;
+using Hero.Models;
 using PlayerData;
+using System;
+using GameEvent.Events.Popup;
 using Inventory.LogicManger;
+using Inventory.Models;
 using Managers.Inventory;
+using Models.Inventory;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class MenuTestUi : MonoBehaviour

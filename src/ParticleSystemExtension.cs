@@ -1,4 +1,7 @@
+using System;
+using Spine.Unity;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 public static class ParticleSystemExtension
 {

@@ -1,3 +1,4 @@
+using Common.Utilities;
 using GameEvent;
 using Services;
 using UnityEngine;

@@ -4,14 +4,19 @@
  * and hands them to the enemy panel.
  */
 using BossSystem.UiControler;
+using Common.Utilities;
 using Database;
+using Gameplay;
 using Hero.Manager;
 using Hero.Models;
+using Inventory.Models;
 using System.Collections.Generic;
 using Tower.Logic;
 using Tower.UiControlder;
+using Tutorial;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class TowerPreviewTeamUiHandler : MonoBehaviour
 {

@@ -12,10 +12,12 @@ using Database;
 using BossSystem.Data;
 using Common.Utilities;
 using GameEvent;
+using GameEvent.Contracts;
 using GameEvent.Events.Boss;
 using DradaNo.Base.GameEvents;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace BossSystem
 {

@@ -1,3 +1,4 @@
+using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,4 +1,5 @@
 using Spine;
+using Spine.Unity;
 using UnityEngine;
 
 namespace Gameplay

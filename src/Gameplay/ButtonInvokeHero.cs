@@ -1,6 +1,7 @@
 namespace Gameplay
 {
     using UnityEngine;
+    using UnityEngine.Events;
     using UnityEngine.UI;
     using Database;
     using Hero.Data;

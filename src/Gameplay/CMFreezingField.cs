@@ -7,7 +7,13 @@
  * pulled back under this object.
  */
 namespace Gameplay {
+    using System;
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
+    using DG.Tweening;
+    using GameEvent;
+    using Common;
 
     public class CMFreezingField : HeroSkillDamage{
 

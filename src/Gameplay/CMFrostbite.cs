@@ -6,6 +6,9 @@
  */
 namespace Gameplay {
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
+    using DG.Tweening;
 
     public class CMFrostbite : HeroSkillDamage{
 

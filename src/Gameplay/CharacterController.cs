@@ -7,7 +7,9 @@
  * input hooks are empty virtual methods for subclasses.
  */
 using System;
+using Gameplay.Combat;
 using UnityEngine;
+using Spine;
 using Spine.Unity;
 
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using Spine;
 
 namespace Gameplay
 {

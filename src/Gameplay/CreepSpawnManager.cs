@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CreepSystem.Models;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,4 +1,8 @@
+using UnityEngine;
+using Spine;
+using DG.Tweening;
 
+using Event = Spine.Event;
 
 namespace Gameplay
 {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Spine.Unity;
 
 namespace Gameplay

@@ -9,8 +9,11 @@
 namespace Gameplay {
     using System.Collections;
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
     using DG.Tweening;
     using GameEvent;
+    using Common;
 
     public class DPBloodAbsorb : HeroSkillDamage{
 

@@ -8,6 +8,8 @@
 namespace Gameplay {
 
     using UnityEngine;
+    using Common.Utilities;
+    using DG.Tweening;
 
     public class DPGhost : MonoBehaviour, ISkillAffecter{
 

@@ -6,8 +6,13 @@
  */
 namespace Gameplay {
 
+    using System;
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
+    using DG.Tweening;
     using GameEvent;
+    using Common;
 
     public class DPPassive : HeroSkill{
 

@@ -10,6 +10,8 @@ namespace Gameplay {
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
     using DG.Tweening;
 
     public class DPRevengeGhost : HeroSkillDamage{

@@ -1,4 +1,5 @@
 #pragma warning disable 0414, 0108, 0649
+using DG.Tweening;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,4 +1,5 @@
 using System;
+using Gameplay.Combat;
 using Hero.Data;
 using UnityEngine;
 

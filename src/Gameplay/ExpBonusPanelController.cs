@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using Common.Utilities;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using Common.Utilities;
 using Database;
 using GameEvent;
 using Inventory.LogicManger;
 using Inventory.UIControler;
 using MapSystem.LogicManager;
 using UnityEngine;
+using UnityEngine.UI;
 using Spine.Unity;
 
 namespace Gameplay

@@ -1,6 +1,7 @@
 using System;
 using Arena_System.Data;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace Gameplay
 {

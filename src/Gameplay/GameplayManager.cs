@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using CongSyvazaChien.TowerSystem;
 using CommonComponents.Managers;
+using Common.Utilities;
 using Database;
 using GameEvent;
+using GameEvent.Contracts;
 using Managers.Inventory;
 using MapSystem.LogicManager;
 using QuestSystem;
@@ -14,6 +17,7 @@ using Tower.Logic;
 using Tutorial;
 using UniRx;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 

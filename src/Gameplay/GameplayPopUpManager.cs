@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Database;
+using DG.Tweening;
 using Scene_Main_Menu.Special_Shop.Data;
 using Inventory.Models;
 using Assets.Scripts.BossSystem.Data;
+using GameEvent.Contracts;
 using Common.Utilities;
 using Services;
 using PlayerData;

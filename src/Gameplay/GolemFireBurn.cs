@@ -1,3 +1,4 @@
+using Spine;
 
 namespace Gameplay
 {

@@ -3,8 +3,11 @@
  * damage becomes life steal and OnDPDamageOnOpponentEvent is dispatched, which drives DPPassive's
  * buff. The mover stays outside the hero's hierarchy until death.
  */
+using DG.Tweening;
 namespace Gameplay {
     using UnityEngine;
+    using Common.Utilities;
+    using GameConfigs;
     using GameEvent;
 
     public class HellBats : HeroSkillDamage{

@@ -4,6 +4,7 @@
  * controller's death action. It also creates skill items from Resources prefabs.
  */
 using UnityEngine;
+using Spine.Unity;
 
 namespace Gameplay
 {

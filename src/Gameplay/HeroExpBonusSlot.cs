@@ -1,10 +1,14 @@
 using System.Collections;
+using System.Collections.Generic;
+using Common.Utilities;
 using Database;
 using DG.Tweening;
 using GameConfigs;
+using GameSetting;
 using Hero.Config;
 using Hero.Data;
 using Hero.Manager;
+using Hero.Models;
 using Hero.UI_Controler;
 using UnityEngine;
 using UnityEngine.UI;

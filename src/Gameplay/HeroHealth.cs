@@ -3,6 +3,8 @@
  * crit rate and effect, and changes no health value.
  */
 using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
 
 namespace Gameplay
 {

@@ -1,5 +1,6 @@
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Gameplay {
 	public class HeroSkill : MonoBehaviour, ISkill, IHeroState, IInputController {

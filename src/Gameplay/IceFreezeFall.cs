@@ -6,6 +6,8 @@
 namespace Gameplay {
 
     using UnityEngine;
+    using Common.Utilities;
+    using DG.Tweening;
 
     public class IceFreezeFall : MonoBehaviour{
 

@@ -1,3 +1,4 @@
+using Common.Utilities;
 using UnityEngine;
 
 namespace Gameplay

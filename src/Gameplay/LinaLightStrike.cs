@@ -1,3 +1,4 @@
+using Common.Utilities;
 using Spine;
 using UnityEngine;
 

@@ -1,5 +1,7 @@
 using Common.Utilities;
+using Database;
 using Spine;
+using Spine.Unity;
 using UnityEngine;
 using PlayerData;
 using Services;

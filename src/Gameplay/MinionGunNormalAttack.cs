@@ -1,5 +1,7 @@
 using UnityEngine;
+using Spine;
 
+using Event = Spine.Event;
 
 namespace Gameplay
 {

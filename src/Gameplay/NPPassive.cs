@@ -1,4 +1,5 @@
 using GameEvent;
+using Gameplay;
 
 namespace Gameplay
 {

@@ -1,4 +1,6 @@
 using GameEvent;
+using GameEvent.Contracts;
+using Gameplay;
 
 namespace Gameplay
 {

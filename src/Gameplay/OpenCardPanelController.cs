@@ -1,7 +1,12 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using Common.Utilities;
 using Database;
+using DG.Tweening;
+using GameConfigs;
 using GameEvent;
+using Hero.Data;
 using Inventory.Models;
 using Managers.Inventory;
 using Services;

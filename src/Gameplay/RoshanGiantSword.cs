@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common.Utilities;
 
 namespace Gameplay
 {

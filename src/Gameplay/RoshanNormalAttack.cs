@@ -1,4 +1,5 @@
 using Spine;
+using UnityEngine;
 
 namespace Gameplay
 {

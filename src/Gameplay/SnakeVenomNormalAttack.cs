@@ -1,5 +1,6 @@
 using UnityEngine;
 using Spine;
+using CreepSystem.Models;
 using Event = Spine.Event;
 
 namespace Gameplay

@@ -1,3 +1,5 @@
+using CreepSystem.Models;
+using UnityEngine;
 
 namespace Gameplay
 {

@@ -1,4 +1,6 @@
+using Spine;
 using UnityEngine;
+using Event = Spine.Event;
 
 namespace Gameplay
 {

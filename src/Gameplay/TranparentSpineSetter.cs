@@ -3,6 +3,7 @@
  * tint or alpha fade left on it.
  */
 using UnityEngine;
+using Spine;
 using Spine.Unity;
 
 namespace Gameplay

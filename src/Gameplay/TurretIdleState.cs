@@ -1,5 +1,6 @@
 namespace Gameplay
 {
+    using UnityEngine;
 
     public class TurretIdleState : HeroIdleState
     {

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
 
 namespace Gameplay
 {

@@ -1,6 +1,8 @@
+using Spine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Event = Spine.Event;
 
 namespace Gameplay
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using QuestSystem;
 using Spine;
+using Spine.Unity;
 using Tower.Logic;
 using UniRx;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Common.Utilities;
 using Database;
 using Managers.Inventory;
 using UnityEngine;

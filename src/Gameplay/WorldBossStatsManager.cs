@@ -1,3 +1,5 @@
+using Common.Utilities;
+using Managers.Inventory;
 using UnityEngine;
 
 namespace Gameplay

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Spine;
+using Spine.Unity;
 
 namespace Gameplay
 {

@@ -1,6 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Spine;
+using Spine.Unity;
 
 namespace Gameplay
 {

@@ -8,6 +8,7 @@
  * back up first; after a backup it quits only when the backup event reports success.
  */
 using CommonComponents.Managers;
+using DG.Tweening;
 using Firebase.Auth;
 using Managers;
 using Managers.Inventory;
@@ -18,13 +19,17 @@ using Hero.Manager;
 using LuckySummon;
 using PlayerData;
 using SaleSystem;
+using Services;
 using Tower.Logic;
 using Tutorial;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 using MainMenu;
 using Common.Utilities;
 using CongSyvazaChien.TowerSystem;
+using GameConfigs;
 using DradaNo.Base;
 using StarterPackSystem;
 

@@ -3,8 +3,10 @@
  * the cover fades back in over fadeTime. After the last slide it waits three seconds and calls
  * GotoMainMenu.
  */
+using CommonComponents.Managers;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Home

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Common.Utilities;
 using GameConfigs;
@@ -8,6 +9,7 @@ using LuckySummon.Data;
 using Newtonsoft.Json;
 using UniRx;
 using UnityEngine;
+using UnityEngine.Analytics;
 
 namespace LuckySummon
 {

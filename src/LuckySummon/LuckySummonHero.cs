@@ -1,3 +1,4 @@
+using System;
 using Hero.Data;
 using UnityEngine;
 

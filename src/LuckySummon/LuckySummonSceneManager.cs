@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GameEvent;
 using LuckySummon.Data;
 using UnityEngine;
 

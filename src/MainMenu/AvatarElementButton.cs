@@ -1,4 +1,5 @@
 using System;
+using GameEvent;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,8 @@
+using Hero.Models;
 using MainMenu;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace MainMenu
 {

@@ -4,7 +4,9 @@
  * OnDragEnd, so Update runs only during a drag. Each frame, the moving touch's offset from the
  * start point, scaled by dragSpeed, shifts the camera the other way.
  */
+using System;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace MainMenu
 {

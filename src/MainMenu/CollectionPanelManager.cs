@@ -2,12 +2,15 @@ namespace MainMenu
 {
     using System;
     using System.Collections.Generic;
+    using Database;
     using GameEvent;
     using GameEvent.Events.Hero;
     using Hero.Data;
     using Hero.Manager;
     using Hero.Models;
     using UnityEngine;
+    using UnityEngine.UI;
+    using CommonComponents;
     using Common.UI;
 
     public class CollectionPanelManager : MonoBehaviour

@@ -1,5 +1,8 @@
 namespace MainMenu
 {
+    using CommonComponents;
+    using Database;
+    using GameEvent;
     using GameEvent.Events.Hero;
     using UnityEngine;
 

@@ -1,3 +1,5 @@
+using MainMenu;
+using Inventory.LogicManger;
 using UnityEngine;
 using UnityEngine.UI;
 using GameEvent;

@@ -1,6 +1,8 @@
 using System;
 using Common.Utilities;
 using GameEvent;
+using Inventory.Models;
+using MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,6 @@
 using System;
+using Inventory.LogicManger;
+using Inventory.Models;
 using UnityEngine;
 
 namespace MainMenu

@@ -1,5 +1,6 @@
 using Database;
 using Inventory.LogicManger;
+using Inventory.Models;
 using Managers.Inventory;
 using MainMenu.MagicShop;
 using Services;

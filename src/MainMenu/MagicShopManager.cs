@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Database;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

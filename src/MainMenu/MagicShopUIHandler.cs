@@ -1,4 +1,13 @@
+using GameEvent;
+using GameEvent.Events.Common;
+using Inventory.LogicManger;
+using Inventory.Models;
+using Managers.Inventory;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using DG.Tweening;
+using Scene_Main_Menu.Special_Shop.Data;
+using UnityEngine.UI;
 
 
 namespace MainMenu

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using GameEvent;
+using PlayerData;
 using UnityEngine;
 using UnityEngine.UI;
+using DatabaseManager = Database.DatabaseManager;
 
 namespace MainMenu
 {

@@ -1,5 +1,10 @@
+using System.Security;
 using Common.Utilities;
+using DG.Tweening;
+using GameEvent;
 using UnityEngine;
+using UnityEngine.UI;
+using UniRx;
 using DatabaseManager = Database.DatabaseManager;
 
 namespace MainMenu

@@ -5,8 +5,10 @@ using GameEvent;
 using PlayerData;
 using GameEvent.Events;
 using GameEvent.Events.Popup;
+using Common.UI;
 using UnityEngine.Analytics;
 using System.Collections.Generic;
+using System;
 using QuestSystem;
 
 namespace MainMenu

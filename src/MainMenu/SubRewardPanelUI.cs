@@ -1,4 +1,11 @@
+using Common.Utilities;
+using Database;
+using DG.Tweening;
+using GameEvent;
+using PlayerData;
 using UnityEngine;
+using UnityEngine.UI;
+using DatabaseManager = Database.DatabaseManager;
 
 namespace MainMenu
 {

@@ -2,7 +2,13 @@
  * Describes magic-shop offers: an item and its count, the price and the resource paid, and
  * per-slot state tying an offer to its database index.
  */
+using System;
 using GameEvent.Events;
+using Inventory.Models;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
 
 namespace MainMenu
 {

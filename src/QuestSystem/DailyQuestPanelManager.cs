@@ -1,3 +1,7 @@
+using Common.Utilities;
+using GameEvent.Contracts;
+using GameEvent.Events.Common;
+using QuestSystem;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,3 +1,5 @@
+using GameEvent;
+using GameEvent.Contracts;
 using GameEvent.Events.Common;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,10 @@
+using Common.Utilities;
+using GameEvent.Contracts;
+using GameEvent.Events.Common;
+using QuestSystem;
+using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace QuestSystem
 {

@@ -1,5 +1,9 @@
+using GameEvent;
+using GameEvent.Events.Common;
 using MainMenu;
+using Scene_Main_Menu.Special_Shop.Data;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace QuestSystem
 {

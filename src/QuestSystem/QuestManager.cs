@@ -1,4 +1,6 @@
 using Common.Utilities;
+using GameEvent.Contracts;
+using GameEvent.Events.Common;
 using UnityEngine;
 
 namespace QuestSystem

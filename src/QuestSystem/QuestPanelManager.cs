@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using Common.Utilities;
 using GameEvent;
+using GameEvent.Events;
+using GameEvent.Events.Common;
+using Managers.Inventory;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace QuestSystem
 {

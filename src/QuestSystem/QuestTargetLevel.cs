@@ -1,6 +1,7 @@
 /*
  * Pairs one quest target count with the reward for reaching it.
  */
+using UnityEngine;
 namespace QuestSystem
 {
    [System.Serializable]

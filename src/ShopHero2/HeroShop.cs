@@ -1,5 +1,11 @@
 namespace ShopHero2
 {
+    using Common.Utilities;
+    using Data;
+    using GameEvent.Events.Popup;
+    using Managers;
+    using UniRx;
+    using UnityEngine;
     using Hero.Models;
 
     public class HeroShop2Events

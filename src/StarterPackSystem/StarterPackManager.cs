@@ -8,6 +8,7 @@
  */
 using Common.Utilities;
 using Database;
+using Gameplay;
 using Hero.Manager;
 using Hero.UI_Controler;
 using Inventory.LogicManger;

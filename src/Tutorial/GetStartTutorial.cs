@@ -6,8 +6,10 @@
  * waits for the tower map; the last steps finish the tutorial, grant a starter item and destroy
  * this object.
  */
+using GameEvent;
 using Gameplay;
 using MapSystem.UI_Controler.PrepareBattlePanel;
+using Managers;
 using Managers.Inventory;
 using MainMenu;
 using System.Collections;

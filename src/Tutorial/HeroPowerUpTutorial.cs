@@ -1,6 +1,9 @@
 using UnityEngine;
 using System.Collections;
+using GameEvent;
 using UnityEngine.UI;
+using Common;
+using GameEvent.Events.Hero;
 
 namespace Tutorial
 {

@@ -1,7 +1,12 @@
 using UnityEngine;
 using System.Collections;
+using GameEvent;
 using UnityEngine.UI;
+using MainMenu;
+using Database;
+using Common;
 using Gameplay;
+using GameEvent.Events.Hero;
 
 namespace Tutorial
 {

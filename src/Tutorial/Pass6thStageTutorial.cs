@@ -1,6 +1,10 @@
+using UnityEngine;
 using System.Collections;
+using GameEvent;
+using UnityEngine.UI;
 using MainMenu;
 using Database;
+using Common;
 using Gameplay;
 
 namespace Tutorial

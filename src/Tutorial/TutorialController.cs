@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 using Common.Utilities;
 using GameEvent;
 using System.Collections.Generic;

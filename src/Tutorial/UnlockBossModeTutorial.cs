@@ -1,4 +1,6 @@
+using UnityEngine;
 using GameEvent;
+using UnityEngine.UI;
 
 namespace Tutorial
 {

@@ -1,8 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using GameEvent;
+using UnityEngine.UI;
+using MainMenu;
 using GameEvent.Events.Creep;
+using Database;
+using Common;
 using Gameplay;
+using Hero.Data;
 using CreepSystem.Models;
 
 namespace Tutorial

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Inventory.Datafile;
 using UnityEngine;
 
 namespace Arena_System.Data

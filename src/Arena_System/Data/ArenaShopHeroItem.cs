@@ -1,6 +1,7 @@
 using System;
 using Hero.Manager;
 using Hero.Models;
+using Services;
 using UniRx;
 using UnityEngine;
 

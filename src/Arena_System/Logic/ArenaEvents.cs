@@ -1,6 +1,7 @@
 /*
  * Wraps one ArenaEvent id for publishing through MessageBroker.
  */
+using UnityEngine;
 
 namespace Arena_System.Logic
 {

@@ -2,6 +2,7 @@
  * Fills one match-history row from its MatchResult: opponent name, elapsed time, colored point
  * change, result icon and avatar.
  */
+using Common.Utilities;
 using Services;
 using UnityEngine;
 using UnityEngine.UI;

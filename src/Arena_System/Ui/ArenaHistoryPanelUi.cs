@@ -10,6 +10,7 @@ using Services;
 using UIControlder;
 using UniRx;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace Arena_System.Ui
 {

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Arena_System.Logic;
+using Arena_System.Ui;
 using Assets.Scripts.Arena_System.Logic;
 using Assets.Scripts.Arena_System.Ui;
 using BossSystem.UiControler;
@@ -13,6 +15,7 @@ using Gameplay;
 using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
+using Inventory.LogicManger;
 using Inventory.Models;
 using Managers.Inventory;
 using Services;

@@ -1,5 +1,7 @@
 using System;
+using Arena_System.Data;
 using Arena_System.Logic;
+using Services;
 using Common.Utilities;
 using GameEvent;
 using Assets.Scripts.Arena_System.Logic;

@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;

@@ -1,8 +1,11 @@
 using Assets.Scripts.Arena_System.Logic;
+using Common.Utilities;
 using Database;
 using GameEvent;
 using GameEvent.Events;
+using GameEvent.Events.Common;
 using GameEvent.Events.Popup;
+using Hero.Manager;
 using Inventory.UIControler;
 using System.Collections;
 using UnityEngine;
@@ -10,6 +13,7 @@ using UnityEngine.UI;
 using Services;
 using Arena_System.Logic;
 using UniRx;
+using System;
 using Arena_System.Data;
 using PlayerData;
 

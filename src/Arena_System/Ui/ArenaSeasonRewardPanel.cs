@@ -1,4 +1,5 @@
 using Assets.Scripts.Arena_System.Logic;
+using Common.Utilities;
 using Inventory.UIControler;
 using Managers.Inventory;
 using Services;
@@ -9,6 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Arena_System.Logic;
 using GameEvent.Events.Common;
+using Scene_Main_Menu.Special_Shop.Data;
 
 namespace Arena_System.Ui {
     public class ArenaSeasonRewardPanel : MonoBehaviour {

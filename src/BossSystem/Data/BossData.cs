@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using CreepSystem.Models;
+using DradaNo.Base;
 using GameEvent;
 using Hero.Data;
 using Hero.Models;

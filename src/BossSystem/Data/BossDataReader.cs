@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.BossSystem.Data;
 using Common.Utilities;
 using Hero.Models;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.BossSystem.Data;
 using Common.Utilities;
+using CreepSystem.Models;
 using Database;
 using GameConfigs;
 using GameEvent;

@@ -1,3 +1,4 @@
+using System;
 using Common.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

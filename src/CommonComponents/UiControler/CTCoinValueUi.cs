@@ -1,3 +1,4 @@
+using GameEvent.Events;
 
 namespace CommonComponents.UiControler
 {

@@ -1,6 +1,7 @@
 using GameEvent.Events;
 using Scene_Main_Menu.Special_Shop;
 using UniRx;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace CommonComponents.UiControler

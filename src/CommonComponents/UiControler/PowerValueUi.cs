@@ -3,6 +3,7 @@ using GameConfigs;
 using GameEvent.Events;
 using Scene_Main_Menu.Special_Shop;
 using UniRx;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace CommonComponents.UiControler

@@ -6,6 +6,8 @@ using Assets.Scripts.Hero.Data;
 using CongSyvazaChien.TowerSystem.Models;
 using CongSyvazaChien.TowerSystem.UiControler;
 using Common.Utilities;
+using Firebase.Database;
+using GameEvent.Events;
 using Gameplay;
 using Hero.Data;
 using Hero.Models;

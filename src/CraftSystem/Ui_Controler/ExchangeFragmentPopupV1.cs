@@ -3,6 +3,7 @@ using PlayerData;
 using Common.Utilities;
 using Database;
 using GameConfigs;
+using GameEvent;
 using GameEvent.Events.Inventory;
 using System.Collections.Generic;
 using UIControlder;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,7 @@ using PlayerData;
 using QuestSystem;
 using UniRx;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Utilities = Common.Utilities;
 
 namespace CreepSystem.Manager

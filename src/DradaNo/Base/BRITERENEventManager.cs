@@ -1,4 +1,5 @@
 using Common.Utilities;
+using GameEvent.Events;
 using GameEvent.Events.Common;
 using DradaNo.Base.Data;
 using DradaNo.Cristmas.Models;

@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.DradaNo.Base.GameEvents;
 using Common.Utilities;
 using GameConfigs;
 using GameEvent;
+using GameEvent.Contracts;
 using GDradaNo.ColleciIteamEvent.Models;
+using DradaNo.Base;
 using DradaNo.Base.GameEvents;
 using DradaNo.Base.Logics;
 using DradaNo.ColleciIteamEvent.Data;
 using Hero.Manager;
+using Hero.Models;
 using Managers.Inventory;
 using Newtonsoft.Json;
 using PlayerData;
+using Scene_Main_Menu.Special_Shop.Data;
 using UniRx;
 using UnityEngine;
 

@@ -1,5 +1,7 @@
 namespace Gameplay.Combat
 {
+    using Spine.Unity;
+    using UnityEngine;
 
     public class NexusStatManager : StatManager
     {

@@ -1,5 +1,6 @@
 namespace Gameplay.Combat
 {
+    using UnityEngine;
 
     public class NexusStateComponent : StateComponent
     {

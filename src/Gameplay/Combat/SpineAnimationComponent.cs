@@ -1,4 +1,8 @@
 using UnityEngine;
+using Spine;
+using Spine.Unity;
+using Animation = Spine.Animation;
+using AnimationState = Spine.AnimationState;
 
 namespace Gameplay.Combat
 {

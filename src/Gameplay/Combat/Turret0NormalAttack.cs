@@ -1,6 +1,8 @@
 namespace Gameplay.Combat
 {
+    using Common;
     using Common.Pooling;
+    using Gameplay.Combat.Projectile;
     using UnityEngine;
 
     public class Turret0NormalAttack : TurretSkill

@@ -1,4 +1,5 @@
 using Common.Pooling;
+using DG.Tweening;
 using UnityEngine;
 
 namespace Gameplay.Combat

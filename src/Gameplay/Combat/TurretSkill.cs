@@ -1,3 +1,5 @@
+using Common.Utilities;
+using Database;
 using UnityEngine;
 
 namespace Gameplay.Combat

@@ -1,3 +1,4 @@
+using Common.Utilities;
 
 namespace Gameplay.Combat
 {

@@ -1,4 +1,5 @@
 using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
 
 namespace Gameplay.GameCamera
 {

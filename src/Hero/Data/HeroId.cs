@@ -4,6 +4,9 @@
  * members are added, moved or removed, so a stored or transmitted hero number keeps naming the
  * same hero.
  */
+using System;
+using Inventory.Models;
+using UnityEngine;
 
 namespace Hero.Data
 {

@@ -1,5 +1,7 @@
 using System;
 using System.Text;
+using Hero.Data;
+using UnityEngine;
 
 namespace Hero.Models
 {

@@ -2,6 +2,7 @@
  * Holds a hero's base stat values in one struct and names hero types, from the three stat-based
  * classes to creeps and bosses.
  */
+using Inventory.Models;
 
 namespace Hero.Models
 {

@@ -5,6 +5,7 @@
  * level. Each level grid keeps its header at index 0 of both dimensions, with levels across the
  * second dimension and field names down the first.
  */
+using Common.Utilities;
 using GameConfigs;
 using global::Hero.Models;
 using SkillSystem.Data;

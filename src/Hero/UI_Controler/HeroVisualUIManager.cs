@@ -8,6 +8,7 @@ using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
 using Spine.Unity;
+using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 

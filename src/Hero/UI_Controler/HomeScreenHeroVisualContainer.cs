@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using Hero.Manager;
 using UnityEngine;
+using CommonComponents.Managers;
 using CreepSystem.Manager;
 using CreepSystem.Models;
+using DG.Tweening;
+using Hero.Models;
 using Common.Utilities;
 using Database;
 using GameEvent;
+using UI;
 
 namespace Hero.UI_Controler
 {

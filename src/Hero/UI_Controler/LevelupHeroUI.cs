@@ -1,16 +1,22 @@
+using System.Linq;
+using CommonComponents.UiControler;
 using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
+using GameEvent.Events.Popup;
 using Hero.Config;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler.Effects;
+using Inventory.Models;
 using Inventory.UIControler;
 using Models.Inventory;
 using QuestSystem;
 using Tutorial;
+using UIControlder;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Hero.UI_Controler

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Models.Inventory;
+using UnityEngine;
 
 namespace Inventory.Datafile
 {

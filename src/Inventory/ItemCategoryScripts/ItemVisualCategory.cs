@@ -1,5 +1,6 @@
 using DradaNo.Base;
 using Inventory.Datafile;
+using Inventory.Models;
 using Models.Inventory;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,6 +2,14 @@
  * Names the modes the inventory storage screen can be in, from normal browsing to picking several
  * items, leveling up, upgrading and clearing the selection.
  */
+using Hero.Models;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using Inventory.Models;
+using Random = UnityEngine.Random;
+using Firebase;
+using Firebase.Database;
 
 
 namespace Inventory.UIControler

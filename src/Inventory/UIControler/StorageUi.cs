@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.Utilities;
 using GameConfigs;
 using GameEvent;
 using GameEvent.Events.Inventory;

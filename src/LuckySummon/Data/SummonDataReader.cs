@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common.Utilities;
 using Hero.Data;
+using UnityEngine;
 
 namespace LuckySummon.Data
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Database;
+using Inventory.Models;
 using System;
 namespace MainMenu.MagicShop
 {

@@ -4,6 +4,8 @@
  * only on the instance that is kept. The current map and stage ids both start at -1.
  */
 using UnityEngine;
+using MapSystem.Model;
+using Scene_Main_Menu.Special_Shop.Data;
 
 namespace MapSystem.LogicManager
 {

@@ -8,6 +8,7 @@
  */
 using CreepSystem.Models;
 using Hero.Data;
+using MapSystem.LogicManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

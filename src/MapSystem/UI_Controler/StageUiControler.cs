@@ -5,6 +5,7 @@
  * and data, then announces the stage as loaded. The chest widget shows only while its reward is
  * unclaimed.
  */
+using System;
 using System.Collections.Generic;
 using Common.Utilities;
 using Database;

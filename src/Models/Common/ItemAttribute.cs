@@ -2,6 +2,7 @@
  * Holds seven integer stats for an item and sums them: AddAttribute adds another set field by
  * field into this one, so a total builds up by calling it once per item on one shared instance.
  */
+using UnityEngine;
 
 namespace Models.Common
 {

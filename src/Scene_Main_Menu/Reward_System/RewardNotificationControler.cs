@@ -1,9 +1,12 @@
 using Database;
+using GameEvent;
+using GameEvent.Events;
 using UnityEngine;
 using Common.Utilities;
 using MainMenu;
 using PlayerData;
 using UniRx;
+using UnityEngine.UI;
 using GameEvent.Events.Notification;
 
 namespace Scene_Main_Menu.Reward_System

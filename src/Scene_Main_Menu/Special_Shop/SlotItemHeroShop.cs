@@ -1,13 +1,19 @@
+using System;
 using Common.Utilities;
+using DG.Tweening;
 using GameEvent;
 using GameEvent.Events.HeroShop;
 using GameEvent.Events.Reward;
+using Hero;
 using UniRx;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler;
+using Inventory.UIControler;
+using Popup;
 using Scene_Main_Menu.Special_Shop.Data;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 namespace Scene_Main_Menu.Special_Shop

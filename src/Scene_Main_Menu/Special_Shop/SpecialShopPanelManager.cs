@@ -1,11 +1,17 @@
 using Assets.Scripts.GameEvent.Events.HeroShop;
 using Common.Utilities;
+using DG.Tweening;
 using GameEvent;
 using GameEvent.Events;
+using MainMenu;
+using Managers;
+using Managers.Inventory;
 using PlayerData;
 using Scene_Main_Menu.Special_Shop.ResourceShops;
+using UIControlder;
 using UniRx;
 using UnityEngine;
+using System;
 using UnityEngine.UI;
 
 namespace Scene_Main_Menu.Special_Shop

@@ -1,6 +1,7 @@
 namespace Scene_Main_Menu.Special_Shop
 {
     using MainMenu;
+    using UnityEngine;
 
     /// <summary>
     /// Handles all actions in Special panel in tab shop.

@@ -1,7 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Common.Utilities;
 using Database;
+using DG.Tweening;
 using GameEvent;
+using GameEvent.Contracts;
+using GameEvent.Events;
 using GameEvent.Events.Hero;
 using Hero.Data;
 using Hero.Manager;
@@ -9,6 +14,7 @@ using Hero.Models;
 using Scene_Main_Menu.Special_Shop.Data;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Scene_Main_Menu.Special_Shop
 {

@@ -7,6 +7,7 @@
  */
 using Common.Utilities;
 using Database;
+using Hero.Data;
 using Hero.Manager;
 using Hero.Models;
 using Hero.UI_Controler;

@@ -7,12 +7,15 @@
  * id.
  */
 using System.Collections.Generic;
+using Common.Utilities;
+using Newtonsoft.Json;
 
 namespace SkillSystem.Data
 {
     using Hero.Data;
     using Hero.Models;
     using Hero.Skills;
+    using UnityEngine;
 
     public class SkillSetDatabase
     {

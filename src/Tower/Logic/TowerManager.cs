@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Tower.Data;
 using Common.Utilities;
 using GameConfigs;
+using GameEvent.Events;
 using GameEvent.Events.Popup;
 using Inventory.Models;
 using Managers.Inventory;

@@ -4,10 +4,12 @@
  * together with the row's border anchor, so the list and the enemy preview can react.
  */
 using System.Collections.Generic;
+using Tower.Logic;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using GameConfigs;
+using Common.Utilities;
 
 namespace Tower.UiControlder
 {

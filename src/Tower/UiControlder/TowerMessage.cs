@@ -3,6 +3,7 @@
  * border anchor, a clear result with the floor id and the clear count, and an empty marker
  * published when the background is tapped.
  */
+using Tower.Logic;
 using UnityEngine;
 
 namespace Tower.UiControlder

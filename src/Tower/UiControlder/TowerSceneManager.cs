@@ -5,12 +5,15 @@
  * All subscriptions share one CompositeDisposable, which is cleared on disable along with the
  * countdown coroutine.
  */
+using Common;
 using Common.Utilities;
 using GameEvent;
+using GameEvent.Events;
 using Managers;
 using MainMenu;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Tower.Logic;
 using Tower.UiControlder.ClearFloorUi;
 using UniRx;

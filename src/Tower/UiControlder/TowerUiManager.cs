@@ -6,9 +6,12 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Utilities;
 using Tower.Logic;
 using System.Collections.Generic;
+using System;
 using UniRx;
+using Models;
 using Common;
 
 namespace Tower.UiControlder

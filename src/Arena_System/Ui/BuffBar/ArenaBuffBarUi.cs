@@ -5,6 +5,7 @@
  * also listens for ItemBuffPurchaseedEvent, which triggers a redraw. Both subscriptions share one
  * CompositeDisposable that is cleared on disable.
  */
+using System;
 using System.Collections.Generic;
 using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;
@@ -13,6 +14,7 @@ using Database;
 using Inventory.LogicManger;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Arena_System.Ui.BuffBar {
 

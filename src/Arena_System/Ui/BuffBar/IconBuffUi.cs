@@ -3,6 +3,7 @@
  * open and close events.
  */
 using Arena_System.Data;
+using Arena_System.Logic;
 using Common.Utilities;
 using UniRx;
 using UnityEngine;

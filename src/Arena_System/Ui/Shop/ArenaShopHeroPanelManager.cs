@@ -9,9 +9,11 @@ using Arena_System.Data;
 using Assets.Scripts.Arena_System.Logic;
 using Common.Utilities;
 using UIControlder;
+using Database;
 using Hero.Manager;
 
 using UnityEngine;
+using UnityEngine.UI;
 
 using UniRx;
 namespace Arena_System.Ui.Shop {

@@ -14,6 +14,7 @@ using Hero.UI_Controler;
 using Hero.Manager;
 using UniRx;
 using Hero.Models;
+using Inventory.Models;
 
 namespace Arena_System.Ui.Shop {
 	public class ArenaShopHeroSlotUi : MonoBehaviour {

@@ -11,6 +11,7 @@ using Common.Utilities;
 using UIControlder;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 
 namespace Arena_System.Ui.Shop {

@@ -1,6 +1,8 @@
 using System;
+using Arena_System.Data;
 using Arena_System.Logic;
 using GameEvent;
+using GameSetting;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

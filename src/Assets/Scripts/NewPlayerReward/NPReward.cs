@@ -3,6 +3,7 @@
  * first asks IsVail whether the inventory has room, then grants the items, announces the claim and
  * adds the hero if one is set. IsVail shows an inventory-full popup when it refuses.
  */
+using Common.Utilities;
 using Scene_Main_Menu.Special_Shop.Data;
 using System.Collections.Generic;
 using UniRx;

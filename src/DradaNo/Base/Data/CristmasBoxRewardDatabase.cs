@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Scene_Main_Menu.Special_Shop.Data;
 using UnityEngine;
 using Random = UnityEngine.Random;

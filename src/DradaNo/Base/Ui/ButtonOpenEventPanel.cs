@@ -1,4 +1,5 @@
 using Assets.Scripts.DradaNo.Base.GameEvents;
+using Common.Utilities;
 using DradaNo.Base;
 using DradaNo.ColleciIteamEvent;
 using DradaNo.IAPEvent.Logics;

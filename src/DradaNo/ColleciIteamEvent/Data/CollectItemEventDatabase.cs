@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GDradaNo.ColleciIteamEvent.Models;
+using Managers.Inventory;
 using Scene_Main_Menu.Special_Shop.Data;
 using Assets.Scripts.NewPlayerReward;
 using CreepSystem.Models;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CreepSystem.Models;
+using Managers.Inventory;
 
 namespace DradaNo.ColleciIteamEvent.Data
 {

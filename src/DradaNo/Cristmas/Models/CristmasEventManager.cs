@@ -5,6 +5,7 @@ using DradaNo.Cristmas.Data;
 using DradaNo.ColleciIteamEvent;
 using DradaNo.IAPEvent.Logics;
 using DradaNo.SubEvents.NoelBoss.Logics;
+using UnityEngine;
 
 namespace DradaNo.Cristmas.Models
 {

@@ -1,11 +1,14 @@
 using System.Collections.Generic;
+using Common.Utilities;
 using Database;
 using GameEvent;
 using GameEvent.Events;
+using DradaNo.Base;
 using DradaNo.Base.GameEvents;
 using DradaNo.Base.Ui;
 using DradaNo.ColleciIteamEvent;
 using DradaNo.IAPEvent.Logics;
+using DradaNo.SubEvents.NoelBoss.Logics;
 using Scene_Main_Menu.Collection_System.Scripts.ItemCollection;
 using UniRx;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
@@ -9,6 +10,8 @@ using Inventory.Models;
 using UniRx;
 using GameEvent;
 using GameEvent.Events;
+using System.Linq;
+using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
 using GameEvent.Events.Popup;
 using Managers.Inventory;

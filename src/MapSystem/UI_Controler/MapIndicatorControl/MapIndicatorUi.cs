@@ -4,6 +4,7 @@
  * it dispatches MapIndicatorClickEvent with its stage id and marks itself selected. SetSelected
  * lets code turn it on with or without that event.
  */
+using Common.Utilities;
 using GameEvent;
 using GameEvent.Events.Map;
 using UnityEngine;

@@ -1,5 +1,9 @@
+using GameEvent;
 using Gameplay;
+using Newtonsoft.Json.Linq;
+using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel
 {

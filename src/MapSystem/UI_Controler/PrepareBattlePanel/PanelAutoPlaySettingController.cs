@@ -1,5 +1,6 @@
 using GameEvent;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel
 {

@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using Gameplay;
 
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel

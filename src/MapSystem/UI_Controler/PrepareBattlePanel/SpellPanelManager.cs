@@ -7,6 +7,8 @@
  * SpellDescriptionPanel.
  */
 using UnityEngine;
+using MapSystem.UI_Controler.PrepareBattlePanel;
+using MapSystem.LogicManager;
 using Gameplay;
 using Common.Utilities;
 using GameEvent;

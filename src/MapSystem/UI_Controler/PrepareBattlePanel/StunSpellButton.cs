@@ -3,6 +3,8 @@
  * spellVisual.spellDesc with the string for index 0 of stunData.
  */
 using UnityEngine;
+using MapSystem.UI_Controler.PrepareBattlePanel;
+using MapSystem.LogicManager;
 using Gameplay;
 
 namespace MapSystem.UI_Controler.PrepareBattlePanel

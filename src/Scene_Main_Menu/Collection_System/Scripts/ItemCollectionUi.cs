@@ -1,4 +1,5 @@
 using Assets.Scripts.Inventory.UIControler;
+using Inventory.Models;
 using UniRx;
 using UnityEngine;
 

@@ -1,6 +1,7 @@
 namespace Scene_Main_Menu.Special_Shop.Combo
 {
     using UnityEngine;
+    using UnityEngine.UI;
     using System.Collections.Generic;
     using Scene_Main_Menu.Special_Shop.Data;
     using Database;

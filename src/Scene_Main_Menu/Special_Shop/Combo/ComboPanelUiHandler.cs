@@ -1,8 +1,11 @@
 namespace Scene_Main_Menu.Special_Shop.Combo
 {
+    using Common.Utilities;
     using Database;
+    using GameEvent.Events.Reward;
     using global::Hero.Manager;
     using Inventory.LogicManger;
+    using Inventory.Models;
     using UniRx;
     using UnityEngine;
     using UnityEngine.UI;

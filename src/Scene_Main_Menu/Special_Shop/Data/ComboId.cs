@@ -2,6 +2,7 @@
  * Combo ids take implicit values from 0; because ComboHeroNoel sits at 7, Combo1 through Combo7
  * equal N minus 1, while Combo8 onward equal N.
  */
+using UnityEngine;
 
 namespace Scene_Main_Menu.Special_Shop.Data
 {

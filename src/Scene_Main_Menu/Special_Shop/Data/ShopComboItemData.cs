@@ -1,8 +1,10 @@
 namespace Scene_Main_Menu.Special_Shop.Data
 {
+    using Common.Utilities;
     using Database;
     using GameEvent.Events;
     using GameEvent.Events.Reward;
+    using Inventory.Models;
     using global::Hero.Data;
     using System;
     using System.Collections.Generic;

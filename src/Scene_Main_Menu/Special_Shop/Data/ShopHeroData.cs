@@ -1,10 +1,14 @@
 namespace Scene_Main_Menu.Special_Shop.Data
 {
+    using Common.Utilities;
     using Database;
+    using GameEvent;
+    using GameEvent.Events;
     using GameEvent.Events.Reward;
     using global::Hero.Data;
     using System;
     using System.Collections.Generic;
+    using UniRx;
     using UnityEngine;
     [Serializable]
     public class HeroItem : IShopItem

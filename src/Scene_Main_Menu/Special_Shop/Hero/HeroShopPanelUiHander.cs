@@ -1,5 +1,10 @@
 using System;
+using Common.Utilities;
 using GameEvent;
+using GameEvent.Contracts;
+using GameEvent.Events;
+using Hero.Manager;
+using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,11 +3,15 @@ using GameEvent.Events;
 using GameEvent.Events.Common;
 using GameEvent.Events.Hero;
 using GameEvent.Events.HeroShop;
+using GameEvent.Events.Reward;
+using Hero.Manager;
 using Inventory.UIControler;
 using Popup;
 using Scene_Main_Menu.Special_Shop.Special;
 using UniRx;
 using UnityEngine;
+using Database;
+using Common.Utilities;
 
 namespace Scene_Main_Menu.Special_Shop.Hero
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Common.Utilities;
+using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Common;
 using Inventory.LogicManger;

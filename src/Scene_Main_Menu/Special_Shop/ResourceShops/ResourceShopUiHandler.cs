@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using Common.Utilities;
 using GameEvent.Events;
+using Inventory.LogicManger;
+using PlayerData;
 using UIControlder;
 using UnityEngine;
 

@@ -2,7 +2,9 @@ namespace Scene_Main_Menu.Special_Shop.Special
 {
     using Common.Utilities;
     using Database;
+    using DG.Tweening;
     using GameEvent;
+    using GameEvent.Events.HeroShop;
     using GameEvent.Events.Popup;
     using Managers.Inventory;
     using System.Collections.Generic;

@@ -11,6 +11,7 @@ namespace Scene_Main_Menu.Special_Shop.Special
     using UniRx;
     using UnityEngine;
     using UnityEngine.UI;
+    using Debug = UnityEngine.Debug;
 
     public class SpecialItemUiHandler : MonoBehaviour
     {

@@ -1,8 +1,10 @@
 namespace Scene_Main_Menu.Special_Shop.Special
 {
+    using System;
     using Common.Utilities;
     using Data;
     using Database;
+    using GameEvent;
     using PlayerData;
     using UIControlder;
     using UniRx;

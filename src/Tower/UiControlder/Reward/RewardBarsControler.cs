@@ -2,6 +2,7 @@
  * Shows one reward bar per clear of a floor, and fills each visible bar with that floor's data
  * from TowerManager.
  */
+using Common.Utilities;
 using System.Collections.Generic;
 using Tower.Logic;
 using UnityEngine;

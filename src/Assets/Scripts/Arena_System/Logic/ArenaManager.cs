@@ -14,11 +14,14 @@ using Arena_System.Ui.BuffBar;
 using Arena_System.Ui.Shop;
 using Common.Utilities;
 using Database;
+using GameEvent;
 using GameEvent.Events.Popup;
+using Managers.Inventory;
 using Services;
 using UniRx;
 using UnityEngine;
 using ArenaDatabase = Arena_System.Data.ArenaDatabase;
+using Random = UnityEngine.Random;
 
 namespace Assets.Scripts.Arena_System.Logic
 {

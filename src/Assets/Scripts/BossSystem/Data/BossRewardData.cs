@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.BossSystem.Data;
 using UnityEngine;
 
 namespace Assets.Scripts.BossSystem.Data

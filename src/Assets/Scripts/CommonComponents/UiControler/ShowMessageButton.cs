@@ -1,6 +1,8 @@
+using GameEvent.Events.Popup;
 using GameEvent.Events;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 
 namespace Assets.Scripts.CommonComponents.UiControler

@@ -1,3 +1,4 @@
+using Scene_Main_Menu.Special_Shop.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

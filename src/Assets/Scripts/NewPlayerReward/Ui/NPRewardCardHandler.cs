@@ -4,6 +4,8 @@
  * icon and the remaining items in the small slots. The claim button records the day and grants the
  * reward only when the inventory has room.
  */
+using Assets.Scripts.NewPlayerReward;
+using Assets.Scripts.NewPlayerReward.Ui;
 using Inventory.UIControler;
 using PlayerData;
 using Scene_Main_Menu.Reward_System;

@@ -6,11 +6,15 @@
  */
 using Common.Utilities;
 using Database;
+using DG.Tweening;
+using GameEvent.Events;
 using GameEvent.Events.Notification;
 using PlayerData;
+using Services;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Assets.Scripts.NewPlayerReward.Ui
 {

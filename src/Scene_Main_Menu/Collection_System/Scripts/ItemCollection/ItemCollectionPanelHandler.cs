@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.Inventory.UIControler;
 using Common.UI;
 using Inventory.LogicManger;
 using Inventory.Models;
+using UIControlder;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using Assets.Scripts.Inventory.UIControler;
 using Common.Utilities;
 using CommonComponents.UiControler;
+using Inventory.LogicManger;
 using Inventory.Models;
 using Inventory.UIControler;
 using MapSystem.LogicManager;

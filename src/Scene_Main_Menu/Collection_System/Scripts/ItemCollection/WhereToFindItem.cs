@@ -1,3 +1,7 @@
+using GameEvent;
+using GameEvent.Events;
+using MapSystem.DataBase;
+using MapSystem.Model;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

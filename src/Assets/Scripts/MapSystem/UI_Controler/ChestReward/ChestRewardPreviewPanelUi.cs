@@ -12,10 +12,12 @@ using GameEvent;
 using Inventory.UIControler;
 using MapSystem.DataBase;
 using MapSystem.LogicManager;
+using MapSystem.UI_Controler;
 using PlayerData;
 using Scene_Main_Menu.Special_Shop.Data;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Avail after a stage pass

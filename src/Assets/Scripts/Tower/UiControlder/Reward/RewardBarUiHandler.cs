@@ -3,6 +3,9 @@
  * gem price texts. No behaviour is defined on it.
  */
 using System.Collections.Generic;
+using Common.Utilities;
+using Database;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

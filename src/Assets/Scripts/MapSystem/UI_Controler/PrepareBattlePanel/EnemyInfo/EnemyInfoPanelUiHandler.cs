@@ -6,6 +6,7 @@ using GameEvent;
 using GameEvent.Events;
 using GameEvent.Events.Hero;
 using Hero.Manager;
+using Hero.Models;
 using Hero.UI_Controler;
 using Inventory.LogicManger;
 using Inventory.Models;
