@@ -132,6 +132,7 @@ namespace Services
 
             MessageBroker.Default.Receive<FbInviteCallBack> ().Subscribe (HandleInviteCallback).AddTo (disposable);
             MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
+            MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
             MessageBroker.Default.Receive<FbShareResult> ().Subscribe (HandleSharePost).AddTo (disposable);
         }
 

@@ -33,7 +33,7 @@ namespace DradaNo.ColleciIteamEvent
         {
         }
 
-        void Awake()
+        void Start()
         {
             Init();
             LoadUserData();

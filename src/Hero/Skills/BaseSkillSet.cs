@@ -1,7 +1,7 @@
 /*
  * Loads one hero's skill tables from five CSV paths: four per-level skill grids and one text grid.
- * The constructor stores the paths, fills the text dictionary and runs Init, which parses the four
- * level grids into per-level dictionaries, which GetSkillData then indexes by skill id 0 to 3 and by
+ * The constructor stores the paths and fills only the text dictionary. Init parses the four level
+ * grids into per-level dictionaries, which GetSkillData then indexes by skill id 0 to 3 and by
  * level. Each level grid keeps its header at index 0 of both dimensions, with levels across the
  * second dimension and field names down the first.
  */
@@ -45,7 +45,6 @@ namespace Hero.Skills
             }
 
             ParseSkillTextData();
-            Init();
         }
 
         private void ParseSkillTextData()
