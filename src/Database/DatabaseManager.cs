@@ -13,31 +13,31 @@ namespace Database
         private global::BossSystem.Data.BossDatabaseManager _bossDatabaseManager;
 
         public global::PlayerData.PlayerDatabaseManager PlayerDatabaseManager =>
-            _playerDatabaseManager ??= new global::PlayerData.PlayerDatabaseManager();
+            _playerDatabaseManager ?? (_playerDatabaseManager = new global::PlayerData.PlayerDatabaseManager());
 
         public global::Inventory.LogicManger.ItemDatabaseManager ItemDatabaseManager =>
-            _itemDatabaseManager ??= new global::Inventory.LogicManger.ItemDatabaseManager();
+            _itemDatabaseManager ?? (_itemDatabaseManager = new global::Inventory.LogicManger.ItemDatabaseManager());
 
         public global::Hero.Manager.HeroDatabaseManager HeroDatabaseManager =>
-            _heroDatabaseManager ??= new global::Hero.Manager.HeroDatabaseManager();
+            _heroDatabaseManager ?? (_heroDatabaseManager = new global::Hero.Manager.HeroDatabaseManager());
 
         public global::CreepSystem.Manager.CreepDatabaseManager CreepDatabaseManager =>
-            _creepDatabaseManager ??= new global::CreepSystem.Manager.CreepDatabaseManager();
+            _creepDatabaseManager ?? (_creepDatabaseManager = new global::CreepSystem.Manager.CreepDatabaseManager());
 
         public global::MapSystem.LogicManager.MapDatabaseManager MapDatabaseManager =>
-            _mapDatabaseManager ??= new global::MapSystem.LogicManager.MapDatabaseManager();
+            _mapDatabaseManager ?? (_mapDatabaseManager = new global::MapSystem.LogicManager.MapDatabaseManager());
 
         public global::BossSystem.Data.BossDatabaseManager BossDatabaseManager =>
-            _bossDatabaseManager ??= new global::BossSystem.Data.BossDatabaseManager();
+            _bossDatabaseManager ?? (_bossDatabaseManager = new global::BossSystem.Data.BossDatabaseManager());
 
         public void WarmUp()
         {
-            _ = PlayerDatabaseManager;
-            _ = ItemDatabaseManager;
-            _ = HeroDatabaseManager;
-            _ = CreepDatabaseManager;
-            _ = MapDatabaseManager;
-            _ = BossDatabaseManager;
+            var playerDatabase = PlayerDatabaseManager;
+            var itemDatabase = ItemDatabaseManager;
+            var heroDatabase = HeroDatabaseManager;
+            var creepDatabase = CreepDatabaseManager;
+            var mapDatabase = MapDatabaseManager;
+            var bossDatabase = BossDatabaseManager;
         }
     }
 }

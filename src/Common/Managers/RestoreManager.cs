@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// A manager held by GameSingleton; nothing calls it.
+// A manager held by GameSingleton.
 public class RestoreManager : MonoBehaviour
 {
 }

@@ -249,7 +249,8 @@ namespace Managers.Inventory
             var stored = Find(itemId);
             if (stored == null || stored.ItemValue < 1 || (stored as NormalItem)?.Equipable != true) return;
             var slots = GetHeroItems(heroId);
-            var slot = Enumerable.Range(0, HERO_ITEM_SLOTS).FirstOrDefault(i => !slots.ContainsKey(i), HERO_ITEM_SLOTS - 1);
+            var slot = 0;
+            while (slot < HERO_ITEM_SLOTS - 1 && slots.ContainsKey(slot)) slot++;
             BaseItem unequiped = null;
             if (slots.TryGetValue(slot, out var old))
             {
