@@ -1,9 +1,9 @@
-using UnityEngine;
-using GameEvent;
 /*
  * Names main-menu screens, numbered implicitly from 0; None is the default and HeroShop2 is 17, so
  * reordering renumbers the screens.
  */
+using UnityEngine;
+using GameEvent;
 using GameEvent.Contracts;
 using GameEvent.Events;
 using System;
