@@ -1,5 +1,6 @@
 using Arena_System.Ui;
 using Assets.Scripts.Arena_System.Logic;
+using CommonComponents.Managers;
 using Gameplay;
 using Hero.Manager;
 using Services;
@@ -27,12 +28,14 @@ namespace Tests.Modes
         [Fact]
         public void J41_Arena_JoinFindFightUntilNoFightsLeft()
         {
+            ArenaSceneManager screen = null;
+            EngineHost.RegisterScene("Main Menu", () => screen = ArenaScreen());
             BootHome();
             var (uid, messages) = ModesScene.SignIn(TeamId.Arena);
             ModesScene.AddRival("rival-uid");
             var pvp = GameSingleton.Instance.PvpManager;
 
-            var screen = ArenaScreen();
+            StackSceneManager.Instance.LoadScene("Main Menu", false);
             ModesScene.Settle();
             Assert.True(ModesScene.Field<RectTransform>(screen, "arenasRulesPanal").gameObject.activeSelf);
 
@@ -47,13 +50,13 @@ namespace Tests.Modes
             Assert.Equal("Rival", pvp.OpponentSeasonInfo.name);
             Assert.True(ModesScene.Field<RectTransform>(screen, "previewTeamPanel").gameObject.activeSelf);
 
-            ModesScene.Field<ArenaPreviewTeamPanelUi>(screen, "previewTeamPanelUi").OnStart();
-            ModesScene.Settle();
-            Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
+            new Tests.Battle.BattleScene().Load(ModesScene.Field<ArenaPreviewTeamPanelUi>(screen, "previewTeamPanelUi").OnStart);
             Assert.Equal(GameMode.Arena, parameters.GameMode);
             Assert.Equal(2L, ModesScene.Cloud($"users/{uid}/pvp/fightRemain"));
 
-            screen = ArenaScreen();
+            // The arena result's button returns to the main menu.
+            SceneBuilder.Build<ArenaResultPanelController>("ArenaResult").BackToArena();
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main Menu", 5f));
             ModesScene.Settle(20);
             screen.Surrender();
             ModesScene.Settle();

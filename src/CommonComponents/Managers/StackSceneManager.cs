@@ -27,7 +27,7 @@ namespace CommonComponents.Managers
             SceneManager.sceneLoaded -= HandleOnSceneLoaded;
         }
 
-        public void LoadScene(string sceneName, bool isPush = false, bool showLoading = true, Action onLoaded = null, float delay = 0f)
+        public void LoadScene(string sceneName, bool isPush = true, bool showLoading = true, Action onLoaded = null, float delay = 0f)
         {
             if (!isPush) sceneStack.Clear();
             sceneStack.Add(sceneName);
