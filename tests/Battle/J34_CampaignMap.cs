@@ -3,7 +3,9 @@ using System.Linq;
 using Assets.Scripts.MapSystem.UI_Controler.ChestReward;
 using Common.Utilities;
 using Database;
+using GameEvent;
 using GameEvent.Events;
+using GameEvent.Events.Map;
 using Gameplay;
 using MapSystem.LogicManager;
 using MapSystem.UI_Controler;
@@ -29,27 +31,54 @@ namespace Tests.Battle
             player = Singleton<PlayerManager>.Instance;
         }
 
-        [Fact]
-        public void StageShowsItsMapsAndChestAndThePanelStartsTheBattle()
+        // A stage screen under the map scroll: one map icon a position, and the stage's chest.
+        static StageUiControler Stage(RectTransform scroll, int id, GameObject icon)
         {
-            // The stage screen: one map icon a position, and the stage's chest.
-            var scroll = new GameObject("StageScroll").AddComponent<RectTransform>();
-            var stageGo = BattleScene.Part<RectTransform>(scroll.gameObject, "Stage").gameObject;
+            var stageGo = BattleScene.Part<RectTransform>(scroll.gameObject, "Stage" + id).gameObject;
             stageGo.SetActive(false);
             var stage = stageGo.AddComponent<StageUiControler>();
+            EngineHost.Set(stage, "stageId", id);
+            EngineHost.Set(stage, "mapIconPrefab", icon);
+            EngineHost.Set(stage, "mapPosition", Enumerable.Range(0, 3).Select(i => BattleScene.Part<RectTransform>(stageGo, "Spot" + i)).ToList());
+            EngineHost.Set(stage, "chestRewardUi", BattleScene.Part<ChestRewardUi>(stageGo, "Chest"));
+            return stage;
+        }
+
+        [Fact]
+        public void StageShowsItsMapsAndChestAndAMapIconStartsTheBattle()
+        {
+            // The map screen: stage 1 shown, stage 2 hidden; each map icon shows three stars.
+            var starOn = Resources.Load<Sprite>("Star/On");
             var icon = EngineHost.CreatePrefab("MapIcon");
             icon.AddComponent<RectTransform>();
             icon.AddComponent<MapItemUI>();
-            var chest = BattleScene.Part<ChestRewardUi>(stageGo, "Chest");
-            EngineHost.Set(stage, "mapIconPrefab", icon);
-            EngineHost.Set(stage, "mapPosition", Enumerable.Range(0, 3).Select(i => BattleScene.Part<RectTransform>(stageGo, "Spot" + i)).ToList());
-            EngineHost.Set(stage, "chestRewardUi", chest);
-            stageGo.SetActive(true);
+            for (int i = 0; i < 3; i++)
+            {
+                var star = BattleScene.Part<StarOfMapItem>(icon, "Star" + i);
+                EngineHost.Set(star, "_starIcon", star.gameObject.AddComponent<Image>());
+                EngineHost.Set(star, "_spriteComplete", starOn);
+            }
+            var mapScreen = new GameObject("MapScreen");
+            mapScreen.SetActive(false);
+            var screen = mapScreen.AddComponent<MapSceneUiControler>();
+            var scroll = BattleScene.Part<RectTransform>(mapScreen, "StageScroll");
+            var stage = Stage(scroll, 0, icon);
+            var stage2 = Stage(scroll, 1, icon);
+            var chest = SceneBuilder.Field<ChestRewardUi>(stage, "chestRewardUi");
+            var parameters = ScriptableObject.CreateInstance<GameplayParameters>();
+            var panel = BattleScene.PreparePanel(parameters, ScriptableObject.CreateInstance<PartyDataGameplay>(), ScriptableObject.CreateInstance<PartyDataGameplay>());
+            panel.gameObject.SetActive(false);
+            EngineHost.Set(screen, "stages", new List<StageUiControler> { stage, stage2 });
+            EngineHost.Set(screen, "panelPrepareBattle", panel);
+            maps.SetStar(0, 2);
+            stage.gameObject.SetActive(true);
+            mapScreen.SetActive(true);
             EngineHost.Step();
 
             var icons = Object.FindObjectsOfType<MapItemUI>().OrderBy(m => m.MapId).ToList();
             Assert.Equal(new[] { 0, 1, 2 }, icons.Select(m => m.MapId));
             Assert.All(icons, m => Assert.Equal(m.MapId, m.MapItem.MapId));
+            Assert.Equal(new[] { true, true, false }, icons[0].GetComponentsInChildren<StarOfMapItem>().Select(st => SceneBuilder.Field<Image>(st, "_starIcon").sprite == starOn));
             Assert.True(chest.gameObject.activeSelf);
 
             // The chest opens once its map has the stars it asks for; claiming grants it once and hides it.
@@ -71,11 +100,13 @@ namespace Tests.Battle
             Assert.False(chest.gameObject.activeSelf);
             Assert.Equal(5, maps.GetTotalStar(0));
 
-            // The prepare panel on map 2-1 (map 3) starts the campaign battle with that map's parameters.
-            var parameters = ScriptableObject.CreateInstance<GameplayParameters>();
-            var panel = BattleScene.PreparePanel(parameters, ScriptableObject.CreateInstance<PartyDataGameplay>(), ScriptableObject.CreateInstance<PartyDataGameplay>());
-            panel.CurrentMapId = 3;
-            panel.RefreshUi();
+            // Stage 2's indicator shows stage 2; its first map icon opens the prepare panel on map 2-1 (map 3).
+            EventDispatcherPortal.Dispatch(new MapIndicatorClickEvent(1));
+            Assert.True(stage2.gameObject.activeSelf);
+            Assert.False(stage.gameObject.activeSelf);
+            EngineHost.Step();
+            Object.FindObjectsOfType<MapItemUI>().Single(m => m.MapId == 3).OnMapClicked();
+            Assert.True(panel.gameObject.activeSelf);
             Assert.Equal("2-1", SceneBuilder.Field<Text>(panel, "_textMap").text);
             Assert.True(SceneBuilder.Field<Button>(panel, "_btnPreMap").interactable);
             Assert.False(SceneBuilder.Field<Button>(panel, "_btnNextMap").interactable);

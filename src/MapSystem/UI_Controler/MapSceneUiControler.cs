@@ -1,14 +1,19 @@
+using System.Collections.Generic;
 using Common.Utilities;
 using GameEvent;
 using GameEvent.Events.Map;
+using MapSystem.UI_Controler.PrepareBattlePanel;
 using UnityEngine;
 
 namespace MapSystem.UI_Controler
 {
-    // The campaign map screen: remembers the stage shown (from stage loads and indicator clicks).
+    // The campaign map screen: remembers the stage shown (from stage loads and indicator clicks), shows
+    // the stage whose indicator is clicked and opens the prepare panel on a map.
     public class MapSceneUiControler : MonoBehaviour
     {
         [SerializeField] private GameObject bossSelectPanel;
+        [SerializeField] private List<StageUiControler> stages;
+        [SerializeField] private PanelPrepareBattle panelPrepareBattle;
 
         public static MapSceneUiControler Instance { get; private set; }
 
@@ -29,7 +34,18 @@ namespace MapSystem.UI_Controler
 
         private void OnStageLoaded(StageLoadedEvent @event) => CurrentStage = @event.StageId;
 
-        private void OnIndicatorClicked(MapIndicatorClickEvent @event) => CurrentStage = @event.StageId;
+        private void OnIndicatorClicked(MapIndicatorClickEvent @event)
+        {
+            CurrentStage = @event.StageId;
+            foreach (var stage in stages) stage.gameObject.SetActive(stage.StageId == CurrentStage);
+        }
+
+        public void OpenPreparePanel(int mapId)
+        {
+            panelPrepareBattle.CurrentMapId = mapId;
+            EventDispatcherPortal.ShowUIWithCoverEvent(panelPrepareBattle.GetComponent<RectTransform>(), true, true);
+            panelPrepareBattle.RefreshUi();
+        }
 
         public void CloseBossSelectPanel()
         {
