@@ -197,6 +197,12 @@ namespace PlayerData
             return Resources.UnlockedSpells.Contains(type);
         }
 
+        public void SetSpellUnlock(SpellType type)
+        {
+            Resources.UnlockedSpells.Add(type);
+            GetDatabase().SaveData();
+        }
+
         public void AddPlayCountValue(int value)
         {
             SetPlayCountValue(Resources.PlayCount + value);

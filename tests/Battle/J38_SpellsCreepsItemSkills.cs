@@ -1,8 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common.UI.Popup;
 using CreepSystem.Models;
+using GameEvent.Events;
 using Gameplay;
 using Hero.Data;
+using MapSystem.UI_Controler.PrepareBattlePanel;
+using PlayerData;
+using Popup;
+using Spell;
+using Spell.Logic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -65,6 +72,50 @@ namespace Tests.Battle
             EngineHost.Run(3.5f);
             Assert.Equal(2300, ally.Health);
             Assert.True(EngineHost.RunUntil(() => healing.IsAvailable(), 20f));
+        }
+
+        [Fact]
+        public void LockedSpellIsUnlockedForItsPriceThenChosenForTheBattle()
+        {
+            BootHome();
+            var player = PlayerManager.Instance;
+            // The main menu's popups: the unlock popup prefab is handed the spell database.
+            var unlockPopup = SceneBuilder.Prefab(typeof(PopupUnlockSpell), "PopupUnlockSpell");
+            EngineHost.Set(unlockPopup.GetComponent<PopupUnlockSpell>(), "spellDatabase", HomeScene.Asset<SpellDatabase>());
+            EngineHost.RegisterPrefab("Popups/UnlockSpell", unlockPopup);
+            EngineHost.RegisterPrefab("Popups/OutOfResource", SceneBuilder.Prefab(typeof(PopupOutOfResource), "PopupOutOfResource"));
+            SceneBuilder.Build<BasePopupManager>("Popups", p =>
+            {
+                EngineHost.Set(p, "popupUnlockSpellPath", "Popups/UnlockSpell");
+                EngineHost.Set(p, "popupOutOfResourcePrefabPath", "Popups/OutOfResource");
+            });
+            // The prepare panel's spell bar with the locked stun spell (4000 gold).
+            var stun = SceneBuilder.Build<SpellButton>("Stun", b =>
+            {
+                b.gameObject.AddComponent<ETCButton>();
+                EngineHost.Set(b, "spell", SpellType.Stun);
+            });
+            var spells = SceneBuilder.Build<SpellPanelManager>("SpellPanel", p =>
+            {
+                EngineHost.Set(p, "listSpell", new[] { stun });
+                EngineHost.Set(p, "gameplayParameter", scene.Parameters);
+            });
+
+            player.SetResourceValue(PlayerResourceType.Gold, 3999);
+            stun.GetComponent<ETCButton>().onUp.Invoke();
+            var unlock = SceneBuilder.Field<Button>(Object.FindObjectOfType<PopupUnlockSpell>(), "btnUnlock");
+            unlock.onClick.Invoke();
+            Assert.False(player.IsSpellUnlock(SpellType.Stun));
+            Assert.NotNull(Object.FindObjectOfType<PopupOutOfResource>());
+            spells.SelectSpellIndex(0);
+            Assert.Equal(SpellType.None, scene.Parameters.SpellType);
+
+            player.SetResourceValue(PlayerResourceType.Gold, 4000);
+            unlock.onClick.Invoke();
+            Assert.True(player.IsSpellUnlock(SpellType.Stun));
+            Assert.Equal(0, player.GetValue(PlayerResourceType.Gold));
+            spells.SelectSpellIndex(0);
+            Assert.Equal(SpellType.Stun, scene.Parameters.SpellType);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using Common.Utilities;
+using GameEvent;
+using GameEvent.Events.Spell;
 using Gameplay;
 using PlayerData;
 using UnityEngine;
@@ -6,7 +8,8 @@ using UnityEngine.UI;
 
 namespace Spell.Logic
 {
-    // Shows a spell with the price its database entry names, its button on while the spell is locked.
+    // Shows a spell with the price its database entry names, its button on while the spell is locked;
+    // the button pays the price, unlocks the spell and tells the spell panel.
     public class PopupUnlockSpell : MonoBehaviour
     {
         [SerializeField] private SpellDatabase spellDatabase;
@@ -14,12 +17,29 @@ namespace Spell.Logic
         [SerializeField] private Text txtPrice;
         [SerializeField] private Button btnUnlock;
 
+        private SpeelDataItem spell;
+
+        private void Awake()
+        {
+            btnUnlock.onClick.AddListener(OnUnlockClicked);
+        }
+
         public void Refresh(SpellType type)
         {
-            var spell = spellDatabase.data.Find(d => d.type == type);
+            spell = spellDatabase.data.Find(d => d.type == type);
             imgSpellIcon.sprite = spell.spellIcon;
             txtPrice.text = spell.unlockValue.ToString();
             btnUnlock.interactable = !Singleton<PlayerManager>.Instance.IsSpellUnlock(type);
+        }
+
+        private void OnUnlockClicked()
+        {
+            var playerManager = Singleton<PlayerManager>.Instance;
+            if (!playerManager.IsValueVaild(spell.unlockType, spell.unlockValue, true)) return;
+            playerManager.ConsumeResourceValue(spell.unlockType, -spell.unlockValue);
+            playerManager.SetSpellUnlock(spell.type);
+            btnUnlock.interactable = false;
+            EventDispatcherPortal.Dispatch(new UnlockSpellEvent(spell.type));
         }
     }
 }
