@@ -101,6 +101,7 @@ public class HeroUiManager : MonoBehaviour
         _btnAssignHero.onClick.AddListener(AssignHeroToTeam);
         _btnRemoveHero.onClick.AddListener(RemoveHeroFromTeam);
         btnUpgrade.onClick.AddListener(OpenPopupUpgrade);
+        btnLevelUp.onClick.AddListener(() => _eventDispatcher.Dispatch(new OpenPopupHeroLevelupEvent()));
         _goBtnRemoveHero.SetActive(false);
 
         _heroTabManager.SetCallBack(0, OnBtnAllHeroClicked);

@@ -4,7 +4,6 @@ using Common.Utilities;
 using CommonComponents.UiControler;
 using GameEvent;
 using GameEvent.Events;
-using GameEvent.Events.Hero;
 using GameEvent.Events.Inventory;
 using Hero.Data;
 using Hero.Manager;
@@ -53,7 +52,7 @@ namespace Tests.Heroes
             OpenPopupHeroLevelUpComplete completed = null;
             Singleton<EventDispatcher>.Instance.AddListener<OpenPopupHeroLevelUpComplete>(e => completed = e);
 
-            Singleton<EventDispatcher>.Instance.Dispatch(new OpenPopupHeroLevelupEvent());
+            SceneBuilder.Field<Button>(screen, "btnLevelUp").onClick.Invoke();
             Assert.True(levelUp.gameObject.activeSelf);
             EngineHost.Step();
             var bottle = inventory.GetItemListByType(ItemType.HeroExpItem).Single();
