@@ -63,6 +63,21 @@ namespace Tests.Heroes
             Assert.Equal("2/2", pageText.text);
             Assert.Equal(2, slots.Count(s => s.Item != null));
 
+            // Equip from the item's details onto the selected hero, then take it off again.
+            var screen = HeroScreen.Build();
+            var heroSlot = SceneBuilder.Build<ItemInStorageUi>("Hero Slot");
+            SceneBuilder.Field<List<ItemInStorageUi>>(SceneBuilder.Field<Hero.UI_Controler.HeroShowupManager>(screen, "_heroShowupManager"), "itemSlots").Add(heroSlot);
+            HeroScreen.ClickHero(screen, Hero.Data.HeroId.Jug);
+            var details = SceneBuilder.Build<ItemDetailPopup>("Item Detail");
+            details.Item = inventory.GetItem(Sword);
+            SceneBuilder.Field<Button>(details, "btnEquip").onClick.Invoke();
+            Assert.Equal(1, slots.Count(s => s.Item != null));
+            Assert.Equal(Sword, heroSlot.Item.ItemId);
+            details.Item = heroSlot.Item;
+            SceneBuilder.Field<Button>(details, "btnUnequip").onClick.Invoke();
+            Assert.Equal(2, slots.Count(s => s.Item != null));
+            Assert.False(heroSlot.gameObject.activeSelf);
+
             Singleton<EventDispatcher>.Instance.Dispatch(new ChangeStorageStateEvent(StorageState.PickMultilItem));
             slots[0].ItemInStorageUi.GetComponent<Button>().onClick.Invoke();
             slots[1].ItemInStorageUi.GetComponent<Button>().onClick.Invoke();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.GameEvent.Events.Hero;
 using Common.Utilities;
 using Database;
 using GameEvent;
@@ -264,6 +265,8 @@ namespace Managers.Inventory
             if (stored.ItemValue == 0) _storage.Remove(stored);
             SaveData();
             Singleton<EventDispatcher>.Instance.Dispatch(new EquipItemEvent(stored, unequiped));
+            Singleton<EventDispatcher>.Instance.Dispatch(new RefreshHeroInventory());
+            Singleton<EventDispatcher>.Instance.Dispatch(new RefreshInventory());
         }
 
         public void UnequipItem(int slotId, HeroId heroId, int itemId)
@@ -274,6 +277,8 @@ namespace Managers.Inventory
             var stored = ReturnToStorage(item);
             SaveData();
             Singleton<EventDispatcher>.Instance.Dispatch(new ItemUnequipedEvent(stored));
+            Singleton<EventDispatcher>.Instance.Dispatch(new RefreshHeroInventory());
+            Singleton<EventDispatcher>.Instance.Dispatch(new RefreshInventory());
         }
 
         public void RemoveAllHeroItems(HeroId heroId)
