@@ -130,6 +130,14 @@ namespace Tutorial
             PointAtRectTransform(anchor, isWorldSpace, direction, distance);
         }
 
+        // A tap on the control the finger was sent to finishes the running tutorial's step.
+        public void TapAnchor(RectTransform anchor)
+        {
+            if (anchor != _lastAnchor || !IsDoingTutorial()) return;
+            _lastAnchor = null;
+            _eventDispatcher.Dispatch(new TutorialDoneStateEvent(_currentTutorial.tutType));
+        }
+
         public void PointAtRectTransform(RectTransform target, bool isWorldSpace, int direction, float distance)
         {
             if (tutFinger != null) tutFinger.PointAt(target, isWorldSpace, direction, distance);

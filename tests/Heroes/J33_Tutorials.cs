@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Utilities;
-using GameEvent;
 using Tutorial;
 using UnityEngine;
 using Xunit;
@@ -31,11 +29,13 @@ namespace Tests.Heroes
         public void J33_Tutorials_UnlockBossModeStepsThroughAndIsSaved()
         {
             var manager = StartTutorialManager();
+            var buttons = new List<UnityEngine.UI.Button>();
             for (int id = 1101; id <= 1105; id++)
             {
                 var anchor = new GameObject("Anchor" + id);
                 anchor.SetActive(false);
                 anchor.AddComponent<RectTransform>();
+                buttons.Add(anchor.AddComponent<UnityEngine.UI.Button>());
                 EngineHost.Set(anchor.AddComponent<TutorialAnchor>(), "anchorId", id);
                 anchor.SetActive(true);
             }
@@ -50,7 +50,7 @@ namespace Tests.Heroes
             Assert.True(manager.TutFinger.gameObject.activeSelf);
             for (int step = 0; step < 5 && manager.IsDoingTutorial(); step++)
             {
-                Singleton<EventDispatcher>.Instance.Dispatch(new TutorialDoneStateEvent(TutorialType.UnlockBossMode));
+                buttons[step].onClick.Invoke(); // the control the finger points at
                 EngineHost.Run(1f);
             }
 
