@@ -58,15 +58,18 @@ namespace Tests.Core
                 EngineHost.Set(h, "panelLanguageSelecter", selecter.transform.rectTransform());
                 EngineHost.Set(h, "panelSelectAvatar", avatarPanel.transform.rectTransform());
             });
+            var cover = SceneBuilder.Field<GameObject>(SceneBuilder.Build<ScreenCoverManager>("ScreenCover"), "coverCanvas");
             var settings = SceneBuilder.Build<SettingPanelController>("PanelSetting");
             SceneBuilder.Frames(3);
 
             settings.ChangeLanguage();
             Assert.True(selecter.gameObject.activeInHierarchy);
+            Assert.True(cover.activeSelf);
             selecter.SelectLanguage((int) Language.VIE);
             selecter.Change();
 
             Assert.False(selecter.gameObject.activeSelf);
+            Assert.False(cover.activeSelf); // the dark cover goes with the last panel
             Assert.Equal(Language.VIE, GameSettingManager.currentLanguage);
             Assert.Equal("Phiên bản", GameSettingManager.GetString("Version"));
             Assert.Equal("Some Item Name", GameSettingManager.GetString("Some Item Name"));

@@ -1,3 +1,4 @@
+using GameEvent;
 using UnityEngine;
 
 // Holds the shared menu panels (created once from the panel-holder prefab by Home) and opens them on the main canvas.
@@ -52,6 +53,7 @@ public class PanelHolderManager : MonoBehaviour
         var rect = GetPanel(panel);
         if (rect == null) return;
         rect.gameObject.SetActive(false);
+        EventDispatcherPortal.ShowUIWithCoverEvent(rect, false);
         rect.SetParent(transform, false);
     }
 
