@@ -134,6 +134,8 @@ namespace MainMenu
 
         public void ClaimAvailableGift()
         {
+            SetAvailableGift();
+
             if (!CheckInventorySlot())
             {
                 return;

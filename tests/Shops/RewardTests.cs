@@ -53,9 +53,18 @@ namespace Tests.Shops
             return db;
         }
 
-        public static OnlineGiftSubPanelController Online(OnlineGiftDatabase db) => ShopsScene.Build<OnlineGiftSubPanelController>(
-            "databaseOnlineGift", db, "giftDetail",
-            db.onlineGiftDatabase.Select(_ => ShopsScene.Build<OnlineGiftDetail>("slotsGift", ShopsScene.Many<OnlineGiftSlot>(2))).ToArray());
+        // The gift rows sit in the sub-panel, shown when it opens.
+        public static OnlineGiftSubPanelController Online(OnlineGiftDatabase db)
+        {
+            var sub = new GameObject("subPanel");
+            sub.SetActive(false);
+            return ShopsScene.Build<OnlineGiftSubPanelController>("databaseOnlineGift", db, "subPanel", sub, "giftDetail", db.onlineGiftDatabase.Select(_ =>
+            {
+                var detail = ShopsScene.Build<OnlineGiftDetail>("slotsGift", ShopsScene.Many<OnlineGiftSlot>(2));
+                detail.transform.SetParent(sub.transform);
+                return detail;
+            }).ToArray());
+        }
 
         public static DiamondChestSubPanelController Diamond() => ShopsScene.Build<DiamondChestSubPanelController>(
             "diamondChestData", Resources.Load<DiamondChestDatabase>("Assets/DiamondChestDatabase"),
@@ -152,6 +161,15 @@ namespace Tests.Shops
             Assert.False(Rewards.Data.IsOnlineRewardAvailable(db));
             Assert.False(SceneBuilder.Field<GameObject>(details[0], "buttonClaim").activeSelf);
             Assert.True(SceneBuilder.Field<GameObject>(details[0], "checkAsClaimed").activeSelf);
+
+            // The next gift's hour comes while the panel stays open: its claim pays that gift.
+            db.onlineGiftDatabase[1].timeToGet = DateTime.Now.Hour;
+            EngineHost.Run(1.5f);
+            Assert.True(SceneBuilder.Field<GameObject>(details[1], "buttonClaim").activeSelf);
+            gold = Rewards.Value(PlayerResourceType.Gold);
+            online.ClaimAvailableGift();
+            Assert.Equal(gold + 1000, Rewards.Value(PlayerResourceType.Gold));
+            Assert.Equal(new[] {0, 1}, Rewards.Data.takenGiftIndex);
         }
     }
 
