@@ -55,9 +55,9 @@ public class ArenaRewardLineUi : MonoBehaviour {
 			rankText.text = string.Format ("{0}~{1}", start, end > 0 ? end + string.Empty : "1000000");
 		}
 
-		// Needs start ≤ position ≤ end. Start 4, end 10 and position 7 lights the row, but with
-		// end 0 no positive position can.
-		highlightImage.SetActive (isPlayerTier && playerPosition >= start && !(playerPosition > end));
+		// Needs start ≤ position ≤ end. Start 4, end 10 and position 7 lights the row, and with
+		// end 0 or less any position from start up does.
+		highlightImage.SetActive (isPlayerTier && playerPosition >= start && !(end > 0 && playerPosition > end));
 	}
 
 	public void SetActive (bool isActive) {
