@@ -172,8 +172,10 @@ namespace Arena_System.Ui {
 
         private void OnUseStamina(bool b) {
             MessageBroker.Default.Publish<ArenaEvents>(new ArenaEvents(ArenaEvent.HideLoading));
-            stamina.text = string.Format("{0}/{1}", --pvpManager.PlayerSeasonInfo.fightRemain, 3);
-            ShowRankinfoPanel();
+            if (b) {
+                stamina.text = string.Format("{0}/{1}", --pvpManager.PlayerSeasonInfo.fightRemain, 3);
+                ShowRankinfoPanel();
+            }
         }
 
         private void OnJoinSeason(bool isSuccess) {
