@@ -52,7 +52,7 @@ namespace Arena_System.Ui {
             lastSeasonTierText.text = rankInfo.tier.ToUpper();
             lastSeasonRankText.text = string.Format("Rank: {0}", rankInfo.rank);
             lastSeasonPointText.text = string.Format("Points: {0}", rankInfo.point);
-            var tierVisual = arenaManager.GetTierVisual(pvpManager.PlayerSeasonInfo.tier);
+            var tierVisual = arenaManager.GetTierVisual(rankInfo.tier);
             if (tierVisual != null) {
                 tierIcon.sprite = tierVisual.Icon;
             }
