@@ -274,7 +274,7 @@ namespace Assets.Scripts.Arena_System.Logic
         /// <summary>
         /// value is in 100-nanosecond ticks and is truncated to whole seconds: 36,000,000,000 ticks
         /// add 3600. A new entry starts at the current clock, while an existing entry grows from
-        /// its stored end, even one in the past. PushBuffs then sends the list.
+        /// its stored end, or from the current clock once that end has passed. PushBuffs then sends the list.
         /// </summary>
         public void AddBuffTime(BuffType type, long value)
         {
@@ -287,6 +287,8 @@ namespace Assets.Scripts.Arena_System.Logic
                 }
 
                 var index = arenaBuffs.FindIndex(buff => buff.buff == type);
+                if (arenaBuffs[index].end < currentServerTime)
+                    arenaBuffs[index].end = currentServerTime;
 
                 arenaBuffs[index].end += (long) TimeSpan.FromTicks(value).TotalSeconds;
                 pvpManager.PushBuffs();
