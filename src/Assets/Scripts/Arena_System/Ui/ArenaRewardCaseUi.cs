@@ -52,6 +52,7 @@ namespace Assets.Scripts.Arena_System.Ui {
 			reward1valueText.text = rewards[0].ItemValue + string.Empty;
 
 			if (rewards.Count >= 2) {
+				reward2Icon.transform.parent.gameObject.SetActive (true);
 				reward2Icon.sprite = itemDatabaseManager.GetItemVisual (rewards[1].ItemId).Icon;
 				reward2valueText.text = rewards[1].ItemValue + string.Empty;
 			} else {
