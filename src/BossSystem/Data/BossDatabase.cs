@@ -22,6 +22,8 @@ namespace BossSystem.Data
         {
             var bossDataReader = new BossDataReader();
             BossList = bossDataReader.BossList;
+            DailyBossList = bossDataReader.DailyBossList;
+            ChapterBossList = bossDataReader.ChapterBossList;
         }
     }
 }
