@@ -72,6 +72,7 @@ namespace BossSystem
         private InventoryManager inventoryManager;
         private string currentRankString = string.Empty;
         private IEnumerator countdownCoroutine;
+        private bool isClaimPending;
         /// <summary>
         /// Band picked by the last ChoseRewardOnRank call, or null when the rank was not positive;
         /// the claim success handler grants exactly this band.
@@ -179,7 +180,7 @@ namespace BossSystem
             
             cloudDataManager.UpdateWorldBossFightStatus();
             cloudDataManager.UpdateUserBossReward();
-            DisplayClaimButtonStatus();
+            if (!isClaimPending) DisplayClaimButtonStatus();
             StartCountdownToEndSeason();
             ShowUserRankInfo();
             // Removing before adding keeps a single subscription when OnEnable runs again,
@@ -203,9 +204,10 @@ namespace BossSystem
                 case ClientRequest.LoadUserWorldBossReward:
                     ShowUserRankInfo();
                     StartCountdownToEndSeason();
-                    DisplayClaimButtonStatus();
+                    if (!isClaimPending) DisplayClaimButtonStatus();
                     break;
                 case ClientRequest.RequestClaimWorldBossReward:
+                    isClaimPending = false;
                     if (isSuccess)
                     {
                         // Closing triggers OnDisable, which unsubscribes, but this call still goes
@@ -232,11 +234,13 @@ namespace BossSystem
         }
 
         /// <summary>
-        /// Unsubscribes so a hidden panel ignores cloud completions; OnEnable subscribes again.
+        /// Unsubscribes so a hidden panel ignores cloud completions, and so also forgets a pending
+        /// claim; OnEnable subscribes again.
         /// </summary>
         private void OnDisable()
         {
             cloudDataManager.onClientRequestCompleted -= OnClientRequestCompleted;
+            isClaimPending = false;
         }
 
         private bool IsAvailableClaim()
@@ -267,6 +271,7 @@ namespace BossSystem
                 {
                     buttonClaim.alpha = 0.5f;
                     buttonClaim.blocksRaycasts = false;
+                    isClaimPending = true;
                     cloudDataManager.ClaimLeaderboardsReward();
                 }
             }
@@ -277,8 +282,8 @@ namespace BossSystem
         /// <summary>
         /// Reads the weekly reset time and the server time once, then ticks locally, adding 1 after
         /// each one-second wait, so both timestamps are treated as seconds. With reset 1000 and now
-        /// 940, delta starts at 60 and falls by one each second. At 0 it calls OnEnable to refresh
-        /// the season data and restart the countdown.
+        /// 940, delta starts at 60 and falls by one each second. At 0 it waits a second, then calls
+        /// OnEnable to refresh the season data and restart the countdown.
         /// </summary>
         private IEnumerator DoCountDownToEndSeason()
         {
@@ -292,8 +297,8 @@ namespace BossSystem
                 delta = refreshTimeStamp - currentTimeStamp;
                 if (delta <= 0)
                 {
-                    OnEnable();
                     yield return CommonStaticFields.WaitForSeconds(1f);
+                    OnEnable();
                     yield break;
                 }
 
