@@ -38,6 +38,7 @@ public class ButtonOpenPackTimeLimit : MonoBehaviour
         }
 
         Singleton<PlayerManager>.Instance.GetDatabase().PlayerResources.isClickHeroPackageIcon = true;
+        Refresh();
         UniRx.MessageBroker.Default.Publish(new OpenHeroPackTimeLimitPanelEvent());
     }
 }
