@@ -285,7 +285,7 @@ namespace CommonComponents.UiControler
 
                 ApplicationHandler.AddBackPressListenner(() =>
                 {
-                    EventDispatcherPortal.Dispatch(new ShowUIWithCoverEvent(_goPanelLeft.transform.rectTransform(),
+                    EventDispatcherPortal.Dispatch(new ShowUIWithCoverEvent(_goPanelRight.transform.rectTransform(),
                         false, true));
                     _goPanelRight.GetComponent<ItemDetailPopup>().Hide();
                 }, _goPanelRight);
