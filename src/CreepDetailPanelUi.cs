@@ -319,9 +319,9 @@ public class CreepDetailPanelUi : MonoBehaviour
 
             //if ghas enough for levelup, show upgrade button
             int curentGold = Singleton<PlayerManager>.Instance.GetValue(PlayerResourceType.Gold);
-            // The comparison is strict: with a cost of 500, holding exactly 500 gold leaves the
-            // highlight off.
-            blinkAnimator.gameObject.SetActive((curentGold > goldForLevelup));
+            // The comparison is inclusive: with a cost of 500, holding exactly 500 gold turns the
+            // highlight on.
+            blinkAnimator.gameObject.SetActive((curentGold >= goldForLevelup));
         }
 
 
@@ -369,7 +369,7 @@ public class CreepDetailPanelUi : MonoBehaviour
 
             //if ghas enough for levelup, show upgrade button
             int curentGold = Singleton<PlayerManager>.Instance.GetValue(PlayerResourceType.Gold);
-            blinkAnimator.gameObject.SetActive((_currentCreep.CreepLevel < maxLevel) && (curentGold > goldForLevelup));
+            blinkAnimator.gameObject.SetActive((_currentCreep.CreepLevel < maxLevel) && (curentGold >= goldForLevelup));
 
         }
         else
