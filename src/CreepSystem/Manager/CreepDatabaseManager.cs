@@ -460,7 +460,7 @@ namespace CreepSystem.Manager
                     if (creep.CreepLevel < maxLevelup)
                     {
                         var goldAmount = GetGoldForLevelup(currentCreep.StarLevel, creep.CreepLevel);
-                        if (goldAmount < currentGold)
+                        if (goldAmount <= currentGold)
                         {
                             creepCountCanLevelup++;
                         }
