@@ -47,6 +47,11 @@ public class DailyBossBonusRewardEffector : MonoBehaviour
     {
         int length = itemPool.Count;
 
+        for (int i = 0; i < length; i++)
+        {
+            itemPool[i].DropItem(dropPosition, new Vector2(Random.Range(rangeVx.x, rangeVx.y), Random.Range(rangeVy.x, rangeVy.y)), aX, aY);
+        }
+
         chestItem.DropItem(dropPosition, new Vector2(0, rangeVy.y), aX, aY);
     }
 }
