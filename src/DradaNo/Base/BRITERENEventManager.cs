@@ -71,7 +71,7 @@ namespace DradaNo.Base
         public bool IsEventActive(GameEventId id)
         {
             var e = GetEvent(id);
-            return IsEventActive(e);
+            return e != null && IsEventActive(e);
         }
 
         private bool IsEventActive(BaseEvent @event)
