@@ -125,6 +125,7 @@ namespace DradaNo.ColleciIteamEvent
                     return;
                 }
 
+                var previousUserData = userData;
                 userData = new CollectItemEventUserData();
                 try
                 {
@@ -133,6 +134,8 @@ namespace DradaNo.ColleciIteamEvent
                 catch (Exception e)
                 {
                     Debug.LogError(e);
+                    userData = previousUserData;
+                    return;
                 }
 
 
