@@ -90,7 +90,8 @@ namespace Gameplay
                 return;
             StartCoroutine(UpdateEnergyTextRuntime());
             enabled = true;
-            StartAutoGenerateCreep();
+            if (isAuto)
+                StartAutoGenerateCreep();
         }
 
         private void GameplayEventCallback(EGameplayEvents receivedEvent)
