@@ -80,6 +80,10 @@ namespace Gameplay
         }
         protected void Update()
         {
+            if (currentSelectedHero == null)
+            {
+                return;
+            }
             if (Input.GetKeyDown(KeyCode.A))
             {
                 OnPointerDownLeft();
