@@ -94,8 +94,8 @@ namespace Gameplay
 
         protected virtual void OnDestroy()
         {
-            Character.OnCharacterTargetableChanged = null;
-            Character.OnBuildingTargetableChanged = null;
+            Character.OnCharacterTargetableChanged -= OnCharacterTargetableChanged;
+            Character.OnBuildingTargetableChanged -= OnBuildingTargetableChanged;
         }
 
         protected virtual void OnBuildingTargetableChanged(ICharacter building)
@@ -370,7 +370,7 @@ namespace Gameplay
                 {
                     if (gameMode != GameMode.ARAM_Campaign)
                     {
-                        GameplayManager.Instance.BroastCastGameEvent(EGameplayEvents.AllyLose);
+                        GameplayManager.Instance.BroastCastGameEvent(isAlly ? EGameplayEvents.AllyLose : EGameplayEvents.AllyWin);
                     }
                 }
                 if (onHeroDead != null) onHeroDead.Invoke(heroId);
