@@ -67,10 +67,17 @@ namespace Gameplay
             float elapse = cooldownInvoke;
             int displayText = Mathf.RoundToInt(elapse);
             imgCooldownInvoke.fillAmount = 1;
+            txtCooldownInvoke.text = displayText.ToString();
             imgCooldownInvoke.gameObject.SetActive(true);
             while (elapse > 0)
             {
                 imgCooldownInvoke.fillAmount = elapse / cooldownInvoke;
+                int tempDisplayText = Mathf.RoundToInt(elapse);
+                if (displayText != tempDisplayText)
+                {
+                    txtCooldownInvoke.text = tempDisplayText.ToString();
+                    displayText = tempDisplayText;
+                }
                 yield return null;
                 elapse -= Time.deltaTime;
             }
