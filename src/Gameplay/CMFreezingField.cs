@@ -103,9 +103,9 @@ namespace Gameplay {
             skillDuration = skillDurationData.GetIndexValue(level);
             iceFallPerSecond = (int) iceFallSpeedData.GetIndexValue(level);
 
-            // Total pieces is the drop rate times the debuff duration, truncated: 5 per second
+            // Total pieces is the drop rate times the skill duration, truncated: 5 per second
             // over 1.5 seconds gives 7.
-            totalNumberOfIceFreeze = (int) (iceFallPerSecond * effectDuration);
+            totalNumberOfIceFreeze = (int) (iceFallPerSecond * skillDuration);
         }
 
         protected override void HandleOnStatsChanged(ECharacterStat statType)
