@@ -240,7 +240,8 @@ namespace Gameplay
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
-                if (touch.fingerId == trackingConsorID && touch.phase == TouchPhase.Ended)
+                if (touch.fingerId == trackingConsorID &&
+                    (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
                 {
                     isDragging = false;
                     trackingConsorID = defauleTrackingId;
