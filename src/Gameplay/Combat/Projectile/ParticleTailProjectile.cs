@@ -10,7 +10,7 @@ namespace Gameplay.Combat.Projectile
     {
         [SerializeField] private ParticleSystem fxTailParticle;
 
-        public virtual void Enable(bool isEnable)
+        public override void Enable(bool isEnable)
         {
             if (isEnable)
                 fxTailParticle.Play();
