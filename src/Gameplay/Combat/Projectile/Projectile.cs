@@ -51,6 +51,8 @@ namespace Gameplay.Combat.Projectile
             if (countdown < 0)
             {
                 OnProjectileOverTimelife();
+                EnableVisualProjectile(false);
+                gameObject.SetActive(false);
             }
         }
 
