@@ -17,7 +17,7 @@ namespace Gameplay.Combat.Projectile
 
         public virtual void Enable(bool isEnable)
         {
-            gameObject.SetActive(true);
+            gameObject.SetActive(isEnable);
         }
 
         public virtual bool IsEnable()
