@@ -286,7 +286,7 @@ namespace Gameplay.Combat
                 case DamagesType.Magic:
                     originalDamage.value *= (1 + currentStats.MagicDamage);
                     break;
-                case DamagesType.TrueDamage: case DamagesType.Reflection:
+                case DamagesType.TrueDamage: case DamagesType.Reflection: case DamagesType.OverTime:
                     return originalDamage;
                 default:
                     Debug.LogError("Missing Damage Type");
@@ -344,6 +344,7 @@ namespace Gameplay.Combat
                 currentStats.Health = 0;
                 OnRunOutOfHeal();
                 CancelInvoke(killSelf);
+                GameplayComponentCacher.Instance.GameplayManager.gameEvent -= GameplayManagerOnGameEvent;
                 OnCharacterDead();
             }
         }
