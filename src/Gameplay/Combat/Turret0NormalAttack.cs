@@ -82,7 +82,7 @@ namespace Gameplay.Combat
             target = character.IsAlly ? enemyManager.GetTheNearstTargetableHero(character.Transform.position.x) :
                 allyManager.GetTheNearstTargetableHero(character.Transform.position.x);
 
-            if (target != null && !IsTargetInAttackRange())
+            if (target == null || !IsTargetInAttackRange())
             {
                 target = character.IsAlly ? enemyManager.GetTheNearstTargetableArmy(character.Transform.position.x) :
                     allyManager.GetTheNearstTargetableArmy(character.Transform.position.x);
