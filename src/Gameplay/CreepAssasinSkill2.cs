@@ -60,12 +60,14 @@ namespace Gameplay
         public override void OnBreakCastingSkill()
         {
             CancelInvoke("OnFinishCastingSkill");
+            CancelInvoke("ActivateTheFirstAffecter");
             base.OnBreakCastingSkill();
         }
 		 
 		protected override void HandleOnCharacterDie()
 		{
 			CancelInvoke("StartCombo");
+			CancelInvoke("ActivateTheFirstAffecter");
 
 			base.HandleOnCharacterDie();
 		}
