@@ -430,7 +430,7 @@ namespace Gameplay
                 yield return null;
                 t += Time.deltaTime;
                 v = pushStruct.speed + a * t;
-                DirectionSpeed = pushSign * v;
+                DirectionAbsSpeed = pushSign * v;
             }
             StopMoving();
         }
