@@ -66,7 +66,7 @@ namespace Gameplay
             while (true)
             {
                 yield return CommonStaticFields.WaitForSeconds(1f);
-                currentEnergy += currentEnergyRechargeSpeed;
+                currentEnergy = Mathf.Min(currentEnergy + currentEnergyRechargeSpeed, maxEnergy);
                 if (currentEnergy >= energyNeed && IsAvailebleToInvoke(currentInvokeIndex))
                 {
                     armyManager.SpawnCreep(currentInvokeIndex);
