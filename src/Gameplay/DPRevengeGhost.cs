@@ -127,9 +127,9 @@ namespace Gameplay {
         }
 
         public void AffectOnTarget(ISkillAffectReceiver target, int ghostIndex){
-            AffectOnTarget(target);
-            // The index is stored after the hit is applied; ReportTakenDamage reads it.
+            // The index is stored before the hit is applied; ReportTakenDamage reads it.
             this.lastIndex = ghostIndex;
+            AffectOnTarget(target);
         }
 
         public override void ReportTakenDamage(float value){
@@ -159,6 +159,7 @@ namespace Gameplay {
             base.HandleOnCharacterDie();
 
             StopDroppingGhosts();
+            SoundManager.StopSound(asLoop);
             // Hides and reparents every spirit so none keeps flying after death.
             foreach (var ghost in ghostPools)
             {
