@@ -127,9 +127,10 @@ namespace Gameplay
                         {
                             tempStatsDebuffs = listStatsDebuffs[i];
                             tempStatsDebuffs.duration = takenStatDebuffs.duration;
-                            listStatsDebuffs[i] = tempStatsDebuffs;
                             var debuffAmount = takenStatDebuffs.value - tempStatsDebuffs.value;
-                            statsManager.ChangeStatsByAffecter(ECharacterStat.MoveSpeed, debuffAmount, takenStatDebuffs.valueType);
+                            tempStatsDebuffs.value = takenStatDebuffs.value;
+                            listStatsDebuffs[i] = tempStatsDebuffs;
+                            statsManager.ChangeStatsByAffecter(ECharacterStat.MoveSpeed, -debuffAmount, takenStatDebuffs.valueType);
                             takenBadEffect.duration = tempStatsDebuffs.duration;
                             AddBadEffect(takenBadEffect);
                             return;
