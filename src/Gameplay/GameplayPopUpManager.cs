@@ -345,6 +345,7 @@ namespace Gameplay
                         winPanel = Instantiate<RectTransform>(Resources.Load<RectTransform>(winDailyBossPanelPrefabPath));
                         break;
                     case GameMode.WorldBoss:
+                        winPanel = Instantiate<RectTransform>(Resources.Load<RectTransform>(winDailyBossPanelPrefabPath));
                         break;
                     case GameMode.DarkTower:
                         winPanel = Instantiate<RectTransform>(Resources.Load<RectTransform>(gameoverDarkTowerPanelPrefabPath));
