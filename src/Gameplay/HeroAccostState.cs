@@ -113,6 +113,11 @@ namespace Gameplay
 				return;
 			}
 
+			if(targetToAccost == null)
+			{
+				return;
+			}
+
 			Vector3 hPosition = trans.position;
 			Vector3 targetPosition = targetToAccost.position;
 
