@@ -486,8 +486,8 @@ namespace Gameplay
 
         /// <summary>
         /// Coroutine that pushes the hero away from pushPoint, slowing linearly from speed to 0
-        /// over pushTime. The first frame uses the absolute speed; later frames go through
-        /// DirectionSpeed, so the applied velocity is pushSign * v * MoveSpeed. Example: speed 4
+        /// over pushTime. Every frame sets the absolute speed through DirectionAbsSpeed, so the
+        /// applied velocity is pushSign * v, independent of MoveSpeed. Example: speed 4
         /// and pushTime 0.5 give acceleration -8, and v = 2 at t = 0.25.
         /// </summary>
         public IEnumerator GetPushEffect(SPushEffect pushStruct)
@@ -503,7 +503,7 @@ namespace Gameplay
                 yield return null;
                 t += Time.deltaTime;
                 v = pushStruct.speed + acceleration * t;
-                DirectionSpeed = pushSign * v;
+                DirectionAbsSpeed = pushSign * v;
             }
 
             StopMoving();
