@@ -159,7 +159,7 @@ namespace Gameplay
 
 		public bool IsCastingTheNextSkill()
 		{
-			return theNextCastingSkill.Equals(currentCastingSkill);
+			return theNextCastingSkill != null && theNextCastingSkill.Equals(currentCastingSkill);
 		}
 
 		public void SetSkillSilentStatus(bool isSilent)
