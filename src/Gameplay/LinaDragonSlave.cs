@@ -102,6 +102,7 @@ namespace Gameplay
             burnDamage.characterSource = components.HeroStatsManager;
             burnDamage.skillSource = this;
             burnDamage.value = burningDamageData.GetIndexValue(skillLevel);
+            burnDamage = statManager.GetSkillDamageStruct(burnDamage);
         }
 
         protected override void HandleOnStatsChanged(ECharacterStat statType)
@@ -117,6 +118,7 @@ namespace Gameplay
                     if (burnDamage.type == DamagesType.Physic)
                     {
                         burnDamage.value = burningDamageData.GetIndexValue(skillLevel);
+                        burnDamage = statManager.GetSkillDamageStruct(burnDamage);
                     }
 
                     break;
@@ -130,6 +132,7 @@ namespace Gameplay
                     if (burnDamage.type == DamagesType.Magic)
                     {
                         burnDamage.value = burningDamageData.GetIndexValue(skillLevel);
+                        burnDamage = statManager.GetSkillDamageStruct(burnDamage);
                     }
 
                     break;
@@ -138,6 +141,7 @@ namespace Gameplay
                 case ECharacterStat.CritDamage:
                     //add this into our final damage.
                     skillDamages = statManager.GetCritDamageStruct(skillDamages);
+                    burnDamage = statManager.GetCritDamageStruct(burnDamage);
                     break;
             }
         }
