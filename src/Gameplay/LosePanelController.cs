@@ -87,10 +87,6 @@ namespace Gameplay
                     Debug.Log("No Ads Available");
                 }
             }
-            else
-            {
-                Singleton<PlayerManager>.Instance.AddPlayCountValue(1);
-            }
         }
 
         private void EntryOpen_Complete(Spine.TrackEntry trackEntry)
