@@ -213,7 +213,7 @@ namespace Gameplay
 
 			if (isPierceBullet)
 			{
-				powerBulletPool[BulletIndex].SetMoveFromPosition(shotPoint.position, Mathf.Sign(trans.localScale.x), bulletSpeed, bulletLifeTime);
+				powerBulletPool[BulletIndex % powerBulletPool.Length].SetMoveFromPosition(shotPoint.position, Mathf.Sign(trans.localScale.x), bulletSpeed, bulletLifeTime);
 			}
 			else
 			{
