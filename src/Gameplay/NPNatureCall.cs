@@ -77,6 +77,7 @@ namespace Gameplay
 		{
 			CreepComponents npCreep = null;
 			CreepId id = CreepId.NPCreep;
+			listClone.Clear();
 			for (int i = 0; i < numberOfClone; i++)
 			{
 				if (controller.isAlly)
