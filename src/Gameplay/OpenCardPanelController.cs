@@ -200,7 +200,7 @@ namespace Gameplay
       for (int i = 0; i < listCardReward.Count; i++)
       {
         sumRate += listCardReward[i].rate;
-        if (randomRate <= sumRate)
+        if (randomRate <= sumRate || i == listCardReward.Count - 1)
         {
           selectedCardReward = listCardReward[i];
           listCardReward.RemoveAt(i);
