@@ -161,6 +161,7 @@ namespace Gameplay
       // bị ngõm giữa chừng -> thì phải cấm singleton trước khi thoát.
       skillManager.CurrentCastingSkill = null;
       SoundManager.StopSound(audio_Chain);
+      StopThrowHookCoroutine();
     }
 
     void StopThrowHookCoroutine()
