@@ -109,6 +109,7 @@ namespace Gameplay
 
     protected override void HandleOnCharacterDie()
     {
+      effectRot.Stop();
       StopRotCoroutine();
     }
 
