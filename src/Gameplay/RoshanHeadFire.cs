@@ -64,6 +64,7 @@ namespace Gameplay
                 {
                     fxExplose[i].transform.position = position;
                     fxExplose[i].Play();
+                    break;
                 }
                 
             }
