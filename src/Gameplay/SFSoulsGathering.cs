@@ -80,6 +80,12 @@ namespace Gameplay
 
         private void OnOpponentCountChange()
         {
+            if (this == null)
+            {
+                EnemyManager.enemyUpdated -= OnOpponentCountChange;
+                AllyManager.allyUpdated -= OnOpponentCountChange;
+                return;
+            }
             if (controller.isAlly)
             {
                 if (enemyManager.GetAliveArmyCount() < opponentCount)
