@@ -65,6 +65,9 @@ namespace Gameplay {
     }
 
     void ActivateRot() {
+      if (rotCoroutine != null) {
+        return;
+      }
       rotCoroutine = DoRotCoroutine();
       StartCoroutine(rotCoroutine);
     }
@@ -84,6 +87,7 @@ namespace Gameplay {
     void StopRotCoroutine() {
       if (rotCoroutine != null) {
         StopCoroutine(rotCoroutine);
+        rotCoroutine = null;
       }
     }
 
