@@ -48,6 +48,7 @@ namespace Gameplay
             trans.position = dropPosition;
             ground = groundY;
             spineAnima.SetActive(true);
+            affector.SetActive(false);
             gameObject.SetActive(true);
             rigid2D.gravityScale = fallGravity;
             rigid2D.AddForce(speed);
