@@ -813,6 +813,10 @@ namespace Gameplay
                     {
 					effectValue = addedBuffs.value * originStats.DodgeRate;
 				}
+                    if (currentStats.DodgeRate + effectValue > gameConfig.MaxDodgeRate)
+                    {
+					effectValue = gameConfig.MaxDodgeRate - currentStats.DodgeRate;
+				}
 				break;
 			case ECharacterStat.HealthRegen:
                     if (addedBuffs.valueType == ValueType.Rate)
