@@ -140,6 +140,7 @@ namespace Gameplay
         public override void OnFinishCausingDamage()
         {
             statManager.StealLifeOnCausedDamage(totalCausedDamage);
+            totalCausedDamage = 0;
         }
         protected override void HandleOnCharacterDie()
         {
