@@ -20,6 +20,7 @@ namespace Gameplay
 
         public override void GetSkillStatsOnLevel(int level)
         {
+            skillLevel = level;
             cooldown = cooldownData.GetIndexValue(level);
             armorDebuffed.value = armorDebuffsData.GetValueAndDurationStats(level).value;
             armorDebuffed.duration = armorDebuffsData.GetValueAndDurationStats(level).duration;
