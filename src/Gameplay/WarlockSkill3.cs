@@ -122,7 +122,7 @@ namespace Gameplay
                 if (affectReceivers[i] == null)
                     continue;
 
-                if (!affectReceivers[i].IsAlly)
+                if (affectReceivers[i].IsAlly == controller.isAlly)
                 {
                     affectReceivers[i].GetBuffs(healingBuffed);
                 }
