@@ -72,13 +72,13 @@ namespace Gameplay
         private System.Collections.IEnumerator DoFallTheFireArrowCoroutine()
         {
             hitIndex = 0;
-            deltaX = Mathf.Abs(deltaX) * trans.localScale.x;
+            float stepX = Mathf.Abs(deltaX) * trans.localScale.x;
             startPositionFall = new Vector3(trans.position.x, heightFall);
             yield return CommonStaticFields.WaitForSeconds(0.5f);
 
             for (int i = 0; i < numberOfArrow; i++)
             {
-                arrowPool[i].DoFallTheArrow(startPositionFall + deltaX * Vector3.right * i, trans.position.y, fallSpeed);
+                arrowPool[i].DoFallTheArrow(startPositionFall + stepX * Vector3.right * i, trans.position.y, fallSpeed);
                 yield return CommonStaticFields.WaitForSeconds(delayTimeFall);
             }
         }
