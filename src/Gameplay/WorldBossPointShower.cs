@@ -44,7 +44,7 @@ namespace Gameplay
             }
 
             GameplayManager.Instance.gameEvent -= Instance_gameEvent;
-            DatabaseManager.Instance.BossDatabaseManager.SetDamageToBoss(BossType.WorldBoss, 0, (int)score);
+            DatabaseManager.Instance.BossDatabaseManager.SetDamageToBoss(BossType.WorldBoss, 0, score);
             int rewardGold = score == 0 ? 0 : (int)(startGoldReward + score * goldRewardMultiplier);
             RewardAndGiftStruct gold = new RewardAndGiftStruct();
             gold.rewardID = 195;
