@@ -1,6 +1,6 @@
 /*
  * Loads one hero's skill tables from five CSV paths: four per-level skill grids and one text grid.
- * The constructor stores the paths and fills only the text dictionary. Init parses the four level
+ * The constructor stores the paths, fills the text dictionary and calls Init. Init parses the four level
  * grids into per-level dictionaries, which GetSkillData then indexes by skill id 0 to 3 and by
  * level. Each level grid keeps its header at index 0 of both dimensions, with levels across the
  * second dimension and field names down the first.
@@ -45,6 +45,7 @@ namespace Hero.Skills
             }
 
             ParseSkillTextData();
+            Init();
         }
 
         private void ParseSkillTextData()
