@@ -200,7 +200,7 @@ namespace Hero.UI_Controler
         public void RefreshLevelBar(int newLevel, int exp)
         {
             var curerntExp = exp;
-            var maxExp = _levelFormula.GetExpForLevel(_currentHero.HeroStar, newLevel);
+            var maxExp = _levelFormula.GetExpForLevel(_currentHero.HeroStar, newLevel + 1);
             _imageExp.fillAmount = (float)curerntExp / maxExp;
 
             _heroLevelText.text = newLevel + "";
