@@ -138,7 +138,7 @@ namespace Hero.UI_Controler
             }
 
             PredictLevelStruct rs = _levelFormula.LevelPredict(_currentHero, gainExp);
-            if (rs.LevelPredict == 30)
+            if (rs.LevelPredict == Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX)
             {
                 expBarSlider.value = 1;
                 _eventDispatcher.Dispatch(new HeroLevelStateEvent(HeroLevelState.MaxLevel));
