@@ -148,6 +148,7 @@ public class HeroUiManager : MonoBehaviour
         _eventDispatcher.AddListener<RefreshHeroListEvent>(OnHeroListRefresh);
         _eventDispatcher.AddListener<OpenPopupHeroLevelupEvent>(ShowLevelUpPanel);
         _eventDispatcher.AddListener<SelectHeroEvent>(HandlerSelectHero);
+        _eventDispatcher.AddListener<HeroUpgradeEvent>(OnHeroUpgraded);
         
         if (isReady)
         {
@@ -176,6 +177,7 @@ public class HeroUiManager : MonoBehaviour
             _eventDispatcher.RemoveListener<RefreshHeroListEvent>(OnHeroListRefresh);
             _eventDispatcher.RemoveListener<OpenPopupHeroLevelupEvent>(ShowLevelUpPanel);
             _eventDispatcher.RemoveListener<SelectHeroEvent>(HandlerSelectHero);
+            _eventDispatcher.RemoveListener<HeroUpgradeEvent>(OnHeroUpgraded);
 
             MessageBroker.Default.Publish(new RefreshNotifi(GameNotification.NotiCategory.Inventory));
         }
