@@ -145,7 +145,7 @@ namespace Inventory.UIControler
             var itemEquiped = @event.ItemEquiped;
             var unequipItem = @event.ItemUnequiped;
 
-            var slot = GetSlotOfItem(itemEquiped.ItemId);
+            var slot = itemEquiped != null ? GetSlotOfItem(itemEquiped.ItemId) : -1;
             if (slot >= 0)
             {
                 if (itemEquiped == null || itemEquiped.ItemValue < 1)
