@@ -21,7 +21,8 @@ namespace MainMenu
         public void ShowAttributeStat(string name, string stat)
         {
             attributeName.text = name;
-            attributeStat.text = string.Format("{0:N0}", stat);
+            decimal value;
+            attributeStat.text = decimal.TryParse(stat, out value) ? string.Format("{0:#,0.##}", value) : stat;
         }
 
         public void SetActive(bool active)
