@@ -41,8 +41,8 @@ namespace MainMenu
 
         private void HandleOnReInitData(ReInitDataEvent @event)
         {
-            ownedButtons.Clear();
-            notOwnedButtons.Clear();
+            DestroyButtons(ownedButtons);
+            DestroyButtons(notOwnedButtons);
             ownedHeroDictionary = Common.Utilities.Singleton<HeroManager>.Instance.ListHero;
             GenerateOwnGroupButtons();
             GenerateNotOwnGroupButtons();
@@ -53,13 +53,25 @@ namespace MainMenu
         {
             if (@event.isSucceed)
             {
-                ownedButtons.Clear();
-                notOwnedButtons.Clear();
+                DestroyButtons(ownedButtons);
+                DestroyButtons(notOwnedButtons);
                 ownedHeroDictionary = Common.Utilities.Singleton<HeroManager>.Instance.ListHero;
                 GenerateOwnGroupButtons();
                 GenerateNotOwnGroupButtons();
                 InitTabManager();
             }
+        }
+
+        private void DestroyButtons(List<CollectionElementButton> buttons)
+        {
+            for (int i = 0; i < buttons.Count; i++)
+            {
+                if (buttons[i] != null)
+                {
+                    Destroy(buttons[i].gameObject);
+                }
+            }
+            buttons.Clear();
         }
         
         
