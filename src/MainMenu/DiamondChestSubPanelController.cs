@@ -74,6 +74,7 @@ namespace MainMenu
             if (IsAvailableReward())
             {
                 numberOfValidChest = Mathf.Clamp(playerDatabaseManager.RewardData.numberOfValidChestDay + 1, 0, chestsBox.Length);
+                textBanner.text = GameSettingManager.GetString("DiamondChestHeader") + numberOfValidChest;
                 if (diamondChestData == null)
                 {
                     Debug.LogError("diamondChestData null");
