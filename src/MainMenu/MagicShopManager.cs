@@ -28,6 +28,11 @@ namespace MainMenu
             eventDispatcher.AddListener<ReInitDataEvent>(HandleOnReInitDataEvent);
         }
 
+        private void OnDestroy()
+        {
+            eventDispatcher.RemoveListener<ReInitDataEvent>(HandleOnReInitDataEvent);
+        }
+
         IEnumerator Start()
         {
             yield return CommonStaticFields.WaitForSeconds(0.5f);
@@ -51,9 +56,10 @@ namespace MainMenu
         private void LoadMagicShopDataFile()
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream stream = File.Open(magicShopDataPath, FileMode.Open);
-            magicShopData = (MagicShopData)formatter.Deserialize(stream);
-            stream.Close();
+            using (FileStream stream = File.Open(magicShopDataPath, FileMode.Open))
+            {
+                magicShopData = (MagicShopData)formatter.Deserialize(stream);
+            }
         }
 
         private void InitData()
