@@ -24,6 +24,17 @@ namespace MainMenu
 
         private OnlineGiftMilestone detail;
 
+        private Coroutine countdownRoutine;
+
+        private void StopCountdown()
+        {
+            if (countdownRoutine != null)
+            {
+                StopCoroutine(countdownRoutine);
+                countdownRoutine = null;
+            }
+        }
+
         public void PresentADetailGifts(OnlineGiftMilestone detail)
         {
             this.detail = detail;
@@ -38,16 +49,21 @@ namespace MainMenu
                 slotsGift[i].PresentRewardSlot(detail.milestoneGift[i]);
             }
             textCountdown.gameObject.SetActive(true);
+            StopCountdown();
+            if (isActiveAndEnabled)
+            {
+                countdownRoutine = StartCoroutine(TimeCountDown());
+            }
         }
         
         private void OnDisable()
         {
-            StopCoroutine(TimeCountDown());
+            StopCountdown();
         }
 
         private void OnEnable()
         {
-            StartCoroutine(TimeCountDown());
+            countdownRoutine = StartCoroutine(TimeCountDown());
         }
 
         public void SetAsAvailableGift()
@@ -76,7 +92,7 @@ namespace MainMenu
                 slotsGift[i].SetActivateLightBound(true);
             }
 
-            StopCoroutine(TimeCountDown());
+            StopCountdown();
         }
 
         public void SetAsMissedGift()
@@ -86,7 +102,7 @@ namespace MainMenu
             buttonClaim.SetActive(false);
             textCountdown.gameObject.SetActive(false);
 
-            StopCoroutine(TimeCountDown());
+            StopCountdown();
         }
 
         private IEnumerator TimeCountDown()
