@@ -81,10 +81,17 @@ namespace MainMenu
         public override bool IsAvailableReward()
         {
             var currentHour = DateTime.Now.Hour;
+            var rewardData = Singleton<Database.DatabaseManager>.Instance.PlayerDatabaseManager.RewardData;
+            var isNewDay = TimeHelper.GetDiffFromNowInTicks(rewardData.lastTimeOnline) > TimeHelper.OneDay;
             
             for (var i = 0; i < databaseOnlineGift.onlineGiftDatabase.Length; i++)
             {
                 var time = databaseOnlineGift.onlineGiftDatabase[i].timeToGet;
+                
+                if ((!isNewDay && i <= rewardData.onlineGiftCollected) || currentHour - time >= 2)
+                {
+                    continue;
+                }
                 
                 if (time <= currentHour)
                 {
