@@ -30,6 +30,7 @@ namespace MainMenu
             {
                 buttons[i].image.sprite = i == selectedIndex ? selectImage : nonSelectImage;
             }
+            PreviewLanguage();
         }
 
         public void SelectLanguage(int languageIndex)
