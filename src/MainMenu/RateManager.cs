@@ -32,6 +32,11 @@ namespace MainMenu
             Singleton<EventDispatcher>.Instance.AddListener<FinishAGameEvent>(OnFinishAGameHandler);
         }
 
+        private void OnDestroy()
+        {
+            Singleton<EventDispatcher>.Instance.RemoveListener<FinishAGameEvent>(OnFinishAGameHandler);
+        }
+
         protected void StandardPanelView()
         {
             handledPanel.SetParent(GameMainCanvas.Instance);
