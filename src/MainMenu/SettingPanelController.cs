@@ -325,7 +325,7 @@ namespace MainMenu
             string subject = "God of Era - Feedback";
             string body = "{0}" + Environment.NewLine + "[One Signal Id: {1}]";
             string value = string.Format(body, content, gameSingleton.AuthenticationManager.FirebaseUserID);
-            Application.OpenURL($"mailto:{email}?subject={subject}&body={value}");
+            Application.OpenURL($"mailto:{email}?subject={Uri.EscapeDataString(subject)}&body={Uri.EscapeDataString(value)}");
             CloseFeedbackPanel();
         }
 
