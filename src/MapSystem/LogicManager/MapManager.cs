@@ -63,7 +63,7 @@ namespace MapSystem.LogicManager
 
         void OnDestroy()
         {
-            if (_instance != null)
+            if (_instance == this)
             {
                 _instance = null;
             }
