@@ -145,10 +145,11 @@ namespace MapSystem.UI_Controler.MapIndicatorControl
         public void SetSelected(bool fireEvent)
         {
             // The flag is set before isOn because changing isOn calls OnIconClicked synchronously.
-            // If the toggle is already on, no change event runs, and the flag keeps this value
-            // until the next turn-on.
+            // If the toggle is already on, no change event runs, so the flag is reset to true
+            // once isOn has been set.
             _fireEvent = fireEvent;
             _toggleIndicator.isOn = true;
+            _fireEvent = true;
 
         }
     }
