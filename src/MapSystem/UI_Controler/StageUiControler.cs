@@ -59,10 +59,10 @@ namespace MapSystem.UI_Controler
             _mapDatabaseManager = Singleton<DatabaseManager>.Instance.MapDatabaseManager;
             eventDispatcher = Singleton<EventDispatcher>.Instance;
 
-            // Counts positions, not icons, and bounds the next/previous lookups even when the icon
+            // Counts icons, not positions, and bounds the next/previous lookups even when the icon
             // list was prefilled.
-            _totalMap = mapPosition.Count;
             SetupMapItemPosition();
+            _totalMap = _itemUiList.Count;
 
             // Set in Awake because OnEnable, which Unity runs right after Awake, reads the chest
             // id from it.
