@@ -78,7 +78,8 @@ public class MenuTestUi : MonoBehaviour
 
         btnAddItem.onClick.AddListener(() =>
         {
-            int itemId = int.Parse(itemIdField.text);
+            int itemId;
+            if (!int.TryParse(itemIdField.text, out itemId)) return;
             AddItem(itemId);
         });
     }
