@@ -55,7 +55,7 @@ namespace Models.Common
             AttackSpeed += theOtherAttribute.AttackSpeed;
         }
 
-        public string ToString()
+        public override string ToString()
         {
             // Lists Agility before Strength, one stat per line, e.g. "-Agility : 3" then
             // "-Strength: 5".
