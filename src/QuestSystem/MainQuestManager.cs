@@ -37,7 +37,10 @@ namespace QuestSystem
 
             SaveQuestDataFile();
 
-            if (playerMainQuestData.IsCompleteSomeQuest(@event.QuestType, playerMainQuestData.GetCurrentQuestLevel(@event.QuestType)))
+            var questLevel = playerMainQuestData.GetCurrentQuestLevel(@event.QuestType);
+            var levelDatabase = GetQuestDatabase(@event.QuestType).LevelDatabase;
+            if (levelDatabase != null && questLevel < levelDatabase.Count
+                && playerMainQuestData.IsCompleteSomeQuest(@event.QuestType, levelDatabase[questLevel].questTarget))
             {
                 eventDispatcher.Dispatch(new FinishSomeMainQuesEvent(@event.QuestType));
             }
