@@ -18,6 +18,11 @@ namespace QuestSystem
             eventDispatcher.AddListener<ReInitDataEvent>(HandleOnReInitDataEvent);
         }
 
+        protected virtual void OnDestroy()
+        {
+            eventDispatcher.RemoveListener<ReInitDataEvent>(HandleOnReInitDataEvent);
+        }
+
         public int GetQuestCount()
         {
             return questDatabase.Length;
