@@ -210,6 +210,13 @@ namespace Scene_Main_Menu.Collection_System.Scripts.ItemCollection
                     itemUiList[i].SetActive(i < remain);
                 }
             }
+            else
+            {
+                for (int i = 0; i < itemUiList.Count; i++)
+                {
+                    itemUiList[i].SetActive(false);
+                }
+            }
 
             btnNext.interactable = !IsLastPage();
             btnPrev.interactable = !IsFirstPage();
