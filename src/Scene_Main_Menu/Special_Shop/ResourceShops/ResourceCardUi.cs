@@ -96,7 +96,7 @@ namespace Scene_Main_Menu.Special_Shop.ResourceShops
             salevalueText.text = string.Format("-{0}%", ItemData.SaleValue);
             
             var metaData = GameSingleton.Instance.InappPurchaseManager.GetProductMetadata(ItemData.Id);
-            oldPriceText.gameObject.SetActive(metaData != null);
+            oldPriceText.gameObject.SetActive(metaData != null && ItemData.SaleValue > 0);
 
             if (metaData != null)
             {
