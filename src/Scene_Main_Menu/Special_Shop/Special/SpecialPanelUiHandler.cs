@@ -57,6 +57,7 @@ namespace Scene_Main_Menu.Special_Shop.Special
 
             for (int i = 0; i < size; i++)
             {
+                this.itemUiList[i].gameObject.SetActive(true);
                 this.itemUiList[i].Refresh(packList[i], playerResources.GetPackageBuyCount(packList[i].packId));
             }
 
