@@ -27,6 +27,11 @@ namespace Services
             platformAchievement = new AndroidAchievements();
         }
 
+        private void OnDestroy()
+        {
+            Singleton<EventDispatcher>.Instance.RemoveListener<UnlockAchievementEvent>(UnlockAchievementHandler);
+        }
+
         private void InitAchievementDictionary()
         {
             // Each id can be added once; Add throws on a duplicate key.
