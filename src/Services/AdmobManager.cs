@@ -19,6 +19,12 @@ namespace Services
             Singleton<EventDispatcher>.Instance.AddListener<RequestAdsEvent>(RequestAdsHandler);
         }
 
+        private void OnDestroy()
+        {
+            Singleton<EventDispatcher>.Instance.RemoveListener<ShowInterAdsEvent>(ShowInterAdsHandler);
+            Singleton<EventDispatcher>.Instance.RemoveListener<RequestAdsEvent>(RequestAdsHandler);
+        }
+
         void RequestInterstial()
         {
         }
