@@ -212,6 +212,15 @@ namespace Services
             }
         }
 
+        void OnDestroy()
+        {
+            if (currentAuth != null)
+            {
+                currentAuth.StateChanged -= CurrentAuthStateChanged;
+                currentAuth.IdTokenChanged -= IdTokenChanged;
+            }
+        }
+
         private void ConfigAndInitPlayGameServices()
         {
             var config = new PlayGamesClientConfiguration.Builder()
@@ -340,7 +349,8 @@ namespace Services
                 }
                 if (task.IsFaulted)
                 {
-                    eventDispatcher.Dispatch(new GameEvent.Events.Popup.ShowToastEvent("SignInAnonymouslyAsync encountered an error: "));
+                    eventDispatcher.Dispatch(new GameEvent.Events.Popup.ShowToastEvent("SignInAnonymouslyAsync encountered an error: " + task.Exception));
+                    eventDispatcher.Dispatch(new CancelLoginEvent());
                     return;
                 }
 
