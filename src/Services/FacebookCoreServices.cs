@@ -132,7 +132,6 @@ namespace Services
 
             MessageBroker.Default.Receive<FbInviteCallBack> ().Subscribe (HandleInviteCallback).AddTo (disposable);
             MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
-            MessageBroker.Default.Receive<FbCheckLikeResult> ().Subscribe (HandleUserLikePage).AddTo (disposable);
             MessageBroker.Default.Receive<FbShareResult> ().Subscribe (HandleSharePost).AddTo (disposable);
         }
 
