@@ -275,7 +275,7 @@ namespace Services
                         return;
                     }
 
-                    if (task.IsCompleted)
+                    if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
                     {
                         this.eventDispatcher.Dispatch(new ShowToastEvent(GameSettingManager.GetString("SuccessSyncData")));
                         this.eventDispatcher.Dispatch(new CloudDataBackupEvent(true));
@@ -427,7 +427,7 @@ namespace Services
 
                 // On this branch a toast is shown and the callback receives false with a null
                 // list.
-                if (task.IsFaulted || task.Exception != null || !task.IsCompleted)
+                if (task.IsFaulted || task.IsCanceled || task.Exception != null || !task.IsCompleted)
                 {
                     this.eventDispatcher.Dispatch(new ShowToastEvent("Cannot load WorldRank at the moment. Please try again in few minutes!"));
                     Debug.LogWarningFormat("Load Score Exception <{0}>", task.Exception);
