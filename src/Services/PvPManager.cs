@@ -561,167 +561,183 @@ namespace Services
 
         public IEnumerator DoFindOpponent(string url)
         {
-            var request = new WWW(url);
-            yield return request;
-            if (request.error != null)
+            using (var request = new WWW(url))
             {
-                Debug.LogErrorFormat("FindOpponent {0}", request.error);
-                DispatchFindOpponentResult(false);
-                yield break;
-            }
+                yield return request;
+                if (request.error != null)
+                {
+                    Debug.LogErrorFormat("FindOpponent {0}", request.error);
+                    DispatchFindOpponentResult(false);
+                    yield break;
+                }
 
-            if (request.isDone && !string.IsNullOrEmpty(request.text))
-            {
-                opponentUID = request.text;
-                manager.GetOpponentTeamPvPInfo(opponentUID);
-            }
-            else
-            {
-                Debug.LogError("FindOpponent cannot done");
-                DispatchFindOpponentResult(false);
+                if (request.isDone && !string.IsNullOrEmpty(request.text))
+                {
+                    opponentUID = request.text;
+                    manager.GetOpponentTeamPvPInfo(opponentUID);
+                }
+                else
+                {
+                    Debug.LogError("FindOpponent cannot done");
+                    DispatchFindOpponentResult(false);
+                }
             }
         }
 
         public IEnumerator DoJoinSeason(string url)
         {
-            var request = new WWW(url);
-            yield return request;
-
-            if (request.error != null)
+            using (var request = new WWW(url))
             {
-                Debug.LogErrorFormat("JoinSeason {0}", request.error);
-                DispatchJoinSeasonResult(false);
-                yield break;
-            }
+                yield return request;
 
-            if (request.isDone)
-            {
-                Debug.LogFormat("JoinSeason {0}", request.text);
-                DispatchJoinSeasonResult(true);
+                if (request.error != null)
+                {
+                    Debug.LogErrorFormat("JoinSeason {0}", request.error);
+                    DispatchJoinSeasonResult(false);
+                    yield break;
+                }
 
-                var local = Singleton<DatabaseManager>.Instance.HeroDatabaseManager;
-                UpdatePvPTeam(local.GetPvpMinimalData());
-            }
-            else
-            {
-                Debug.LogError("JoinSeason cannot done");
-                DispatchJoinSeasonResult(false);
+                if (request.isDone)
+                {
+                    Debug.LogFormat("JoinSeason {0}", request.text);
+                    DispatchJoinSeasonResult(true);
+
+                    var local = Singleton<DatabaseManager>.Instance.HeroDatabaseManager;
+                    UpdatePvPTeam(local.GetPvpMinimalData());
+                }
+                else
+                {
+                    Debug.LogError("JoinSeason cannot done");
+                    DispatchJoinSeasonResult(false);
+                }
             }
         }
 
         public IEnumerator DoLoadSeasonInfo(string url)
         {
-            var request = new WWW(url);
-            yield return request;
+            using (var request = new WWW(url))
+            {
+                yield return request;
 
-            if (request.error != null)
-            {
-                Debug.LogErrorFormat("LoadUserSeasonInfo {0}", request.error);
-                DispatchSeasonInfoLoaded(false);
-                yield break;
-            }
+                if (request.error != null)
+                {
+                    Debug.LogErrorFormat("LoadUserSeasonInfo {0}", request.error);
+                    DispatchSeasonInfoLoaded(false);
+                    yield break;
+                }
 
-            if (request.isDone && !string.IsNullOrEmpty(request.text))
-            {
-                Debug.LogFormat("LoadUserSeasonInfo {0}", request.text);
-                seasonInfo = JsonUtility.FromJson<SeasonInfo>(request.text);
-                DispatchSeasonInfoLoaded(true);
-            }
-            else
-            {
-                DispatchSeasonInfoLoaded(false);
+                if (request.isDone && !string.IsNullOrEmpty(request.text))
+                {
+                    Debug.LogFormat("LoadUserSeasonInfo {0}", request.text);
+                    seasonInfo = JsonUtility.FromJson<SeasonInfo>(request.text);
+                    DispatchSeasonInfoLoaded(true);
+                }
+                else
+                {
+                    DispatchSeasonInfoLoaded(false);
+                }
             }
         }
 
         public IEnumerator DoUseStamina(string url)
         {
-            var request = new WWW(url);
-            yield return request;
+            using (var request = new WWW(url))
+            {
+                yield return request;
 
-            if (request.error != null)
-            {
-                Debug.LogErrorFormat("StartMatch {0}", request.error);
-                DispatchUseStaminaResult(false);
-                yield break;
-            }
+                if (request.error != null)
+                {
+                    Debug.LogErrorFormat("StartMatch {0}", request.error);
+                    DispatchUseStaminaResult(false);
+                    yield break;
+                }
 
-            if (request.isDone && !string.IsNullOrEmpty(request.text))
-            {
-                Debug.LogFormat("StartMatch {0}", request.text);
-                DispatchUseStaminaResult(true);
-            }
-            else
-            {
-                DispatchUseStaminaResult(false);
+                if (request.isDone && !string.IsNullOrEmpty(request.text))
+                {
+                    Debug.LogFormat("StartMatch {0}", request.text);
+                    DispatchUseStaminaResult(true);
+                }
+                else
+                {
+                    DispatchUseStaminaResult(false);
+                }
             }
         }
 
         public IEnumerator DoClaimSeasonReward(string url)
         {
-            var request = new WWW(url);
-            yield return request;
+            using (var request = new WWW(url))
+            {
+                yield return request;
 
-            if (request.error != null)
-            {
-                Debug.LogErrorFormat("ClaimSeasonReward {0}", request.error);
-                DispatchClaimSeasonReward(false);
-                yield break;
-            }
+                if (request.error != null)
+                {
+                    Debug.LogErrorFormat("ClaimSeasonReward {0}", request.error);
+                    DispatchClaimSeasonReward(false);
+                    yield break;
+                }
 
-            if (request.isDone && !string.IsNullOrEmpty(request.text))
-            {
-                Debug.LogFormat("ClaimSeasonReward {0}", request.text);
-                DispatchClaimSeasonReward(true);
-            }
-            else
-            {
-                DispatchClaimSeasonReward(false);
+                if (request.isDone && !string.IsNullOrEmpty(request.text))
+                {
+                    Debug.LogFormat("ClaimSeasonReward {0}", request.text);
+                    DispatchClaimSeasonReward(true);
+                }
+                else
+                {
+                    DispatchClaimSeasonReward(false);
+                }
             }
         }
 
         public IEnumerator DoGetFightRemain(string url)
         {
-            var request = new WWW(url);
-            yield return request;
+            using (var request = new WWW(url))
+            {
+                yield return request;
 
-            if (request.error != null)
-            {
-                DispatchFightRemain(false);
-                yield break;
-            }
+                if (request.error != null)
+                {
+                    DispatchFightRemain(false);
+                    yield break;
+                }
 
-            if (request.isDone && !string.IsNullOrEmpty(request.text))
-            {
-                playerSeasonInfo.fightRemain = request.text.ToInt32(0);
-                DispatchFightRemain(true);
-            }
-            else
-            {
-                DispatchFightRemain(false);
+                if (request.isDone && !string.IsNullOrEmpty(request.text))
+                {
+                    playerSeasonInfo.fightRemain = request.text.ToInt32(0);
+                    DispatchFightRemain(true);
+                }
+                else
+                {
+                    DispatchFightRemain(false);
+                }
             }
         }
 
         public IEnumerator DoReportCheater(string url)
         {
-            var request = new WWW(url);
-            yield return request;
+            using (var request = new WWW(url))
+            {
+                yield return request;
+            }
         }
 
         public IEnumerator DoRequestUseMedal(string url, int value)
         {
-            var request = new WWW(url);
-            yield return request;
-
-            if (request.error != null)
+            using (var request = new WWW(url))
             {
-                onRequestUseMedal(false, value);
-                yield break;
-            }
+                yield return request;
 
-            if (request.isDone)
-            {
-                onRequestUseMedal(true, value);
-                yield break;
+                if (request.error != null)
+                {
+                    onRequestUseMedal(false, value);
+                    yield break;
+                }
+
+                if (request.isDone)
+                {
+                    onRequestUseMedal(true, value);
+                    yield break;
+                }
             }
         }
 

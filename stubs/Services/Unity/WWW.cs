@@ -3,7 +3,7 @@ using ServiceStandIns;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         public WWW(string url)
         {
@@ -15,5 +15,6 @@ namespace UnityEngine
         public string error { get; }
         public bool isDone => true;
         public override bool keepWaiting => !isDone;
+        public void Dispose() { }
     }
 }
