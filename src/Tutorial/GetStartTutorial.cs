@@ -304,7 +304,7 @@ namespace Tutorial
         {
             tutorialManager.PointAtAnchor((int)UIControllerGroup.Keyboard, false, 3, 0);
             // Turning off raycast blocking on the tutorial layer lets touches reach the movement
-            // controls; step 12 turns it back on.
+            // controls; step 12 or the end of the battle turns it back on.
             if (tutorialManager.GetAnchorWithID((int)UIControllerGroup.TutorialLayer) != null)
             {
                 var canvasGroup = tutorialManager.GetAnchorWithID((int)UIControllerGroup.TutorialLayer).GetComponent<CanvasGroup>();
@@ -371,7 +371,12 @@ namespace Tutorial
 
         private void DoStep11()
         {
-            tutorialManager.PointAtAnchor((int)UIControllerGroup.PauseButton, false, 5, 0);
+            var anchor = tutorialManager.GetAnchorWithID((int)UIControllerGroup.PauseButton);
+            if (anchor != null)
+            {
+                anchor.gameObject.SetActive(true);
+                tutorialManager.PointAtAnchor((int)UIControllerGroup.PauseButton, false, 5, 0);
+            }
         }
 
         private void DoStep12()
@@ -403,8 +408,14 @@ namespace Tutorial
                         isGameover = true;
                         tutorialManager.HidePointer();
                         // StopAllCoroutines ends pending coroutine waits such as the distance
-                        // check, but it does not cancel delays started with Invoke.
+                        // check, and CancelInvoke drops step delays started with Invoke.
                         StopAllCoroutines();
+                        CancelInvoke();
+                        if (tutorialManager.GetAnchorWithID((int)UIControllerGroup.TutorialLayer) != null)
+                        {
+                            var canvasGroup = tutorialManager.GetAnchorWithID((int)UIControllerGroup.TutorialLayer).GetComponent<CanvasGroup>();
+                            canvasGroup.blocksRaycasts = true;
+                        }
                         // Jumping to 13 starts the wait for the tower map, and that wait then
                         // jumps to step 19.
                         currentStep = 13;
