@@ -359,14 +359,15 @@ namespace Assets.Scripts.Arena_System.Logic
 
         /// <summary>
         /// Finds the tier, then the first bracket covering both positions: a 4 to 10 bracket
-        /// matches startPos 5 and endPos 5. It returns a deep copy, so callers may change it
-        /// without touching the asset. The tier and a covering bracket must both exist.
+        /// matches startPos 5 and endPos 5, and an end of 0 or less has no upper bound. It returns
+        /// a deep copy, so callers may change it without touching the asset. The tier and a
+        /// covering bracket must both exist.
         /// </summary>
         public RewardByRankData GetTierReward(string tier, int startPos = 1, int endPos = 1)
         {
             return (RewardByRankData) arenaDatabase.RankRewards
                 .Find(rankReward => rankReward.RankId == tier).ListReward
-                .Find(data => data.StartPosition <= startPos && data.EndPosition >= endPos)
+                .Find(data => data.StartPosition <= startPos && (data.EndPosition <= 0 || data.EndPosition >= endPos))
                 .DeepClone();
         }
 
