@@ -5,6 +5,7 @@ using Assets.Scripts.Arena_System.Logic;
 using Common.Utilities;
 using Hero.Manager;
 using Managers.Inventory;
+using Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -56,6 +57,34 @@ namespace Tests.Modes
             ModesScene.Settle();
             Assert.Equal(owned + 5, Singleton<InventoryManager>.Instance.GetItem(201, false).ItemValue);
             Assert.Equal(20L, ModesScene.Cloud($"users/{uid}/pvp/medal"));
+        }
+
+        [Fact]
+        public void ABuffBoughtLongAfterItsLastOneEndedIsActive()
+        {
+            BootHome();
+            var (uid, _) = ModesScene.SignIn(TeamId.Arena);
+            var pvp = GameSingleton.Instance.PvpManager;
+            pvp.JoinSeason();
+            ModesScene.Settle();
+            pvp.LoadPlayerSeasonInfo();
+            ModesScene.Settle();
+            var arena = ArenaManager.Instance;
+            ModesScene.Settle(2);
+            // The damage buff bought last season ended ten days ago.
+            pvp.PlayerSeasonInfo.buff.Add(new ArenaBuff { buff = BuffType.Damage, end = arena.CurrentServerTime - 10 * 86400 });
+            pvp.PushBuffs();
+            ModesScene.Node($"users/{uid}/pvp/medal").SetValueAsync(100L);
+            ModesScene.Settle();
+            Assert.DoesNotContain(BuffType.Damage, arena.GetListBuffActive());
+
+            var shop = ModesScene.Screen<ArenaShopPanelManager>("ArenaShop");
+            var slot = ModesScene.Screen<ArenaShopItemSlotUi>("Slot");
+            slot.itemData = arena.ArenaShopDatabase.ListItemData.Find(i => i.ItemData.ItemId == 7001);
+            slot.BuyItem();
+            ModesScene.Field<Button>(ModesScene.Field<PopupConfirmBuyItem>(shop, "popupConfirmBuyItem"), "btnConfirm").onClick.Invoke();
+            ModesScene.Settle();
+            Assert.Contains(BuffType.Damage, arena.GetListBuffActive());
         }
     }
 }
