@@ -46,6 +46,11 @@ namespace Tests.Modes
             Assert.Equal(500, player.GetValue(PlayerResourceType.Gold));
             Assert.Equal(1, FileHelper.LoadPlayerResourceFromFile<CollectItemEventUserData>("/collectitem.dat").exchangeRewardClaimCount[1]);
 
+            // A cut-off cloud copy is not restored: the exchange progress stays as it was.
+            exchange.JsonDataFormat = "{\"exchangeRewardClaimCount\": {\"1\": ";
+            Assert.Equal(1, exchange.GetCurrentClaimCount(giftBox));
+            Assert.Equal(1, FileHelper.LoadPlayerResourceFromFile<CollectItemEventUserData>("/collectitem.dat").exchangeRewardClaimCount[1]);
+
             Assert.False(IAPEventManager.Instance.RewardAvailable());
             MessageBroker.Default.Publish(new RecordIAPMissionProgressEvent(IAPMissionType.PurchaseCombo, 1));
             Assert.True(IAPEventManager.Instance.RewardAvailable());
