@@ -129,7 +129,7 @@ namespace Gameplay.Combat
             {
                 if (Input.touches[i].fingerId == currentFingerId)
                 {
-                    return Input.touches[i].phase == TouchPhase.Ended;
+                    return Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled;
                 }
             }
             return false;
