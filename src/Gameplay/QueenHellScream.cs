@@ -105,8 +105,15 @@ namespace Gameplay
         CancelInvoke("ActivateTheFirstAffecter");
     }
 
+    public override void OnBreakCastingSkill()
+    {
+      base.OnBreakCastingSkill();
+      CancelInvoke("ActivateTheFirstAffecter");
+    }
+
     protected override void HandleOnCharacterDie()
     {
+      CancelInvoke("ActivateTheFirstAffecter");
       base.HandleOnCharacterDie();
       fxScream.transform.SetParent(transform);
     }
