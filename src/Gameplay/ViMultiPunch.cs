@@ -135,5 +135,11 @@ namespace Gameplay
             base.OnBreakCastingSkill();
             CancelInvoke("ActivateTheFirstAffecter");
         }
+
+        protected override void HandleOnCharacterDie()
+        {
+            CancelInvoke("ActivateTheFirstAffecter");
+            base.HandleOnCharacterDie();
+        }
     }
 }
