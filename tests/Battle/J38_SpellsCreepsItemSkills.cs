@@ -165,5 +165,36 @@ namespace Tests.Battle
             Assert.Equal(3, ally.GetAliveArmyCount());
             Assert.False(button.IsAvailable());
         }
+
+        [Fact]
+        public void CreepsAreSummonedAutomaticallyOnlyInAutoMode()
+        {
+            EngineHost.RegisterPrefab("Data/Creep/CreepPrefab/" + CreepId.Sword, BattleScene.CreepPrefab("Sword", 5));
+            scene.Allies.maxEnergyCreep = 100;
+            scene.Allies.startEnergy = 100;
+            scene.Allies.energyRechargeSpeed = 0;
+            scene.Allies.listCreeps.Add(new CreepUnitData
+            {
+                CreepId = CreepId.Sword, CountPerWave = 2, CooldownTime = 1, EnergyToCall = 40, CreepLevel = 1,
+                BaseStats = BattleScene.Stats(100, 5, moveSpeed: 0)
+            });
+            AddStillHeroes();
+            scene.Load();
+            var ally = Object.FindObjectsOfType<AllyManager>().Single();
+            var creepDisplay = Object.FindObjectOfType<AllyCreepDisplayManager>();
+            Assert.True(EngineHost.RunUntil(() => scene.Events.Contains(EGameplayEvents.Start), 10f));
+
+            // The battle starts in manual mode: no creep comes without a press.
+            EngineHost.Run(2f);
+            Assert.Equal(1, ally.GetAliveArmyCount());
+
+            // Auto mode summons one wave at a time; back in manual mode the summoning stops.
+            creepDisplay.ChangeHandleMode();
+            EngineHost.Run(1f);
+            Assert.Equal(3, ally.GetAliveArmyCount());
+            creepDisplay.ChangeHandleMode();
+            EngineHost.Run(2f);
+            Assert.Equal(3, ally.GetAliveArmyCount());
+        }
     }
 }
