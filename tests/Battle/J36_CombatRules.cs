@@ -82,6 +82,16 @@ namespace Tests.Battle
         }
 
         [Fact]
+        public void PushSlidesTheHeroAwayWhateverItsMoveSpeed()
+        {
+            // Speed 4 slowing to 0 over 0.5 s slides the hero about 1 unit away from the push point.
+            float x = enemy.transform.position.x;
+            enemy.GetPushed(new SPushEffect { speed = 4, pushTime = 0.5f, pushPoint = enemy.transform.position + Vector3.left, stunDuration = 1 });
+            EngineHost.Run(1f);
+            Assert.InRange(enemy.transform.position.x - x, 0.9f, 1.2f);
+        }
+
+        [Fact]
         public void DeathReportsTheLastHitAndEndsTheBattle()
         {
             ISkillAffectReceiver victim = null, killer = null;
