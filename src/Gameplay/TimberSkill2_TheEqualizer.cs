@@ -103,13 +103,13 @@ namespace Gameplay
         {
 
             hitIndex = 0;
-            deltaX = Mathf.Abs(deltaX) * trans.localScale.x;
+            float stepX = Mathf.Abs(deltaX) * trans.localScale.x;
             startPositionFall = new Vector3(trans.position.x, heightFall, 0);
 
             yield return CommonStaticFields.WaitForSeconds(delayTimeBeforeFall);
             for (int i = 0; i < numberOfArrow; i++)
             {
-                arrowPool[i].DoFallTheArrow(startPositionFall + deltaX * Vector3.right * i, trans.position.y, fallSpeed);
+                arrowPool[i].DoFallTheArrow(startPositionFall + stepX * Vector3.right * i, trans.position.y, fallSpeed);
                 yield return CommonStaticFields.WaitForSeconds(delayTimeBetweenFall);
             }
 
