@@ -64,6 +64,10 @@ namespace Tests.Battle
             enemy.GetDamaged(new SSkillDamages { type = DamagesType.TrueDamage, value = 100 });
             enemy.GetBuffs(new SStatEffect { stat = ECharacterStat.Health, value = 500 });
             Assert.Equal(1000, enemy.Health);
+
+            // A dodge buff stops at the configured cap.
+            enemy.GetBuffs(new SStatEffect { stat = ECharacterStat.Dodge, value = 1, duration = 1 });
+            Assert.Equal(GameConfigs.GameConfigManager.Instance.Config.MaxDodgeRate, enemy.CurrentStats.DodgeRate);
         }
 
         [Fact]
