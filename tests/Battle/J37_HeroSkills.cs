@@ -53,5 +53,41 @@ namespace Tests.Battle
             EngineHost.Run(10f);
             Assert.True(skill.IsAvailable());
         }
+
+        [Fact]
+        public void WarlockUltimateHealsItsOwnSideAndBleedsTheOther()
+        {
+            var scene = new BattleScene();
+            var warlock = BattleScene.HeroPrefab("Warlock", 10);
+            var ultimate = BattleScene.AddSkill<WarlockSkill3>(warlock, SkillNumber.Skill1, 0, 6, 10);
+            EngineHost.Set(ultimate, "durationData", BattleScene.Config(3));
+            EngineHost.Set(ultimate, "bleedDamageData", BattleScene.Config(50));
+            EngineHost.Set(ultimate, "healingData", BattleScene.Config(100));
+            EngineHost.Set(ultimate, "healingBuffed", new SStatEffect { stat = ECharacterStat.Health });
+            EngineHost.Set(ultimate, "poisonEffect", new SBadEffect { effectType = EffectType.Poison });
+            var fx = new GameObject("UltimateFx");
+            fx.transform.SetParent(ultimate.transform);
+            fx.AddComponent<SkeletonAnimation>();
+            EngineHost.Set(ultimate, "fx_Skill3", EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
+            var still = BattleScene.Stats(2000, 0, moveSpeed: 0);
+            scene.Allies.listHeroes.Add(BattleScene.Unit(HeroId.None, warlock, still));
+            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
+            scene.Load();
+            EngineHost.Step();
+            var caster = Object.FindObjectsOfType<HeroController>().Single(h => h.isAlly);
+            var target = Object.FindObjectsOfType<HeroController>().Single(h => !h.isAlly);
+            // Out of both normal attacks' reach, inside the ultimate's area.
+            target.transform.position = caster.transform.position + Vector3.right * 4;
+            var skill = Object.FindObjectsOfType<WarlockSkill3>().Single();
+
+            // Spine event "1" opens the area on both sides; the effect then ends the hit phase and the ticks run.
+            skill.OnTriggerSkill();
+            EngineHost.Run(0.4f);
+            skill.OnFinishCausingDamage();
+            EngineHost.Run(3.2f);
+
+            Assert.Equal(2000 - 3 * 50, target.GetComponent<HeroStatsManager>().Health);
+            Assert.Equal(2000, caster.GetComponent<HeroStatsManager>().Health);
+        }
     }
 }
