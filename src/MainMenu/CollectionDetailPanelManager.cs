@@ -29,7 +29,7 @@ namespace MainMenu
             set
             {
                 currentLevel = value;
-                currentLevel = Mathf.Clamp(currentLevel, 1, 30);
+                currentLevel = Mathf.Clamp(currentLevel, 1, Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX);
             }
         }
 
@@ -157,7 +157,7 @@ namespace MainMenu
 
         private void ShowHeroStats(int currentStar, int currentLevel)
         {
-            textCurrentLevel.text = currentLevel + "/30";
+            textCurrentLevel.text = currentLevel + "/" + Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX;
             textCurrentStar.text = currentStar + "/6";
 
             var heroInfo = heroDatabaseManager.GetHero(heroID, currentStar, currentLevel);
@@ -221,7 +221,7 @@ namespace MainMenu
         {
             isHoldingPlusLevel = true;
 
-            if (currentLevel == 30)
+            if (currentLevel == Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX)
             {
                 return;
             }
@@ -295,7 +295,7 @@ namespace MainMenu
                 {
                     deltaTimeEdit = 0f;
 
-                    if (currentLevel == 30)
+                    if (currentLevel == Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX)
                     {
                         return;
                     }
