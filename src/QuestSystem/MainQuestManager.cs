@@ -25,6 +25,11 @@ namespace QuestSystem
         {
             eventDispatcher.AddListener<ReportQuestDataEvent>(HandleOnReported);
         }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            eventDispatcher.RemoveListener<ReportQuestDataEvent>(HandleOnReported);
+        }
         protected override void HandleOnReported(ReportQuestDataEvent @event)
         {
             if (@event.QuestType >= EQuestType.StarChap1 && @event.QuestType <= EQuestType.StarChap10)
