@@ -72,7 +72,7 @@ namespace Scene_Main_Menu.Special_Shop.Special
                 var localizedPriceString = string.Format(CultureInfo.InvariantCulture, "{0} {1:#,#.##}", isoCurrencyCode, localizedPrice);
                 var localizedOldPriceString = string.Format(CultureInfo.InvariantCulture, "{0} {1:#,#.##}", isoCurrencyCode, oldPrice);
                 this.priceText.text = localizedPriceString;
-                this.oldPriceText.text = localizedOldPriceString;
+                this.oldPriceText.text = this.pack.SaleValue > 0 ? localizedOldPriceString : string.Empty;
             }
             else
             {
