@@ -150,6 +150,18 @@ namespace Tests.Shops
             special.RefreshBuyCount();
             Assert.False(SceneBuilder.Field<Button>(cards[1], "btnBuy").interactable);
 
+            // A container that already holds a card for each pack shows them all (each sale text in its badge).
+            var filled = ShopsScene.Scroll();
+            foreach (var held in ShopsScene.Many<SpecialItemUiHandler>(2))
+            {
+                held.transform.SetParent(filled.transform);
+                ShopsScene.Box(SceneBuilder.Field<Text>(held, "saleValueText")).SetParent(held.transform);
+            }
+            var prefilled = ShopsScene.Build<SpecialPanelUiHandler>("data", Resources.Load<SpecialItemData>("Assets/SpecialItemData"), "itemPrefab", card,
+                "container", filled.transform, "updateScrollSize", filled);
+            ShopsScene.Settle();
+            Assert.Equal(2, SceneBuilder.Field<List<SpecialItemUiHandler>>(prefilled, "itemUiList").Count(c => c.gameObject.activeSelf));
+
             // Single heroes: each slot shows its hero in the data's order.
             var container = ShopsScene.Box(ShopsScene.Build<SlotItemHeroShop>());
             var heroes = ShopsScene.Build<SubPanelShopHeroManager>("data", Resources.Load<ShopHeroData>("Assets/ShopHeroData"),
