@@ -55,6 +55,10 @@ namespace Tests.Heroes
             Assert.Equal(gold + 300 + 200, player.GetValue(PlayerResourceType.Gold));
             Assert.False(daily.HasQuestFinished());
 
+            // One bottle of the three the first level asks for: that quest is not finished.
+            dispatcher.Dispatch(new ReportQuestDataEvent(EQuestType.UseExpBottle, 1));
+            Assert.DoesNotContain("main UseExpBottle", finished);
+
             HeroesScene.Restart();
             (main, daily) = StartQuestManagers();
             Assert.Equal(1, main.GetQuestDataStructOfType(EQuestType.UpgradeCreep).currentLevel);
