@@ -69,6 +69,12 @@ namespace Tests.Heroes
             detail.PlusLevel();
             detail.PointerUpPlusLevel();
             Assert.Equal("2/30", Get<Text>(detail, "textCurrentLevel").text);
+
+            // Data re-initialised: the buttons are built anew and each hero is shown once.
+            Singleton<GameEvent.EventDispatcher>.Instance.Dispatch(new ReInitDataEvent());
+            EngineHost.Step();
+            Assert.Equal(owned.Count, Get<RectTransform>(panel, "ownedGroupLayout").childCount);
+            Assert.Equal(notOwned.Count, Get<RectTransform>(panel, "notOwnedGroupLayout").childCount);
         }
     }
 }
