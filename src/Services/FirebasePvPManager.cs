@@ -168,7 +168,7 @@ namespace Services
                }
                else
                {
-                   if (task.IsCompleted)
+                   if (task.IsCompleted && !task.IsCanceled)
                    {
                        Debug.Log("Push Team Success");
                        pvpManager.DispatchUpdateTeamResult(true);
@@ -204,7 +204,7 @@ namespace Services
             reference.Child("users").Child(gameSingleton.AuthenticationManager.FirebaseUserID).Child("pvp")
                .GetValueAsync().ContinueWith(task =>
                {
-                   if (task.Exception == null && task.IsCompleted)
+                   if (task.Exception == null && task.IsCompleted && !task.IsCanceled)
                    {
                        if (task.Result.Exists)
                        {
@@ -236,7 +236,7 @@ namespace Services
                .Child(gameSingleton.AuthenticationManager.FirebaseUserID)
                .GetValueAsync().ContinueWith(task =>
                {
-                   if (task.Exception == null && task.IsCompleted)
+                   if (task.Exception == null && task.IsCompleted && !task.IsCanceled)
                    {
                        if (task.Result.Exists)
                        {
@@ -280,7 +280,7 @@ namespace Services
             query.GetValueAsync().ContinueWith(task =>
             {
                 // Task failed
-                if (task.Exception != null || !task.IsCompleted)
+                if (task.Exception != null || task.IsCanceled || !task.IsCompleted)
                 {
                     pvpManager.DispatchOnLoadLeaderboards(false);
                 }
@@ -336,7 +336,7 @@ namespace Services
             historyQuery.GetValueAsync().ContinueWith(task =>
             {
                 // Task failed
-                if (task.Exception != null || !task.IsCompleted)
+                if (task.Exception != null || task.IsCanceled || !task.IsCompleted)
                 {
                     pvpManager.DispatchOnLoadHistory(false);
                 }
@@ -372,7 +372,7 @@ namespace Services
                 .Push()
                 .SetRawJsonValueAsync(json).ContinueWith(task =>
                 {
-                    if (task.Exception != null || !task.IsCompleted)
+                    if (task.Exception != null || task.IsCanceled || !task.IsCompleted)
                     {
                         pvpManager.DispatchOnPushMatchResult(false);
                     }
@@ -394,7 +394,7 @@ namespace Services
 
             reference.Child("users").Child(opponentUserID).Child("pvp").GetValueAsync().ContinueWith(task =>
             {
-                if (task.Exception != null || !task.IsCompleted)
+                if (task.Exception != null || task.IsCanceled || !task.IsCompleted)
                 {
                     Debug.LogErrorFormat("Find Opponent Failed! <{0}> <{1}>", task.Exception != null, !task.IsCompleted);
                     pvpManager.DispatchFindOpponentResult(false);
@@ -505,7 +505,7 @@ namespace Services
                }
                else
                {
-                   if (task.IsCompleted)
+                   if (task.IsCompleted && !task.IsCanceled)
                    {
                        pvpManager.DispatchArenaBuffUpdated(true);
                    }
