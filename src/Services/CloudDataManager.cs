@@ -369,7 +369,7 @@ namespace Services
                 .GetReference("leaderboards/boss/").Child(authenticationManager.FirebaseUserID);
             bossRef.GetValueAsync().ContinueWith(task => 
                 {
-                    if (task.IsCompleted)
+                    if (task.IsCompleted && !task.IsCanceled)
                     {
                         var dataSnapShot = task.Result;
                         if (!dataSnapShot.Exists)
@@ -530,7 +530,7 @@ namespace Services
             {
                 dataRef.Child("users").Child(authenticationManager.CurrentAuth.CurrentUser.UserId).GetValueAsync().ContinueWith(task =>
                 {
-                    if (task.Exception != null || !task.IsCompleted)
+                    if (task.Exception != null || task.IsCanceled || !task.IsCompleted)
                     {
                         eventDispatcher.Dispatch(new ShowToastEvent("Cannot Restore at the moment. Please go to Setting and try again in few minutes!"));
                         eventDispatcher.Dispatch(new CloudDataRestoredEvent(false));
@@ -646,7 +646,7 @@ namespace Services
             {
                 dataRef.Child("users").Child(authenticationManager.FirebaseUserID).Child("bossRewards").GetValueAsync().ContinueWith(task =>
                 {
-                    if (task.IsCompleted)
+                    if (task.IsCompleted && !task.IsCanceled)
                     {
                         userBossReward = new BossSystem.UserBossReward();
                         var dataSnapshot = task.Result;
