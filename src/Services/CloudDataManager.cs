@@ -680,38 +680,42 @@ namespace Services
 
         IEnumerator DoGetWorldBossFightStatusCoroutine(string url)
         {
-            var www = new WWW(url);
-            yield return www;
-            bossFightStatus = null;
-            if (www.error != null)
+            using (var www = new WWW(url))
             {
-                Debug.LogErrorFormat("BossFightStatus {0}", www.error);
-                DispatchClientRequestResult(ClientRequest.UpdateWorldBossFightStatus, false);
-                yield break;
-            }
-            else if (www.isDone)
-            {
-                bossFightStatus = new BossSystem.BossFightStatus();
-                bossFightStatus = JsonUtility.FromJson<BossSystem.BossFightStatus>(www.text);
-                DispatchClientRequestResult(ClientRequest.UpdateWorldBossFightStatus, true);
-                UnityEngine.Debug.Log("Update Boss Fight Status successfull");
+                yield return www;
+                bossFightStatus = null;
+                if (www.error != null)
+                {
+                    Debug.LogErrorFormat("BossFightStatus {0}", www.error);
+                    DispatchClientRequestResult(ClientRequest.UpdateWorldBossFightStatus, false);
+                    yield break;
+                }
+                else if (www.isDone)
+                {
+                    bossFightStatus = new BossSystem.BossFightStatus();
+                    bossFightStatus = JsonUtility.FromJson<BossSystem.BossFightStatus>(www.text);
+                    DispatchClientRequestResult(ClientRequest.UpdateWorldBossFightStatus, true);
+                    UnityEngine.Debug.Log("Update Boss Fight Status successfull");
+                }
             }
         }
 
         IEnumerator RequestClaimReward(string url)
         {
-            WWW www = new WWW(url);
-            yield return www;
-            if (www.error != null)
+            using (WWW www = new WWW(url))
             {
-                DispatchClientRequestResult(ClientRequest.RequestClaimWorldBossReward, false);
-            }
-            else if (www.isDone)
-            {
-                userBossReward.status = 0;
-                DispatchClientRequestResult(ClientRequest.RequestClaimWorldBossReward, true);
-                LoadCurrentUserRankInfo();
-                LoadTopScore();
+                yield return www;
+                if (www.error != null)
+                {
+                    DispatchClientRequestResult(ClientRequest.RequestClaimWorldBossReward, false);
+                }
+                else if (www.isDone)
+                {
+                    userBossReward.status = 0;
+                    DispatchClientRequestResult(ClientRequest.RequestClaimWorldBossReward, true);
+                    LoadCurrentUserRankInfo();
+                    LoadTopScore();
+                }
             }
         }
 
@@ -791,20 +795,22 @@ namespace Services
 
         IEnumerator LoadCurrentServerTime(System.Action onLoadSuccess)
         {            
-            WWW request = new WWW(serverTimeUrl);
-            yield return request;
-            if (request.isDone)
+            using (WWW request = new WWW(serverTimeUrl))
             {
-                CurrentServerTime = request.text.ToInt64();
-                if (onLoadSuccess != null)
+                yield return request;
+                if (request.isDone)
                 {
-                    onLoadSuccess();
+                    CurrentServerTime = request.text.ToInt64();
+                    if (onLoadSuccess != null)
+                    {
+                        onLoadSuccess();
+                    }
                 }
-            }
-            else
-            {
-                CurrentServerTime = 0;
-                yield break;
+                else
+                {
+                    CurrentServerTime = 0;
+                    yield break;
+                }
             }
         }
 
