@@ -62,6 +62,7 @@ namespace Tests.Services
             EngineHost.Pause(false);
             Settle();
             Assert.Equal(gold + config.SharePost + config.LikePage, Gold);
+            Assert.Equal(1, Player.GetValue(PlayerResourceType.FBLikePage));
 
             facebook.InviteFriend();
             Settle();
