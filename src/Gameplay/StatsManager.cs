@@ -464,6 +464,7 @@ namespace Gameplay
 				break;
 			case DamagesType.TrueDamage:
 			case DamagesType.Reflection:
+			case DamagesType.OverTime:
 				return skillDamageData;
 			default:
 				Debug.LogError ("Missing Damage Type");
