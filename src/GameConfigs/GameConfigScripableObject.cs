@@ -19,7 +19,7 @@ namespace GameConfigs
         public int REGEN_TIME = 300;
         public int INVENTORY_SLOT_PER_PAGE = 20;
         public int INVENTORY_MAX_SLOT = 200;
-        public long FREE_BOX_COOLDOWN = 24 * 36000000000L;
+        public long FREE_BOX_COOLDOWN = 24 * TimeHelper.OneHour;
         [Header("Campaign")]
         public int TOTAL_STAGE = 5;
         public int ENTER_MAP_STAMINA_COST = 5;
@@ -35,7 +35,7 @@ namespace GameConfigs
         public int WBOSS_RESET_INVERTAL = 8;
         [Header("Tower")]
         public int tw_ExpFactor = 20;
-        public long tw_ResetTowerInvertal = 24 * 36000000000L;
+        public long tw_ResetTowerInvertal = 24 * TimeHelper.OneHour;
         public int tw_ChanceEnterFLoor = 3;
         public int tw_ItemClearFloorId = 210;
         public int tw_Scroll = 1;
