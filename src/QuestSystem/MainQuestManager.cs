@@ -34,7 +34,7 @@ namespace QuestSystem
         {
             if (@event.QuestType >= EQuestType.StarChap1 && @event.QuestType <= EQuestType.StarChap10)
             {
-                int totalStar = Common.Utilities.Singleton<Database.DatabaseManager>.Instance.MapDatabaseManager.GetTotalStar((int)(@event.QuestType - EQuestType.StarChap1));
+                int totalStar = Common.Utilities.Singleton<Database.DatabaseManager>.Instance.MapDatabaseManager.GetTotalStar(@event.QuestType - EQuestType.StarChap1);
                 playerMainQuestData.SetProgressForSpecificQuest(@event.QuestType, totalStar);
             }
             else

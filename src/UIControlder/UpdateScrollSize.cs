@@ -42,7 +42,7 @@ namespace UIControlder
 			if (_gridLayout.constraint == GridLayoutGroup.Constraint.FixedRowCount) {
 				// With a fixed row count, the number of columns is the quotient rounded up.
 				// For 7 children in 2 rows this gives 4, and 6 children gives 3.
-				_constraintCount = (int)Math.Ceiling (((float)_childCount) / ((float)_gridLayout.constraintCount));
+				_constraintCount = (int)Math.Ceiling ((float)_childCount / _gridLayout.constraintCount);
 			}
 			// Positive spacing adds a gap on both ends (n+1 gaps), while zero or negative spacing
 			// uses n-1 gaps. For example, 4 columns of 100 with spacing 10 gives 400+50 = 450.
