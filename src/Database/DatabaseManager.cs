@@ -32,12 +32,12 @@ namespace Database
 
         public void WarmUp()
         {
-            var playerDatabase = PlayerDatabaseManager;
-            var itemDatabase = ItemDatabaseManager;
-            var heroDatabase = HeroDatabaseManager;
-            var creepDatabase = CreepDatabaseManager;
-            var mapDatabase = MapDatabaseManager;
-            var bossDatabase = BossDatabaseManager;
+            _ = PlayerDatabaseManager;
+            _ = ItemDatabaseManager;
+            _ = HeroDatabaseManager;
+            _ = CreepDatabaseManager;
+            _ = MapDatabaseManager;
+            _ = BossDatabaseManager;
         }
     }
 }
