@@ -25,13 +25,13 @@ namespace Hero.Data
                     StageId = int.Parse(grid[8, row])
                 };
                 hero.HeroName = hero.HeroId.ToString();
-                hero.HeroStartAttribute.HeroBaseAttribute = new BaseAttribute(F(grid[3, row]), F(grid[2, row]), F(grid[4, row]));
-                hero.GainAttribute = new BaseAttribute(F(grid[6, row]), F(grid[5, row]), F(grid[7, row]));
+                hero.HeroStartAttribute.HeroBaseAttribute = new BaseAttribute(ParseFloat(grid[3, row]), ParseFloat(grid[2, row]), ParseFloat(grid[4, row]));
+                hero.GainAttribute = new BaseAttribute(ParseFloat(grid[6, row]), ParseFloat(grid[5, row]), ParseFloat(grid[7, row]));
                 HeroList.Add(hero);
             }
         }
 
-        private static float F(string value)
+        private static float ParseFloat(string value)
         {
             return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
