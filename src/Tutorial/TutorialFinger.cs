@@ -13,7 +13,7 @@ namespace Tutorial
         {
             _target = target;
             var angle = direction * 45f * Mathf.Deg2Rad;
-            _offset = direction == 0 ? Vector3.zero : new Vector3(-(float) System.Math.Sin(angle), (float) System.Math.Cos(angle), 0f) * distance;
+            _offset = direction == (int) RotateDirection.None ? Vector3.zero : new Vector3(-(float) System.Math.Sin(angle), (float) System.Math.Cos(angle), 0f) * distance;
             gameObject.SetActive(true);
             Follow();
         }
