@@ -1,6 +1,7 @@
-// Stand-in for UniRx's AddTo: hands a subscription to a CompositeDisposable, or disposes it when a GameObject is destroyed.
+// Stand-in for UniRx's AddTo and ObservableDestroyTrigger: hands a subscription to a CompositeDisposable, or disposes it when a GameObject is destroyed.
 using System;
 using System.Collections.Generic;
+using UniRx.Triggers;
 using UnityEngine;
 
 namespace UniRx
@@ -30,14 +31,17 @@ namespace UniRx
                 disposable.Dispose();
                 return disposable;
             }
-            var trigger = gameObject.GetComponent<DisposeOnDestroy>() ?? gameObject.AddComponent<DisposeOnDestroy>();
+            var trigger = gameObject.GetComponent<ObservableDestroyTrigger>() ?? gameObject.AddComponent<ObservableDestroyTrigger>();
             trigger.Items.Add(disposable);
             return disposable;
         }
     }
+}
 
+namespace UniRx.Triggers
+{
     // Disposes what AddTo gave it when its GameObject is destroyed.
-    public class DisposeOnDestroy : MonoBehaviour
+    public class ObservableDestroyTrigger : MonoBehaviour
     {
         internal readonly List<IDisposable> Items = new List<IDisposable>();
 
