@@ -27,11 +27,11 @@ namespace Tests.Battle
         static BattleScene()
         {
             // Project layer matrix: a side's skill triggers hit only the other side's bodies.
-            Physics2D.IgnoreLayerCollision(9, 8);
-            Physics2D.IgnoreLayerCollision(11, 10);
-            Physics2D.IgnoreLayerCollision(9, 11);
-            Physics2D.IgnoreLayerCollision(9, 9);
-            Physics2D.IgnoreLayerCollision(11, 11);
+            Physics2D.IgnoreLayerCollision(CommonStaticFields.allyAttackerLayer, CommonStaticFields.allyBodyLayer);
+            Physics2D.IgnoreLayerCollision(CommonStaticFields.enemyAttackerLayer, CommonStaticFields.enemyBodyLayer);
+            Physics2D.IgnoreLayerCollision(CommonStaticFields.allyAttackerLayer, CommonStaticFields.enemyAttackerLayer);
+            Physics2D.IgnoreLayerCollision(CommonStaticFields.allyAttackerLayer, CommonStaticFields.allyAttackerLayer);
+            Physics2D.IgnoreLayerCollision(CommonStaticFields.enemyAttackerLayer, CommonStaticFields.enemyAttackerLayer);
         }
 
         public BattleScene()
@@ -66,7 +66,7 @@ namespace Tests.Battle
 
         static BoxCollider2D Body(GameObject root)
         {
-            var box = Add<BoxCollider2D>(Child(root, "Body", 8));
+            var box = Add<BoxCollider2D>(Child(root, "Body", CommonStaticFields.allyBodyLayer));
             box.size = new Vector2(1, 2);
             return box;
         }
@@ -74,7 +74,7 @@ namespace Tests.Battle
         // A skill's hit box: a trigger reaching `range` in front, shut until the skill opens it.
         static SkillAffectSender HitBox(GameObject skillGo, float range)
         {
-            var affect = Child(skillGo, "Affect", 9);
+            var affect = Child(skillGo, "Affect", CommonStaticFields.allyAttackerLayer);
             var trigger = Add<BoxCollider2D>(affect);
             trigger.isTrigger = true;
             trigger.size = new Vector2(range, 2);

@@ -44,7 +44,7 @@ namespace Tests.Battle
             var data = ScriptableObject.CreateInstance<PairValueConfig>();
             EngineHost.Set(data, "affectValueAndDuration", new[] { new SValueAndDurationSkill { value = 300, duration = 3 } });
             var affect = BattleScene.Part<BoxCollider2D>(healing.gameObject, "Affect");
-            affect.gameObject.layer = 11;
+            affect.gameObject.layer = CommonStaticFields.enemyAttackerLayer;
             affect.isTrigger = true;
             affect.size = new Vector2(100, 100);
             var sender = affect.gameObject.AddComponent<SkillAffectSender>();
