@@ -84,7 +84,7 @@ namespace Tests.Data
             Inventory.AddItem(1, 3);
             Inventory.AddItem(1, 2);
             Inventory.AddItem(501, 4);
-            Inventory.AddItem(6011, 20);
+            Inventory.AddItem(InventoryManager.HERO_FRAGMENT_ID, 20);
             Inventory.AddItem(195, 50);
 
             Assert.Single(Inventory.Storage.FindAll(item => item.ItemId == 1));
@@ -93,7 +93,7 @@ namespace Tests.Data
             Assert.Equal(gold + 50, Player.GetValue(PlayerResourceType.Gold));
             Assert.False(Inventory.IsInventoryFull(1));
             Assert.True(Inventory.IsInventoryFull(2));
-            Assert.False(Inventory.IsInventoryFull(6011, 5));
+            Assert.False(Inventory.IsInventoryFull(InventoryManager.HERO_FRAGMENT_ID, 5));
             Assert.True(Inventory.IsInventoryFull(1, 2));
 
             var copies = Inventory.GetItemListByType(ItemType.NormalItem);

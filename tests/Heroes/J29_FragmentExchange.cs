@@ -14,7 +14,7 @@ namespace Tests.Heroes
 {
     public class J29_FragmentExchange : GameTest
     {
-        const int HeroFragment = 6011, DrowFragment = 6005;
+        const int DrowFragment = 6005;
         // A storage slot as the icon prefab holds it: the slot, and its item view as first child.
         static GameObject SlotPrefab()
         {
@@ -45,7 +45,7 @@ namespace Tests.Heroes
 
             var popup = SceneBuilder.Build<ExchangeFragmentPopup>("Exchange Fragment", p =>
             {
-                p.FragmentId = HeroFragment;
+                p.FragmentId = InventoryManager.HERO_FRAGMENT_ID;
                 EngineHost.Set(p, "iconPrefab", SlotPrefab());
                 EngineHost.Set(p, "iconSelectedPrefab", EngineHost.CreatePrefab("Selected").AddComponent<IconVisualForReward>().gameObject);
                 EngineHost.Set(p, "fragmentContainer", Container("Fragments"));
