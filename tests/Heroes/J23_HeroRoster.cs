@@ -28,7 +28,7 @@ namespace Tests.Heroes
             var newPlayerJson = database.JsonDataFormat;
 
             heroes.AddHero(HeroId.Drow);
-            Assert.Equal(4, heroes.GetHero(HeroId.Drow).SkillLevel.Count);
+            Assert.Equal(Models.Hero.HeroDataSerializable.SKILL_COUNT, heroes.GetHero(HeroId.Drow).SkillLevel.Count);
             heroes.SetLevel(HeroId.Drow, 5);
             heroes.AddHero(HeroId.Drow); // already owned: the roster keeps the levelled hero
             Assert.Equal(5, heroes.GetHero(HeroId.Drow).HeroLevel);

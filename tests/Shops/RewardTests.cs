@@ -26,7 +26,7 @@ namespace Tests.Shops
 
         public static DailyRewardSubPanelController Daily() => ShopsScene.Build<DailyRewardSubPanelController>(
             "database", Resources.Load<DailyRewardDatabase>("Assets/DailyRewardDatabase"),
-            "dailyRewardBoard", Enumerable.Range(0, 7).Select(_ => ShopsScene.Build<DailyRewardUI>("storageSlotUI", Slot())).ToArray(),
+            "dailyRewardBoard", Enumerable.Range(0, RewardData.DAILY_REWARD_DAYS).Select(_ => ShopsScene.Build<DailyRewardUI>("storageSlotUI", Slot())).ToArray(),
             "subPanelKeyName", "DailyReward", "coverAvailable", Hidden());
 
         static RectTransform Hidden()
@@ -238,7 +238,7 @@ namespace Tests.Shops
         static NPRewardPanelHandler Panel()
         {
             var cards = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Card));
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < RewardData.NP_REWARD_DAYS; i++)
                 cards.Add(ShopsScene.Build(Card, "itemListUi", ShopsScene.Many<Inventory.UIControler.IconVisualForReward>(3).ToList()));
             return ShopsScene.Build<NPRewardPanelHandler>("database", Resources.Load<NPDatabase>("Assets/NPDatabase"), "cardUiList", cards);
         }
