@@ -1,7 +1,6 @@
 using Common.Utilities;
 using PlayerData;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Tests.Heroes
 {
@@ -15,12 +14,5 @@ namespace Tests.Heroes
 
         // The GameSingleton object of the Home scene (no managers are needed from it here).
         public static GameSingleton GameSingleton() => new GameObject("GameSingleton").AddComponent<global::GameSingleton>();
-
-        public static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
     }
 }
