@@ -150,8 +150,8 @@ namespace Tests.Battle
             var win = Object.FindObjectsOfType<WinPanelController>().Single();
             Assert.Equal(1, Singleton<DatabaseManager>.Instance.MapDatabaseManager.GetStar(0));
             Assert.Equal(gems + 3 + 7, Gems);
-            Assert.True(Child(win, "Reward0").gameObject.activeSelf);
-            Assert.True(Child(win, "buttonNextLevel").gameObject.activeSelf);
+            Assert.True(Child(win, "Reward0").activeSelf);
+            Assert.True(Child(win, "buttonNextLevel").activeSelf);
         }
 
         [Fact]
@@ -168,7 +168,7 @@ namespace Tests.Battle
             Assert.Equal(new[] { EGameplayEvents.Start, EGameplayEvents.AllyLose }, scene.Events);
             Assert.Equal(stamina + 5, player.GetValue(PlayerResourceType.Stamina));
             Assert.Equal(gold, player.GetValue(PlayerResourceType.Gold));
-            Assert.True(Child(lose, "buttonReplay").gameObject.activeSelf);
+            Assert.True(Child(lose, "buttonReplay").activeSelf);
             // Map 0 has no map before it: going back a level is switched off.
             Assert.False(Child(lose, "buttonLastLevel").GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.Equal(0, Singleton<DatabaseManager>.Instance.MapDatabaseManager.GetStar(0));
