@@ -119,7 +119,7 @@ namespace Tests.Shops
             return go.AddComponent<UpdateScrollSize>();
         }
 
-        // count components of T built under one parent, as a prefab's list holds them.
+        // count components of T, each built on its own object, as a prefab's list holds them (Box puts them under one parent).
         public static T[] Many<T>(int count) where T : Component
         {
             var list = new T[count];
