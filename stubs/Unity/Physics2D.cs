@@ -30,8 +30,8 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     if (!(a.isTrigger || b.isTrigger) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
-                    Rigidbody2D ra = a.Body, rbb = b.Body;
-                    if (ra == null && rbb == null || ra == rbb) continue;
+                    Rigidbody2D bodyA = a.Body, bodyB = b.Body;
+                    if (bodyA == null && bodyB == null || bodyA == bodyB) continue;
                     if (Overlap(a, b)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             var entered = now.Where(p => !touching.Contains(p)).ToList();
