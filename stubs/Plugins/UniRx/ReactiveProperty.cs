@@ -9,8 +9,6 @@ namespace UniRx
         private readonly Subject<T> changes = new Subject<T>();
         private T value;
 
-        public ReactiveProperty() { }
-
         public ReactiveProperty(T initialValue) { value = initialValue; }
 
         public T Value
@@ -33,8 +31,6 @@ namespace UniRx
 
     public class IntReactiveProperty : ReactiveProperty<int>
     {
-        public IntReactiveProperty() { }
-
         public IntReactiveProperty(int initialValue) : base(initialValue) { }
     }
 }
