@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.JsonUtility (Unity engine): Unity's field rules handed on to Newtonsoft.Json; an Object field given as a string is loaded with Resources.Load.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;

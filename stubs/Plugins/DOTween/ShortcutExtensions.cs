@@ -1,5 +1,4 @@
 // Stand-in for DOTween's shortcut tweens on Unity objects (DOFade, DOFillAmount, DOMoveY, DOLocalMoveY, DOScale, DOLocalRotate, DOOffset).
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 // Stand-in for DOTween's Tween/Tweener (DG.Tweening): runs over stepped frame time and ends exactly on its target value.
 using System;
-using UnityEngine;
 
 namespace DG.Tweening
 {
