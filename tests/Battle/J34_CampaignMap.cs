@@ -12,7 +12,6 @@ using MapSystem.UI_Controler;
 using MapSystem.UI_Controler.ChestReward;
 using PlayerData;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 

@@ -1,7 +1,5 @@
-using System;
 using System.Linq;
 using Common.Utilities;
-using Database;
 using Hero.Data;
 using Hero.Manager;
 using Managers.Inventory;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Common.Utilities;
 using CommonComponents.UiControler;
@@ -7,7 +6,6 @@ using GameEvent.Events;
 using GameEvent.Events.Inventory;
 using Hero.Data;
 using Hero.Manager;
-using Hero.UI_Controler;
 using Hero.UI_Controler.Effects;
 using Hero.UI_Controler.Popup;
 using Inventory.Models;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Common.Utilities;
 using CraftSystem.Ui_Controler;

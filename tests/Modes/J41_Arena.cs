@@ -3,7 +3,6 @@ using Assets.Scripts.Arena_System.Logic;
 using CommonComponents.Managers;
 using Gameplay;
 using Hero.Manager;
-using Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

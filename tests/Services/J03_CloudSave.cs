@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Common.Utilities;
 using Firebase.Database;
 using GameEvent;
 using GameEvent.Events;
 using PlayerData;
-using Services;
 using Xunit;
 
 namespace Tests.Services

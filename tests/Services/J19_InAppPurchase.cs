@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using Common.Utilities;
 using GameEvent;
 using GameEvent.Events;
 using PlayerData;
 using Services;
-using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 

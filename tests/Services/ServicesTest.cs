@@ -1,6 +1,5 @@
 using System.Reflection;
 using Services;
-using UnityEngine;
 
 namespace Tests.Services
 {
