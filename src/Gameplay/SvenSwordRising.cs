@@ -48,7 +48,7 @@ namespace Gameplay
 			ShakeOnHit();
 			yield return CommonStaticFields.WaitForSeconds(0.1f);
 			SoundManager.PlaySound(audio_SwordRising);
-			bao();
+			CallBaseActivateTheFirstAffecter();
 		}
 
 		protected override void HandleOnCharacterDie()
@@ -58,7 +58,7 @@ namespace Gameplay
 			fxSwords.SetParent(transform);
 		}
 
-		void bao()
+		void CallBaseActivateTheFirstAffecter()
 		{
 			base.ActivateTheFirstAffecter();
 		}
