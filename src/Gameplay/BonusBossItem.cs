@@ -46,17 +46,17 @@ namespace Gameplay
             MessageBroker.Default.Receive<OpenPopupMultilItem>().Subscribe(a =>
             {
                 this.gameObject.SetActive(false);
-                asdd.Clear();
-            }).AddTo(asdd);
+                disposables.Clear();
+            }).AddTo(disposables);
 
             isChestItem = isChest;
         }
 
-        CompositeDisposable asdd = new CompositeDisposable();
+        CompositeDisposable disposables = new CompositeDisposable();
 
         private void OnDestroy()
         {
-            asdd.Clear();
+            disposables.Clear();
         }
 
         /// <summary>
