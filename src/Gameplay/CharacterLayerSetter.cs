@@ -19,25 +19,25 @@ namespace Gameplay
 
         public void SetLayerAsAlly()
         {
-            if (gameObject.layer == 10)
+            if (gameObject.layer == CommonStaticFields.enemyBodyLayer)
             {
-                gameObject.layer = 8;
+                gameObject.layer = CommonStaticFields.allyBodyLayer;
             }
-            else if (gameObject.layer == 11)
+            else if (gameObject.layer == CommonStaticFields.enemyAttackerLayer)
             {
-                gameObject.layer = 9;
+                gameObject.layer = CommonStaticFields.allyAttackerLayer;
             }
         }
 
         public void SetLayerAsEnemy()
         {
-            if (gameObject.layer == 8)
+            if (gameObject.layer == CommonStaticFields.allyBodyLayer)
             {
-                gameObject.layer = 10;
+                gameObject.layer = CommonStaticFields.enemyBodyLayer;
             }
-            else if (gameObject.layer == 9)
+            else if (gameObject.layer == CommonStaticFields.allyAttackerLayer)
             {
-                gameObject.layer = 11;
+                gameObject.layer = CommonStaticFields.enemyAttackerLayer;
             }
         }
     }

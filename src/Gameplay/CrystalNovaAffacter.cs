@@ -25,9 +25,9 @@ namespace Gameplay {
             transform.SetParent(null);
 
             if(isAllyAttacker)
-                collider.layer = 9;
+                collider.layer = CommonStaticFields.allyAttackerLayer;
             else
-                collider.layer = 11;
+                collider.layer = CommonStaticFields.enemyAttackerLayer;
 
             shakeOnHit = shakeOnExplose;
             spine.Init(false);

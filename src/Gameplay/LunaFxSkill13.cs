@@ -19,11 +19,11 @@ namespace Gameplay
             this.affecter = affecter;
             if (isAllyAttacker)
             {
-                gameObject.layer = 9; //ally bullet
+                gameObject.layer = CommonStaticFields.allyAttackerLayer; //ally bullet
             }
             else
             {
-                gameObject.layer = 11;
+                gameObject.layer = CommonStaticFields.enemyAttackerLayer;
             }
         }
 

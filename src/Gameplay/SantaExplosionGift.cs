@@ -96,7 +96,7 @@ namespace Gameplay
 
         public void SetLayerOnParty(bool isAllyAttacker)
         {
-            affector.layer = isAllyAttacker ? 9 : 11;
+            affector.layer = isAllyAttacker ? CommonStaticFields.allyAttackerLayer : CommonStaticFields.enemyAttackerLayer;
         }
 
         public void OnTriggerEnter2D(Collider2D col)

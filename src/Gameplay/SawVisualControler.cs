@@ -153,13 +153,13 @@ namespace Gameplay
         {
             if (isAllyAttacker)
             {
-                burnAffector.layer = 9;
-                burnAffector.layer = 9;
+                burnAffector.layer = CommonStaticFields.allyAttackerLayer;
+                burnAffector.layer = CommonStaticFields.allyAttackerLayer;
             }
             else
             {
-                burnAffector.layer = 11;
-                burnAffector.layer = 11;
+                burnAffector.layer = CommonStaticFields.enemyAttackerLayer;
+                burnAffector.layer = CommonStaticFields.enemyAttackerLayer;
             }
         }
 

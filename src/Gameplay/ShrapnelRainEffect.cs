@@ -48,11 +48,11 @@ namespace Gameplay
 
             if (isAlly)
             {
-                collider.layer = 9;
+                collider.layer = CommonStaticFields.allyAttackerLayer;
             }
             else
             {
-                collider.layer = 11;
+                collider.layer = CommonStaticFields.enemyAttackerLayer;
             }
         }
 

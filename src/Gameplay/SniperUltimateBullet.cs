@@ -23,7 +23,7 @@ namespace Gameplay
 			timeLife = bulletTimeLife;
 			speed = bulletSpeed;
 			// "layer apply": chú ý set layer ở đây để không phải set bằng tay từng vị trí trên inspector
-			gameObject.layer = isAllyAttacker ? 9 : 11;
+			gameObject.layer = isAllyAttacker ? CommonStaticFields.allyAttackerLayer : CommonStaticFields.enemyAttackerLayer;
 		}
 
 		protected virtual void Update()

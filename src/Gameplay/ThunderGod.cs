@@ -72,9 +72,9 @@ namespace Gameplay
         public void SetLayerOnParty(bool isAllyAttacker)
         {
             if (isAllyAttacker)
-                affector.layer = 9;
+                affector.layer = CommonStaticFields.allyAttackerLayer;
             else
-                affector.layer = 11;
+                affector.layer = CommonStaticFields.enemyAttackerLayer;
         }
     }
 }

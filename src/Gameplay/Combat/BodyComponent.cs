@@ -47,25 +47,25 @@ namespace Gameplay.Combat
 
         private void SetLayerAsAlly()
         {
-            if (softBody.gameObject.layer == 10)
+            if (softBody.gameObject.layer == CommonStaticFields.enemyBodyLayer)
             {
-                softBody.gameObject.layer = 8;
+                softBody.gameObject.layer = CommonStaticFields.allyBodyLayer;
             }
-            else if (softBody.gameObject.layer == 11)
+            else if (softBody.gameObject.layer == CommonStaticFields.enemyAttackerLayer)
             {
-                softBody.gameObject.layer = 9;
+                softBody.gameObject.layer = CommonStaticFields.allyAttackerLayer;
             }
         }
 
         private void SetLayerAsEnemy()
         {
-            if (softBody.gameObject.layer == 8)
+            if (softBody.gameObject.layer == CommonStaticFields.allyBodyLayer)
             {
-                softBody.gameObject.layer = 10;
+                softBody.gameObject.layer = CommonStaticFields.enemyBodyLayer;
             }
-            else if (softBody.gameObject.layer == 9)
+            else if (softBody.gameObject.layer == CommonStaticFields.allyAttackerLayer)
             {
-                softBody.gameObject.layer = 11;
+                softBody.gameObject.layer = CommonStaticFields.enemyAttackerLayer;
             }
         }
     }
