@@ -12,7 +12,7 @@ namespace Gameplay
 			if (currentStats.Health == 0) { return; }
 			
 			MinusHealth(1); 
-			ShowHealthText(1, 1, TextHealthHeight);
+			ShowHealthText(CommonStaticFields.normalHealthText, 1, TextHealthHeight);
 		}
 
 		protected override void OnRunOutOfHeal() { }

@@ -11,7 +11,7 @@ namespace Gameplay {
 
             //miss result
             if (CommonStaticFields.IsGetRandom01Result(currentStats.DodgeRate) && structDamages.isBaseAttack) {
-                ShowHealthText(0, 0, TextHealthHeight);
+                ShowHealthText(CommonStaticFields.missHealthText, 0, TextHealthHeight);
                 return;
             }
 

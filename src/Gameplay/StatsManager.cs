@@ -727,7 +727,7 @@ namespace Gameplay
 				}
 				effectValue *= currentStats.SelfHealingEffective;
 				ChangeStatsByAffecter (ECharacterStat.Health, effectValue, ValueType.Definition);
-                    ShowHealthText(4, (int)effectValue, TextHealthHeight);
+                    ShowHealthText(CommonStaticFields.healingText, (int)effectValue, TextHealthHeight);
 		
 				ShowHealingFx ();
 				return;
@@ -878,7 +878,7 @@ namespace Gameplay
 					effectValue = takenDebuffs.value * originStats.Health;
 				}
 				ChangeStatsByAffecter (ECharacterStat.Health, effectValue, ValueType.Definition);
-					ShowHealthText(4, (int)effectValue, TextHealthHeight);
+					ShowHealthText(CommonStaticFields.healingText, (int)effectValue, TextHealthHeight);
 				return;
 			case ECharacterStat.Armor:
 				if (takenDebuffs.valueType == ValueType.Rate) {
@@ -1042,12 +1042,12 @@ namespace Gameplay
 			case DamagesType.OverTime:
                     realTakenDamage = structDamages.value;
 				MinusHealth (realTakenDamage);
-					ShowHealthText(3, (int)realTakenDamage, TextHealthHeight);
+					ShowHealthText(CommonStaticFields.trueHealthText, (int)realTakenDamage, TextHealthHeight);
 				return;
 			}
 			// Text style 2 is used for a crit and style 1 for a normal hit.
 			MinusHealth (realTakenDamage);
-				ShowHealthText(isCrit ? 2 : 1, (int)realTakenDamage, TextHealthHeight);
+				ShowHealthText(isCrit ? CommonStaticFields.critHealthText : CommonStaticFields.normalHealthText, (int)realTakenDamage, TextHealthHeight);
 		}
 
 		/// <summary>
@@ -1177,7 +1177,7 @@ namespace Gameplay
 		{
 			float realTakenDamage = TrueDamageTaken (damageOnHealthRate * originStats.Health);
 			MinusHealth (realTakenDamage);
-				ShowHealthText(3, (int)realTakenDamage, TextHealthHeight);
+				ShowHealthText(CommonStaticFields.trueHealthText, (int)realTakenDamage, TextHealthHeight);
 		}
 
 		#region Event System

@@ -146,7 +146,7 @@ namespace Gameplay.Combat
             //Miss chance
             if (CommonStaticFields.IsGetRandom01Result(currentStats.DodgeRate) && structDamages.isBaseAttack)
             {
-                ShowHealthText(0, 0, TextHealthHeight);
+                ShowHealthText(CommonStaticFields.missHealthText, 0, TextHealthHeight);
                 return;
             }
 
@@ -209,24 +209,24 @@ namespace Gameplay.Combat
                 case DamagesType.TrueDamage:
                     realTakenDamage = structDamages.value;
                     MinusHealth(realTakenDamage);
-                    ShowHealthText(3, (int) realTakenDamage, TextHealthHeight);
+                    ShowHealthText(CommonStaticFields.trueHealthText, (int) realTakenDamage, TextHealthHeight);
                     return;
                 case DamagesType.Reflection:
                     realTakenDamage = structDamages.value;
                     MinusHealth(realTakenDamage);
-                    ShowHealthText(3, (int) realTakenDamage, TextHealthHeight);
+                    ShowHealthText(CommonStaticFields.trueHealthText, (int) realTakenDamage, TextHealthHeight);
                     return;
                 case DamagesType.OverTime:
                     realTakenDamage = structDamages.value;
                     MinusHealth(realTakenDamage);
-                    ShowHealthText(3, (int) realTakenDamage, TextHealthHeight);
+                    ShowHealthText(CommonStaticFields.trueHealthText, (int) realTakenDamage, TextHealthHeight);
                     return;
                 default:
                     break;
             }
 
             MinusHealth(realTakenDamage);
-            ShowHealthText(isCrit ? 2 : 1, (int) realTakenDamage, TextHealthHeight);
+            ShowHealthText(isCrit ? CommonStaticFields.critHealthText : CommonStaticFields.normalHealthText, (int) realTakenDamage, TextHealthHeight);
         }
 
         public virtual void GetBuffs(SStatEffect buffs)
