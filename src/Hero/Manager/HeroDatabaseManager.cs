@@ -361,7 +361,7 @@ namespace Hero.Manager {
 
 		public bool IsEmptyTeam(List<HeroId> team) {
 			foreach (var heroId in team) {
-				if ((int) heroId != 0) {
+				if (heroId != HeroId.None) {
 					return false;
 				}
 			}
@@ -371,7 +371,7 @@ namespace Hero.Manager {
 
 		public bool IsEmptyTeam(List<MinimalHeroData> team) {
 			foreach (var heroId in team) {
-				if ((int) heroId.id != 0) {
+				if (heroId.id != HeroId.None) {
 					return false;
 				}
 			}
