@@ -36,7 +36,7 @@ namespace Tutorial
             ApplicationHandler.IsAllowBack = false;
             ApplicationHandler.IsForceByTutorial = true;
             DontDestroyOnLoad(gameObject);
-            (eventDispatcher as EventDispatcher).AddListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
+            eventDispatcher.AddListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
             DoStep();
         }
 
@@ -44,7 +44,7 @@ namespace Tutorial
         {
             if (eventDispatcher != null)
             {
-                (eventDispatcher as EventDispatcher).RemoveListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
+                eventDispatcher.RemoveListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
             }
             serializeTutAction.Clear();
             ApplicationHandler.IsForceByTutorial = false;

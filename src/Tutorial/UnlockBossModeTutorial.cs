@@ -17,7 +17,7 @@ namespace Tutorial
         {
             ApplicationHandler.IsForceByTutorial = false;
             ApplicationHandler.IsAllowBack = false;
-            (eventDispatcher as EventDispatcher).AddListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
+            eventDispatcher.AddListener<TutorialDoneStateEvent>(HandleOnDoneTutorialState);
             DoStep();
         }
 

@@ -43,13 +43,13 @@ namespace Tutorial
             RectTransform parent = tutorialManager.GetAnchorWithID(402);
             RectTransform rt = parent.GetChild(swordIndex).rectTransform();
             tutorialManager.PointAtRectTransform(rt, false, 3, 150);
-            (eventDispatcher as EventDispatcher).AddListener<GameEvent.Events.Creep.CreepIconClickedEvent>(CreepIconClickedHandler);
+            eventDispatcher.AddListener<GameEvent.Events.Creep.CreepIconClickedEvent>(CreepIconClickedHandler);
         }
 
         void CreepIconClickedHandler(CreepIconClickedEvent @event)
         {
             PointAtPartyUpButton();
-            (eventDispatcher as EventDispatcher).RemoveListener<CreepIconClickedEvent>(CreepIconClickedHandler);
+            eventDispatcher.RemoveListener<CreepIconClickedEvent>(CreepIconClickedHandler);
         }
 
         void PointAtPartyUpButton()
