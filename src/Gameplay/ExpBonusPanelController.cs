@@ -36,7 +36,7 @@ namespace Gameplay
       
       for (int i = 0; i < allyPartyData.listHeroes.Count; i++)
       {
-        heroSlots[i].ShowHeroExpBonus((Hero.Data.HeroId) allyPartyData.listHeroes[i].HeroID, bonusExp);
+        heroSlots[i].ShowHeroExpBonus(allyPartyData.listHeroes[i].HeroID, bonusExp);
       }
     }
   }

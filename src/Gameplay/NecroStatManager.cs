@@ -9,7 +9,7 @@ namespace Gameplay
         protected float magicDamagedFactor = 1;
         protected override float MagicDamageTaken(float magicDamage)
         {
-            float magicDamageTaken = magicDamage * (1 - (float)currentStats.MagicResist);
+            float magicDamageTaken = magicDamage * (1 - currentStats.MagicResist);
             magicDamageTaken *= magicDamagedFactor;
             return magicDamageTaken > 1 ? magicDamageTaken : 1;
         }

@@ -359,7 +359,7 @@ namespace Gameplay.Combat
                 case ECharacterStat.Health:
                     if (modiType == ValueType.Rate)
                     {
-                        value *= (int)originalStats.Health; 
+                        value *= originalStats.Health; 
                     }
                     currentStats.Health = (int) Mathf.Clamp(currentStats.Health + (int) value, 0, originalStats.Health);
                     InvokeHealthChanged();
