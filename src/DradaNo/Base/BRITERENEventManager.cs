@@ -76,10 +76,7 @@ namespace DradaNo.Base
 
         private bool IsEventActive(BaseEvent @event)
         {
-            var startTime = @event.StartTime;
-            var endTime = @event.EndTime;
-            var isActive = @event.IsActive;
-            return isActive;
+            return @event.IsActive;
         }
 
         public BaseEvent GetEvent(GameEventId id)
