@@ -19,7 +19,7 @@ namespace MainMenu
             set
             {
                 currentStar = value;
-                currentStar = Mathf.Clamp(currentStar, 1, 6);
+                currentStar = Mathf.Clamp(currentStar, 1, Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_STAR_MAX);
             }
         }
 
@@ -158,7 +158,7 @@ namespace MainMenu
         private void ShowHeroStats(int currentStar, int currentLevel)
         {
             textCurrentLevel.text = currentLevel + "/" + Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX;
-            textCurrentStar.text = currentStar + "/6";
+            textCurrentStar.text = currentStar + "/" + Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_STAR_MAX;
 
             var heroInfo = heroDatabaseManager.GetHero(heroID, currentStar, currentLevel);
             var attributesInfor = heroInfo.GetHeroBaseAttribute().GetAttributeDisplay();
@@ -261,7 +261,7 @@ namespace MainMenu
 
         public void PlusStar()
         {
-            if (currentStar == 6)
+            if (currentStar == Common.Utilities.Singleton<GameConfigs.GameConfigManager>.Instance.GetValue().HERO_STAR_MAX)
             {
                 return;
             }

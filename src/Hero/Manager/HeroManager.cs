@@ -371,7 +371,7 @@ namespace Hero.Manager
                 ItemIdWithvalue heroFragmentValue = upgradeMaterial.HeroFragmentValue;
                 var hero = GetHero(heroId);
                 var oldStar = hero.HeroStar;
-                if (oldStar < 6)
+                if (oldStar < Singleton<GameConfigManager>.Instance.GetValue().HERO_STAR_MAX)
                 {
                     if (heroFragmentValue != null && heroFragmentValue.ItemValue > 0)
                     {
@@ -439,8 +439,8 @@ namespace Hero.Manager
                 if (!IsContainHero(id))
                 {
                     var hero = allHero[i].GetCopy();
-                    hero.HeroStar = 6;
-                    hero.HeroLevel = 30;
+                    hero.HeroStar = Singleton<GameConfigManager>.Instance.GetValue().HERO_STAR_MAX;
+                    hero.HeroLevel = Singleton<GameConfigManager>.Instance.GetValue().HERO_LEVEL_MAX;
                     hero.SkillLevel[0] = 0;
                     hero.SkillLevel[1] = 0;
                     hero.SkillLevel[2] = 0;
