@@ -16,7 +16,7 @@ public class ResourceRegenTimeUi : MonoBehaviour
         while (true)
         {
             var resourceValue = Singleton<PlayerManager>.Instance.GetValue(resourceType);
-            var resourceThreshold = 50;
+            var resourceThreshold = Singleton<GameConfigManager>.Instance.GetValue().PLAYER_RES_MAXVALUE;
 
             if (resourceValue < resourceThreshold)
             {
