@@ -161,7 +161,7 @@ public class WorldBossCardUi : MonoBehaviour
             // A rank of 0 or below reads "Not Ranked". A rank of 12 reads "Rank: 12".
             _textRank.text = data.Rank > 0 ? $"Rank: {data.Rank}" : "Not Ranked";
             // Turns left are shown over a fixed 3, so two remaining turns read "2/3".
-            _valueAtkChance.text = $"{gameSingleton.CloudDataManager.GetWorldBossTurnLeft()}/3";
+            _valueAtkChance.text = $"{gameSingleton.CloudDataManager.GetWorldBossTurnLeft()}/{Singleton<GameConfigManager>.Instance.GetValue().WBOSS_ATK_CHANGE}";
         }
     }
     #endregion

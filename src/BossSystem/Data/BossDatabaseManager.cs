@@ -412,7 +412,7 @@ namespace BossSystem.Data
 
         private void ResetWorldBoss()
         {
-            var wBossData = new WorldBossData(0, 3, 0);
+            var wBossData = new WorldBossData(0, Singleton<GameConfigManager>.Instance.Config.WBOSS_ATK_CHANGE, 0);
             _bossData.WBossData = wBossData;
             CheckWBossAtkChange();
         }
@@ -433,7 +433,7 @@ namespace BossSystem.Data
                     needResetTime += delayPerReset;
                 }
                 _bossData.WBossData.LastTimeResetChance = needResetTime;
-                _bossData.WBossData.CurrentChanceAttack = 3;
+                _bossData.WBossData.CurrentChanceAttack = Singleton<GameConfigManager>.Instance.Config.WBOSS_ATK_CHANGE;
             }
         }
 
