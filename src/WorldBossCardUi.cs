@@ -160,7 +160,7 @@ public class WorldBossCardUi : MonoBehaviour
             _textDamage.text = $"Score: {data.TotalDamage:N0}";
             // A rank of 0 or below reads "Not Ranked". A rank of 12 reads "Rank: 12".
             _textRank.text = data.Rank > 0 ? $"Rank: {data.Rank}" : "Not Ranked";
-            // Turns left are shown over a fixed 3, so two remaining turns read "2/3".
+            // Turns left are shown over the configured attack chances, so two remaining turns of 3 read "2/3".
             _valueAtkChance.text = $"{gameSingleton.CloudDataManager.GetWorldBossTurnLeft()}/{Singleton<GameConfigManager>.Instance.GetValue().WBOSS_ATK_CHANGE}";
         }
     }
