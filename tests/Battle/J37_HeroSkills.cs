@@ -10,6 +10,26 @@ namespace Tests.Battle
     [Collection("Engine")]
     public class J37_HeroSkills : GameTest
     {
+        /// <summary>Gives the skill its Spine effect, a child object whose events the skill listens to.</summary>
+        static void AddEffect(Component skill, string field, string name)
+        {
+            var fx = new GameObject(name);
+            fx.transform.SetParent(skill.transform);
+            fx.AddComponent<SkeletonAnimation>();
+            EngineHost.Set(skill, field, EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
+        }
+
+        /// <summary>Loads the battle with the caster against a Drow, both standing still with 2000 health.</summary>
+        static (HeroController caster, HeroController target) LoadAgainstDrow(BattleScene scene, HeroId casterId, GameObject casterPrefab)
+        {
+            var still = BattleScene.Stats(2000, 0, moveSpeed: 0);
+            scene.Allies.listHeroes.Add(BattleScene.Unit(casterId, casterPrefab, still));
+            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
+            scene.Load();
+            EngineHost.Step();
+            return (Object.FindObjectsOfType<HeroController>().Single(h => h.isAlly), Object.FindObjectsOfType<HeroController>().Single(h => !h.isAlly));
+        }
+
         [Fact]
         public void DragonTailHitsOnEventOneAndFinishesOnEventTwo()
         {
@@ -18,17 +38,8 @@ namespace Tests.Battle
             var tail = BattleScene.AddSkill<DKDragonTail>(knight, SkillNumber.Skill1, 200, 3, 10);
             EngineHost.Set(tail, "stunData", BattleScene.Config(1.5f));
             EngineHost.Set(tail, "stunEffect", new SBadEffect { effectType = EffectType.Stun });
-            var fx = new GameObject("TailFx");
-            fx.transform.SetParent(tail.transform);
-            fx.AddComponent<SkeletonAnimation>();
-            EngineHost.Set(tail, "fx_dragonTail", EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
-            var still = BattleScene.Stats(2000, 0, moveSpeed: 0);
-            scene.Allies.listHeroes.Add(BattleScene.Unit(HeroId.DragonKnight, knight, still));
-            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
-            scene.Load();
-            EngineHost.Step();
-            var caster = Object.FindObjectsOfType<HeroController>().Single(h => h.isAlly);
-            var target = Object.FindObjectsOfType<HeroController>().Single(h => !h.isAlly);
+            AddEffect(tail, "fx_dragonTail", "TailFx");
+            var (caster, target) = LoadAgainstDrow(scene, HeroId.DragonKnight, knight);
             target.transform.position = caster.transform.position + Vector3.right * 2;
             var skill = Object.FindObjectsOfType<DKDragonTail>().Single();
             var targetStats = target.GetComponent<HeroStatsManager>();
@@ -65,17 +76,8 @@ namespace Tests.Battle
             EngineHost.Set(ultimate, "healingData", BattleScene.Config(100));
             EngineHost.Set(ultimate, "healingBuffed", new SStatEffect { stat = ECharacterStat.Health });
             EngineHost.Set(ultimate, "poisonEffect", new SBadEffect { effectType = EffectType.Poison });
-            var fx = new GameObject("UltimateFx");
-            fx.transform.SetParent(ultimate.transform);
-            fx.AddComponent<SkeletonAnimation>();
-            EngineHost.Set(ultimate, "fx_Skill3", EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
-            var still = BattleScene.Stats(2000, 0, moveSpeed: 0);
-            scene.Allies.listHeroes.Add(BattleScene.Unit(HeroId.None, warlock, still));
-            scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
-            scene.Load();
-            EngineHost.Step();
-            var caster = Object.FindObjectsOfType<HeroController>().Single(h => h.isAlly);
-            var target = Object.FindObjectsOfType<HeroController>().Single(h => !h.isAlly);
+            AddEffect(ultimate, "fx_Skill3", "UltimateFx");
+            var (caster, target) = LoadAgainstDrow(scene, HeroId.None, warlock);
             // Out of both normal attacks' reach, inside the ultimate's area.
             target.transform.position = caster.transform.position + Vector3.right * 4;
             var skill = Object.FindObjectsOfType<WarlockSkill3>().Single();

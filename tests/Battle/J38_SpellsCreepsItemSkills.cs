@@ -30,6 +30,21 @@ namespace Tests.Battle
             scene.Enemies.listHeroes.Add(BattleScene.Unit(HeroId.Drow, BattleScene.HeroPrefab("Drow", 10), still));
         }
 
+        /// <summary>Sword creeps, 2 a wave for 40 of the ally's 100 energy, which does not recharge.</summary>
+        void AddSwordCreepAndStillHeroes(int startEnergy, float cooldownTime)
+        {
+            EngineHost.RegisterPrefab("Data/Creep/CreepPrefab/" + CreepId.Sword, BattleScene.CreepPrefab("Sword", 5));
+            scene.Allies.maxEnergyCreep = 100;
+            scene.Allies.startEnergy = startEnergy;
+            scene.Allies.energyRechargeSpeed = 0;
+            scene.Allies.listCreeps.Add(new CreepUnitData
+            {
+                CreepId = CreepId.Sword, CountPerWave = 2, CooldownTime = cooldownTime, EnergyToCall = 40, CreepLevel = 1,
+                BaseStats = BattleScene.Stats(100, 5, moveSpeed: 0)
+            });
+            AddStillHeroes();
+        }
+
         [Fact]
         public void HealingSpellHealsOverTimeThenCoolsDown()
         {
@@ -140,16 +155,7 @@ namespace Tests.Battle
         [Fact]
         public void CreepButtonsSpendEnergyToSummonCreeps()
         {
-            EngineHost.RegisterPrefab("Data/Creep/CreepPrefab/" + CreepId.Sword, BattleScene.CreepPrefab("Sword", 5));
-            scene.Allies.maxEnergyCreep = 100;
-            scene.Allies.startEnergy = 50;
-            scene.Allies.energyRechargeSpeed = 0;
-            scene.Allies.listCreeps.Add(new CreepUnitData
-            {
-                CreepId = CreepId.Sword, CountPerWave = 2, CooldownTime = 30, EnergyToCall = 40, CreepLevel = 1,
-                BaseStats = BattleScene.Stats(100, 5, moveSpeed: 0)
-            });
-            AddStillHeroes();
+            AddSwordCreepAndStillHeroes(50, 30);
             scene.Load();
             var button = scene.CreepButton;
             var ally = Object.FindObjectsOfType<AllyManager>().Single();
@@ -169,16 +175,7 @@ namespace Tests.Battle
         [Fact]
         public void CreepsAreSummonedAutomaticallyOnlyInAutoMode()
         {
-            EngineHost.RegisterPrefab("Data/Creep/CreepPrefab/" + CreepId.Sword, BattleScene.CreepPrefab("Sword", 5));
-            scene.Allies.maxEnergyCreep = 100;
-            scene.Allies.startEnergy = 100;
-            scene.Allies.energyRechargeSpeed = 0;
-            scene.Allies.listCreeps.Add(new CreepUnitData
-            {
-                CreepId = CreepId.Sword, CountPerWave = 2, CooldownTime = 1, EnergyToCall = 40, CreepLevel = 1,
-                BaseStats = BattleScene.Stats(100, 5, moveSpeed: 0)
-            });
-            AddStillHeroes();
+            AddSwordCreepAndStillHeroes(100, 1);
             scene.Load();
             var ally = Object.FindObjectsOfType<AllyManager>().Single();
             var creepDisplay = Object.FindObjectOfType<AllyCreepDisplayManager>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Arena_System.Data;
 using Arena_System.Ui.BuffBar;
 using Arena_System.Ui.Shop;
@@ -14,8 +15,7 @@ namespace Tests.Modes
 {
     public class J42_ArenaShop : GameTest
     {
-        [Fact]
-        public void J42_ArenaShop_BuyABuffAndAnItemWithMedals()
+        private (string uid, List<string> messages, PvPManager pvp, ArenaManager arena) JoinArenaSeason()
         {
             BootHome();
             var (uid, messages) = ModesScene.SignIn(TeamId.Arena);
@@ -26,6 +26,13 @@ namespace Tests.Modes
             ModesScene.Settle();
             var arena = ArenaManager.Instance;
             ModesScene.Settle(2);
+            return (uid, messages, pvp, arena);
+        }
+
+        [Fact]
+        public void J42_ArenaShop_BuyABuffAndAnItemWithMedals()
+        {
+            var (uid, messages, pvp, arena) = JoinArenaSeason();
 
             var shop = ModesScene.Screen<ArenaShopPanelManager>("ArenaShop");
             var bar = ModesScene.Screen<ArenaBuffBarUi>("BuffBar", b => EngineHost.Set(b, "iconPrefab", ModesScene.Prefab<IconBuffUi>("BuffIcon")));
@@ -62,15 +69,7 @@ namespace Tests.Modes
         [Fact]
         public void ABuffBoughtLongAfterItsLastOneEndedIsActive()
         {
-            BootHome();
-            var (uid, _) = ModesScene.SignIn(TeamId.Arena);
-            var pvp = GameSingleton.Instance.PvpManager;
-            pvp.JoinSeason();
-            ModesScene.Settle();
-            pvp.LoadPlayerSeasonInfo();
-            ModesScene.Settle();
-            var arena = ArenaManager.Instance;
-            ModesScene.Settle(2);
+            var (uid, _, pvp, arena) = JoinArenaSeason();
             // The damage buff bought last season ended ten days ago.
             pvp.PlayerSeasonInfo.buff.Add(new ArenaBuff { buff = BuffType.Damage, end = arena.CurrentServerTime - 10 * 86400 });
             pvp.PushBuffs();
