@@ -67,7 +67,6 @@ namespace Gameplay
         {
             if (affectReceiver.CharacterType == ECharacterType.Hero)
             {
-                pullEnemy = affectReceiver;
                 pulledXPosition = hook.position.x;
 
                 //Find the middle point
@@ -78,6 +77,8 @@ namespace Gameplay
                 {
                     return;
                 }
+
+                pullEnemy = affectReceiver;
 
                 pulledXPosition = pulledXPosition >= currentPosition ? 
                     currentPosition + temp / 2f : 

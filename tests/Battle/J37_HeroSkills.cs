@@ -19,6 +19,14 @@ namespace Tests.Battle
             EngineHost.Set(skill, field, EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
         }
 
+        /// <summary>A part of the skill's prefab on a child object of its own.</summary>
+        static T Part<T>(Component skill, string name) where T : Component
+        {
+            var part = new GameObject(name);
+            part.transform.SetParent(skill.transform);
+            return part.AddComponent<T>();
+        }
+
         /// <summary>Loads the battle with the caster against a Drow, both standing still with 2000 health.</summary>
         static (HeroController caster, HeroController target) LoadAgainstDrow(BattleScene scene, HeroId casterId, GameObject casterPrefab)
         {
@@ -90,6 +98,29 @@ namespace Tests.Battle
 
             Assert.Equal(2000 - 3 * 50, target.GetComponent<HeroStatsManager>().Health);
             Assert.Equal(2000, caster.GetComponent<HeroStatsManager>().Health);
+        }
+
+        [Fact]
+        public void RiftHookThatCatchesAHeroBeyondItsRangePullsNobody()
+        {
+            var scene = new BattleScene();
+            var prefab = BattleScene.HeroPrefab("Rift", 10);
+            var rift = BattleScene.AddSkill<ChaosRealityRift>(prefab, SkillNumber.Skill1, 200, 3, 10);
+            var hook = Part<HorizontalMoveVelocity>(rift, "Hook");
+            EngineHost.Set(rift, "hook", EngineHost.Set(hook, "visualTrans", hook.transform));
+            EngineHost.Set(rift, "blackHoleFx", Part<ParticleSystem>(rift, "BlackHole"));
+            EngineHost.Set(rift, "flashFx", Part<ParticleSystem>(rift, "Flash"));
+            var (caster, target) = LoadAgainstDrow(scene, HeroId.None, prefab);
+            var skill = Object.FindObjectsOfType<ChaosRealityRift>().Single();
+            var casterX = caster.transform.position.x;
+
+            skill.OnTriggerSkill();
+            Object.FindObjectsOfType<HorizontalMoveVelocity>().Single().transform.position = caster.transform.position + Vector3.right * 5;
+            skill.AffectOnTarget(target.GetComponent<HeroStatsManager>());
+            skill.OnFinishCastingSkill();
+
+            Assert.Equal(2000, target.GetComponent<HeroStatsManager>().Health);
+            Assert.Equal(casterX, caster.transform.position.x);
         }
     }
 }
