@@ -603,6 +603,7 @@ namespace Hero.Manager {
 					}
 					
 				} else {
+					SaveData ();
 					Common.Utilities.Singleton<GameEvent.EventDispatcher>.Instance.Dispatch (new GameEvent.Events.Hero.TeamDataChangedEvent ());
 				}
 			} else {
