@@ -532,13 +532,14 @@ namespace Home
 
         /// <summary>
         /// Disables the game event system before backing up. HandleOnCloudDataBackup then quits on
-        /// success or re-enables the system on failure. No backup starts until Start has finished.
+        /// success or re-enables the system on failure. No backup starts, and input stays enabled,
+        /// until Start has finished.
         /// </summary>
         public void BackupThenQuit()
         {
-            GameEventSystem.Enable = false;
             if (initData)
             {
+                GameEventSystem.Enable = false;
                 gameSingleton.CloudDataManager.BackupData();
             }
         }

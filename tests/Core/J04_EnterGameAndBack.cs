@@ -61,5 +61,13 @@ namespace Tests.Core
             Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main Menu", 5f));
             Assert.NotNull(GameSingleton.Instance);
         }
+
+        [Fact]
+        public void BackupThenQuitWhileHomeIsLoadingLeavesInputOn()
+        {
+            var scene = HomeScene.Load();
+            scene.Home.BackupThenQuit();
+            Assert.True(GameEventSystem.Enable);
+        }
     }
 }
