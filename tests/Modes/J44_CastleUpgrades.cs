@@ -53,7 +53,8 @@ namespace Tests.Modes
         [Fact]
         public void DailyResetClearsTheMapStarsAndPlayCounts()
         {
-            var data = new CongthanhUserData { NextTimeReset = System.DateTime.Now.AddHours(-1).Ticks, MapStarData = new List<int> { 3, 2 } };
+            // A player back after three days.
+            var data = new CongthanhUserData { NextTimeReset = System.DateTime.Now.AddDays(-3).Ticks, MapStarData = new List<int> { 3, 2 } };
             data.HeroPlayCount[Hero.Data.HeroId.Axe] = 3;
             FileHelper.SaveDataToFile(data, "/ct.dat");
             BootHome();
@@ -61,6 +62,25 @@ namespace Tests.Modes
             Assert.Equal(new List<int> { 0, 0 }, Saved.MapStarData);
             Assert.Equal(0, CTManager.Instance.GetHeroPlayCount(Hero.Data.HeroId.Axe));
             Assert.False(CTManager.Instance.IsMapUnlock(0));
+            Assert.True(Saved.NextTimeReset > System.DateTime.Now.Ticks); // the next launch today resets nothing
+        }
+
+        [Fact]
+        public void MapTeamsKeepTheirOwnLevelsAndAMaxedSkillStaysAtItsMaximum()
+        {
+            var data = new CongthanhUserData();
+            data.TowerData.Add(new TowerUserData { Id = TowerId.Turret1, Level = 10, SkillsLevel = new List<int> { 5, 0, 0 } });
+            FileHelper.SaveDataToFile(data, "/ct.dat");
+            BootHome();
+            var ct = CTManager.Instance;
+
+            // Both maps defend with Capital1, at levels 0 and 2.
+            var first = ct.GetTeamDataFromMap(ct.GetMapData(0));
+            ct.GetTeamDataFromMap(ct.GetMapData(1));
+            Assert.Equal(0, first.CapitalData.Level);
+
+            ct.UpgradeTowerSkill(TowerId.Turret1, 0);
+            Assert.Equal(5, Saved.TowerData[0].SkillsLevel[0]);
         }
     }
 }

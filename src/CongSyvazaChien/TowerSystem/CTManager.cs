@@ -344,7 +344,7 @@ namespace CongSyvazaChien.TowerSystem
                 return null;
             }
 
-            CTTowerModel dbTowerModel = database.TowerDataList.Find(data => data.Id == towerId);
+            CTTowerModel dbTowerModel = (CTTowerModel)Utilities.DeepClone(database.TowerDataList.Find(data => data.Id == towerId));
             dbTowerModel.Level = towerData.Level;
             dbTowerModel.SkillsLevel = towerData.SkillsLevel;
             dbTowerModel.UpgradeLevel = towerData.UpgradeLevel;
@@ -353,7 +353,7 @@ namespace CongSyvazaChien.TowerSystem
 
         public CTTowerModel GetTowerModel(TowerUserData towerUserData)
         {
-            CTTowerModel dbTowerModel = database.TowerDataList.Find(data => data.Id == towerUserData.Id);
+            CTTowerModel dbTowerModel = (CTTowerModel)Utilities.DeepClone(database.TowerDataList.Find(data => data.Id == towerUserData.Id));
             dbTowerModel.Level = towerUserData.Level;
             dbTowerModel.SkillsLevel = towerUserData.SkillsLevel;
             dbTowerModel.UpgradeLevel = towerUserData.UpgradeLevel;
@@ -362,7 +362,7 @@ namespace CongSyvazaChien.TowerSystem
 
         public CTTowerModel GetFullDataTower(TowerId towerId, int level = 0)
         {
-            CTTowerModel dbTowerModel = database.TowerDataList.Find(data => data.Id == towerId);
+            CTTowerModel dbTowerModel = (CTTowerModel)Utilities.DeepClone(database.TowerDataList.Find(data => data.Id == towerId));
             dbTowerModel.Level = level;
             return dbTowerModel;
         }
@@ -417,8 +417,8 @@ namespace CongSyvazaChien.TowerSystem
 
         public bool IsSkillReadyToUpgrade(int towerLevel, int skillLevel, bool showPopup = false)
         {
-            return PlayerManager.Instance.IsValueVaild(GetResourceForUpgradeSkill(skillLevel).UpgradeCostList,1,showPopup) 
-                   && skillLevel < towerLevel && skillLevel < database.SkillLevelMax;
+            return skillLevel < towerLevel && skillLevel < database.SkillLevelMax
+                   && PlayerManager.Instance.IsValueVaild(GetResourceForUpgradeSkill(skillLevel).UpgradeCostList,1,showPopup);
         }
 
         #endregion
@@ -577,7 +577,7 @@ namespace CongSyvazaChien.TowerSystem
         public void ResetHeroPlayCountData()
         {
             userData.HeroPlayCount = new Dictionary<HeroId, int>();
-            userData.NextTimeReset += TimeHelper.OneDay;
+            userData.NextTimeReset = DateTime.Today.Ticks + TimeHelper.OneDay;
             SaveUserData();
         }
 
