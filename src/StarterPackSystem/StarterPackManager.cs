@@ -40,8 +40,8 @@ namespace StarterPackSystem
 
         private void OnEnable()
         {
-            Refresh();
             UniRx.MessageBroker.Default.Receive<ShowStarterPackEvent>().Subscribe(OnShowPanel).AddTo(disposable);            
+            Refresh();
         }
 
         private void OnDisable()
@@ -231,9 +231,7 @@ namespace StarterPackSystem
             long startTime = _playerManager.GetDatabase().PlayerResources.starterPackDisplayTime; //get first time display
             long currentTime = DateTime.Now.Ticks;
 
-            // The window opens here only while the remote flag is on. With the flag off and
-            // nothing stored, startTime stays 0, so currentTime already exceeds lifeTime below and
-            // the expiry branch starts the window and adds one to the count.
+            // The window opens, and below expires, only while the remote flag is on.
             if (startTime == 0 && isEnable)
             {
                 startTime = currentTime;
@@ -252,7 +250,7 @@ namespace StarterPackSystem
             // as the price tier. Example with a 24-hour lifetime: started at T, a check at T+25h
             // moves the count from 0 to 1 and the window start to T+25h. Several missed windows
             // still add only one per check.
-            if (currentTime > lifeTime) //ahh, expired
+            if (isEnable && currentTime > lifeTime) //ahh, expired
             {
                 displayTimeCount++; //pretend that we actually display
                 _playerManager.GetDatabase().PlayerResources.starterPackDisplayCount = displayTimeCount;

@@ -73,6 +73,18 @@ namespace Tests.Shops
             button.OnClicked();
             Assert.Equal("No Package Available!", message);
         }
+
+        [Fact]
+        public void SwitchedOffTheOfferNeitherAgesNorListensWhileHidden()
+        {
+            var manager = Start();
+            var button = ShopsScene.Build<StarterPackButton>();
+            Assert.False(button.gameObject.activeSelf);
+            Assert.Equal(StarerPackPrice.StarterPack1, manager.GetPriceId());
+
+            MessageBroker.Default.Publish(new ShowStarterPackEvent());
+            Assert.False(manager.IsDisplayed);
+        }
     }
 
     [Collection("Engine")]
