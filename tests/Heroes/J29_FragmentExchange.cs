@@ -52,6 +52,9 @@ namespace Tests.Heroes
             });
             EngineHost.Step();
             EngineHost.Step();
+            popup.gameObject.SetActive(false); // closed and opened again
+            popup.gameObject.SetActive(true);
+            EngineHost.Step();
 
             var slots = ((RectTransform) typeof(ExchangeFragmentPopup).GetField("fragmentContainer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(popup)).GetComponentsInChildren<ItemInStorageUi>().Where(ui => ui.Item != null).ToList();
@@ -61,6 +64,7 @@ namespace Tests.Heroes
             foreach (var slot in slots.Take(9)) slot.GetComponent<Button>().onClick.Invoke();
             EngineHost.Step();
             Assert.False(exchange.interactable); // nine fragments are not enough for one
+            Assert.Equal("9", SceneBuilder.Field<Text>(popup, "fragSelectedvalueText").text);
 
             slots[9].GetComponent<Button>().onClick.Invoke();
             EngineHost.Step();

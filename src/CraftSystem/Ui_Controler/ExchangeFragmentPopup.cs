@@ -56,12 +56,11 @@ namespace CraftSystem.Ui_Controler
             listItemSelectedVisual = fragmentSelectedContainer.GetListComponent<IconVisualForReward>();
             detailText.text = string.Format(GameSettingManager.GetString("exchange_fragemt_detail"), Singleton<GameConfigManager>.Instance.Config.NUMBER_FRAGMENT_EXCHANGE);
             SetupSlotId();
-
-            totalFragValueProperty.SubscribeToText(fragSelectedvalueText).AddTo(disposeable);
         }
 
         private void OnEnable()
         {
+            totalFragValueProperty.SubscribeToText(fragSelectedvalueText).AddTo(disposeable);
             ApplicationHandler.AddBackPressListenner(() =>
             {
                 btnClose.onClick.Invoke();
