@@ -169,6 +169,15 @@ namespace Tests.Shops
             Assert.Equal(new[] { HeroId.Skeleton, HeroId.DragonKnight, HeroId.PhantomAssassin },
                 container.GetListComponent<SlotItemHeroShop>().Select(s => s.Hero.HeroId));
 
+            // A hero above five stars leaves its slot empty; a newly owned hero's slot still turns off.
+            var sixStars = ScriptableObject.CreateInstance<ShopHeroData>();
+            JsonUtility.FromJsonOverwrite("{\"heroItemList\":[{\"id\":10,\"heroLevel\":1,\"heroStar\":6,\"skillLevel\":[1,1,1,1]},"
+                + "{\"id\":7,\"heroLevel\":1,\"heroStar\":3,\"skillLevel\":[1,1,1,1]}]}", sixStars);
+            var sixStarSlots = ShopsScene.Box(ShopsScene.Build<SlotItemHeroShop>());
+            ShopsScene.Build<SubPanelShopHeroManager>("data", sixStars, "container", sixStarSlots, "itemPrefab", ShopsScene.Build<SlotItemHeroShop>().gameObject);
+            Singleton<EventDispatcher>.Instance.Dispatch(new GameEvent.Events.Hero.AddHeroEvent(HeroId.DragonKnight));
+            Assert.False(sixStarSlots.GetListComponent<SlotItemHeroShop>()[1].Active);
+
             // Combos: the first combo whose hero is not owned, priced by the store.
             var bonus = ShopsScene.Build<ComboBonusResourceHandler>("container", ShopsScene.Box(ShopsScene.Many<BonusItemUiHandler>(2)));
             var combo = ShopsScene.Build<ComboPanelUiHandler>("data", Resources.Load<ShopComboItemData>("Assets/ShopComboItemData"), "bonusUiHanlder", bonus);

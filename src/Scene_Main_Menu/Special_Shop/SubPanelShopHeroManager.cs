@@ -108,7 +108,7 @@ namespace Scene_Main_Menu.Special_Shop
         {
             for (var i = 0; i < heroSlots.Count; i++)
             {
-                if (heroSlots[i].Hero.HeroId == id)
+                if (heroSlots[i].Hero != null && heroSlots[i].Hero.HeroId == id)
                 {
                     heroSlots[i].Active = false;
                 }
