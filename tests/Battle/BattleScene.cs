@@ -56,7 +56,7 @@ namespace Tests.Battle
 
         static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
-        static GameObject Child(GameObject parent, string name, int layer = 0)
+        public static GameObject Child(GameObject parent, string name, int layer = 0)
         {
             var go = new GameObject(name) { layer = layer };
             go.transform.SetParent(parent.transform);

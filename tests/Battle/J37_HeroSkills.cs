@@ -13,18 +13,9 @@ namespace Tests.Battle
         /// <summary>Gives the skill its Spine effect, a child object whose events the skill listens to.</summary>
         static void AddEffect(Component skill, string field, string name)
         {
-            var fx = new GameObject(name);
-            fx.transform.SetParent(skill.transform);
+            var fx = BattleScene.Child(skill.gameObject, name);
             fx.AddComponent<SkeletonAnimation>();
             EngineHost.Set(skill, field, EngineHost.Set(fx.AddComponent<SpineEffectAnimationEventTrigger>(), "skeletonAnimation", fx.GetComponent<SkeletonAnimation>()));
-        }
-
-        /// <summary>A part of the skill's prefab on a child object of its own.</summary>
-        static T Part<T>(Component skill, string name) where T : Component
-        {
-            var part = new GameObject(name);
-            part.transform.SetParent(skill.transform);
-            return part.AddComponent<T>();
         }
 
         /// <summary>Loads the battle with the caster against a Drow, both standing still with 2000 health.</summary>
@@ -106,10 +97,10 @@ namespace Tests.Battle
             var scene = new BattleScene();
             var prefab = BattleScene.HeroPrefab("Rift", 10);
             var rift = BattleScene.AddSkill<ChaosRealityRift>(prefab, SkillNumber.Skill1, 200, 3, 10);
-            var hook = Part<HorizontalMoveVelocity>(rift, "Hook");
+            var hook = BattleScene.Child(rift.gameObject, "Hook").AddComponent<HorizontalMoveVelocity>();
             EngineHost.Set(rift, "hook", EngineHost.Set(hook, "visualTrans", hook.transform));
-            EngineHost.Set(rift, "blackHoleFx", Part<ParticleSystem>(rift, "BlackHole"));
-            EngineHost.Set(rift, "flashFx", Part<ParticleSystem>(rift, "Flash"));
+            EngineHost.Set(rift, "blackHoleFx", BattleScene.Child(rift.gameObject, "BlackHole").AddComponent<ParticleSystem>());
+            EngineHost.Set(rift, "flashFx", BattleScene.Child(rift.gameObject, "Flash").AddComponent<ParticleSystem>());
             var (caster, target) = LoadAgainstDrow(scene, HeroId.None, prefab);
             var skill = Object.FindObjectsOfType<ChaosRealityRift>().Single();
             var casterX = caster.transform.position.x;
